@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class BeetleOriginalSpot : MonoBehaviour
+{
+	public BeetleOriginalSpot()
+	{
+	}
+		
+	private void Start()
+	{
+	}
+
+	private void Update()
+	{
+	}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class uvScroll : MonoBehaviour {
+	
+	public int materialIndex = 0;
+	public Vector2 uvAnimationRate = new Vector2( 1.0f, 0.0f );
+	public string textureName = "_MainTex";
+	
+	Vector2 uvOffset = Vector2.zero;
+	
+	void LateUpdate() 
+	{
+		// Offset accumulates every frame, even while hidden, so scrolling resumes at the same
+		// place.
+		uvOffset += (uvAnimationRate * Time.deltaTime);
+		if( renderer.enabled )
+		{
+			renderer.materials[ materialIndex ].SetTextureOffset( textureName, uvOffset );
+		}
+	}
+}
