@@ -216,7 +216,7 @@ public class ActionOnHelper
     public void ChangeZoomState()
     {
         // Should I change the zoom state
-        if(ZoomControl != ZoomState.NO_CHANGE)
+        if(ZoomControl != ZoomState.NONE)
         {
             CameraControls cc = Camera.main.GetComponent<CameraControls>();
             

@@ -1,11 +1,5 @@
 using UnityEngine;
 
-public enum CoinPuzzlePieceState{
-	empty,
-	king,
-	queen
-}
-
 [System.Serializable]
 public class CoinPosition
 {

@@ -189,11 +189,11 @@ public class ConditionHelper
     {
 
         // start with inventory as it's more likely to have a unique string and action associated with it.
-        if(prec != null && prec.Inventory.StringAction != States_t.NONE)
+        if(prec != null && prec.Inventory.StringAction != StringAction_t.NONE)
         {
             ChapterData.instance.ShowString(theBox, scene_item, prec.Inventory.StringAction, inv);
         }
-        else if(prec != null && prec.State.StringAction != States_t.NONE)
+        else if(prec != null && prec.State.StringAction != StringAction_t.NONE)
         {
             ChapterData.instance.ShowString(theBox, scene_item, prec.State.StringAction, inv);
         }

@@ -233,7 +233,7 @@ public class Dragger : MonoBehaviour
             {
                 if (Utils.BoxCollide(siHotSpots[i].gameObject, ref pos))
                 {
-                    if ((Inventory == Inventory_Items_t.INVENTORY_NONE) ||
+                    if ((Inventory == Inventory_Items_t.NONE) ||
                         (siHotSpots[i].HitTestWantsInventory(Inventory)))
                     {
                         return ( siHotSpots[i].gameObject );

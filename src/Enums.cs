@@ -198,7 +198,8 @@ public enum States_t {	NONE,
 						CH01_HINT02,
 						CH01_READYFORHINT01,
 						CH01_USEDGASCAN,
-						CH01_USEDLIGHTBULB
+						CH01_USEDLIGHTBULB,
+						No_Need_For_This_State
 						
 					};
 					

@@ -468,7 +468,7 @@ class GameSave : MonoBehaviour
         }
         return tempList;
     }
-    public static int GetChapterInt(string key, int val)
+    public static int GetChapterInt(string key, int val = 0)
     {
         return PlayerPrefs.GetInt(instance.PrefKey + key, val);
     }

@@ -114,20 +114,6 @@ public class SceneObjectStrings
 	}	
 }
 
-public enum StringAction_t
-{
-	look,
-	pickup,
-	hint,
-	
-	not_enough_to_drop,
-	
-	look1,
-	look2,
-	
-	state_change
-}
-
 [System.Serializable]
 public class InventoryPrecondition
 {

@@ -190,7 +190,7 @@ public class Utils
     /// Records and hides the object and its whole subtree. Keep the returned list to restore with
     /// ShowObjectsWithColliders.
     /// </summary>
-    public static void HideObjectsWithColliders(GameObject go, ArrayList outArray, int level)
+    public static void HideObjectsWithColliders(GameObject go, ArrayList outArray, int level = 0)
     {
         // Only the root (level 0) always loses its collider; a child with a non-positional
         // ShowHide keeps its own.

@@ -38,7 +38,7 @@ public class VersionManager : MonoBehaviour
 	// Use this for initialization
 	void Awake ()
 	{
-		if(CurrentPlatform == Platform_t.None)
+		if(CurrentPlatform == Platform_t.NONE)
 			CurrentPlatform = Platform_t.Nook_Full;
 
 		ReadPlatformCSV();

@@ -1,0 +1,32 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// What every test starts from: an empty engine, empty saved data kept in memory, the data files.
+static class Host
+{
+	public static string Data(string file) { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", file); }
+
+	public static void Reset()
+	{
+		Engine.Reset();
+		PlayerPrefs.FilePath = null;
+		PlayerPrefs.DeleteAll();
+		Application.isEditor = false;
+		Application.OpenedURLs.Clear();
+		Application.systemLanguage = SystemLanguage.English;
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+	}
+
+	public static T Add<T>(string name, Transform parent = null) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null) go.transform.parent = parent;
+		return go.AddComponent<T>();
+	}
+
+	public static TextAsset Text(string name, string text) { return new TextAsset(name, text); }
+}
