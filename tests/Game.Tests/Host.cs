@@ -29,4 +29,22 @@ static class Host
 	}
 
 	public static TextAsset Text(string name, string text) { return new TextAsset(name, text); }
+
+	// A player's tap on an object (through the camera that sees it), then a frame.
+	public static void Tap(GameObject go)
+	{
+		UIManager.instance.Tap(UIManager.instance.ScreenPointOf(go));
+		Engine.Frame();
+	}
+
+	// Press on one object, drag over in steps and release on another, a frame after each step.
+	public static void Drag(GameObject from, GameObject to, int steps = 4)
+	{
+		Vector3 a = UIManager.instance.ScreenPointOf(from), b = UIManager.instance.ScreenPointOf(to);
+		UIManager.instance.PointerDown(a);
+		Engine.Frame();
+		for (int i = 1; i <= steps; i++) { UIManager.instance.PointerMove(Vector3.Lerp(a, b, i / (float)steps)); Engine.Frame(); }
+		UIManager.instance.PointerUp(b);
+		Engine.Frame();
+	}
 }
