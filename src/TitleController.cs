@@ -447,8 +447,19 @@ public class TitleController : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The slots show the profiles in saved order and an empty slot shows empty text. The label
+    /// shows the current profile's name, "_Default" when there is none.
+    /// </summary>
     public void populatePlayerList()
     {
+        string currentName = GameSave.instance.PlayerName;
+        List<PlayerData> playerList = GameSave.instance.GetPlayers();
+        for (int i = 0; i < PlayerSlotList.Length; i++)
+        {
+            PlayerSlotList[i].Text = (i < playerList.Count) ? playerList[i].playerName : string.Empty;
+        }
+        CurrentPlayer.Text = currentName;
     }
 
     public void changeSlot(int i)

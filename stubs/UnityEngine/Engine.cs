@@ -45,8 +45,8 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			foreach (GameObject go in objects.ToArray()) go.destroyed = true;
-			foreach (GameObject go in objects) foreach (Component c in go.components) c.destroyed = true;
+			// As when the application quits: every object gets OnDisable and OnDestroy.
+			foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
 			objects.Clear(); destroyQueue.Clear(); deferredWake.Clear(); pendingLoads.Clear();
 			builders.Clear(); levelOrder.Clear(); LevelRequests.Clear(); Errors.Clear();
 			buildDepth = 0;

@@ -233,7 +233,8 @@ namespace UnityEngine
 	// The on-screen keyboard: the host types into the open one (Current) and sets done.
 	public class iPhoneKeyboard
 	{
-		public string text { get; set; }
+		string m_Text = "";
+		public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
 		public bool done { get; set; }
 		public static iPhoneKeyboard Current { get; private set; }
 		public static iPhoneKeyboard Open(string text) { return Current = new iPhoneKeyboard { text = text }; }
