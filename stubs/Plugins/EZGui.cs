@@ -140,6 +140,8 @@ public class UIManager : MonoBehaviour
 		hit = new RaycastHit();
 		Camera[] cams = Cameras();
 		cam = cams.Length > 0 ? cams[0] : null;
+		// A finger is on the screen: an object moved off screen (a hidden ShowHide) is not hit.
+		if (screenPos.x < 0 || screenPos.y < 0 || screenPos.x > Screen.width || screenPos.y > Screen.height) return false;
 		BoxCollider[] boxes = FindObjectsOfType(typeof(BoxCollider)).Cast<BoxCollider>().ToArray();
 		foreach (Camera c in cams)
 		{
