@@ -5,7 +5,8 @@ using UnityEngine;
 
 // The start: plays the part of Unity loading the title scene (scenes are not written here). Each word
 // on the command line is a step: NAME taps the object of that name, type:TEXT types into the open
-// on-screen keyboard and confirms it, alert:BUTTON taps that button of the open alert. After each step
+// on-screen keyboard and confirms it, alert:BUTTON taps that button of the open alert, offline cuts the
+// network (platform:NAME, anywhere, sets the platform the title opens with). After each step
 // it prints what changed: texts shown, objects shown or hidden, PlayerPrefs written, levels requested,
 // and what the SDKs were asked.
 static class Program
@@ -21,6 +22,7 @@ static class Program
 	{
 		PlayerPrefs.FilePath = "playerprefs.txt";
 		TitleScene.Register();
+		foreach (string step in args) if (step.StartsWith("platform:")) TitleScene.Platform = (Platform_t)Enum.Parse(typeof(Platform_t), step.Substring(9));
 		Snapshot(false);
 		Application.LoadLevel("Main_Menu");
 		Engine.Frames(3);
@@ -39,6 +41,8 @@ static class Program
 
 	static bool Step(string step)
 	{
+		if (step.StartsWith("platform:")) return true;
+		if (step == "offline") { Application.internetReachability = NetworkReachability.NotReachable; return true; }
 		if (step.StartsWith("type:"))
 		{
 			if (iPhoneKeyboard.Current == null) { Console.WriteLine("no keyboard is open"); return false; }

@@ -126,5 +126,20 @@ public static class TitleScene
 		Button("hardCheatClick", loader, "hardCheatClick");
 		loader.HardCheck = Toggle(Place("HardCheck"), false);
 		Button("resetGameMode", loader, "resetGameMode");
+
+		// Publisher and store pieces: the privacy button (the scene wires it; InitMenuItems does not),
+		// the rating prompt (its showing reported through FlurryEvents, its button rates and hides it),
+		// the purchase gate of Chapter_03, and the object the Amazon store's native callback reaches.
+		Button("Privacy", vm, "ShowPrivacyPage");
+		BFGFunctions bfg = new GameObject("BFGFunctions").AddComponent<BFGFunctions>();
+		bfg.RatingPrompt = Toggle(Place("RatingPrompt"), false);
+		bfg.RatingPrompt.ActionsOnShow.reflectTo = bfg.gameObject.AddComponent<FlurryEvents>();
+		bfg.RatingPrompt.ActionsOnShow.methodName = "flurryInGameRating";
+		HotSpot rate = Button("RateMe", bfg, "rateMe");
+		rate.ActionsOnClick.HideObjects = new[] { bfg.RatingPrompt };
+		rate.transform.parent = bfg.RatingPrompt.transform;
+		HotSpot gate = Button("CheckPurchase", null, "CheckPurchaseState");
+		gate.ActionsOnClick.reflectTo = gate.gameObject.AddComponent<CheckPurchase>();
+		new GameObject("AmazonCallback").AddComponent<AmazonCallbackScript>();
 	}
 }

@@ -19,6 +19,10 @@ static class Host
 		Application.OpenedURLs.Clear();
 		Application.systemLanguage = SystemLanguage.English;
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		TitleScene.Platform = Platform_t.Google_Free;
+		IABAndroid.Paid = AmazonIAP.Paid = false;
+		IABAndroid.Purchased.Clear();
+		foreach (var calls in new[] { BFG.Calls, FlurryAndroid.Calls, EtceteraAndroid.Calls, IABAndroid.Calls, AmazonIAP.Calls, Nook.Calls }) calls.Clear();
 	}
 
 	public static T Add<T>(string name, Transform parent = null) where T : Component
