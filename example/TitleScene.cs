@@ -126,5 +126,61 @@ public static class TitleScene
 		Button("hardCheatClick", loader, "hardCheatClick");
 		loader.HardCheck = Toggle(Place("HardCheck"), false);
 		Button("resetGameMode", loader, "resetGameMode");
+
+		// Options: the volume steps with their readers and indicators, the handedness tick, and a
+		// music slider that plays the volume while dragged and saves it on release.
+		OptionsMenu options = new GameObject("OptionsMenu").AddComponent<OptionsMenu>();
+		options.MusicVolumeReader = Reader("MusicVolume");
+		options.SoundVolumeReader = Reader("SoundVolume");
+		options.MusicVolumeIndicator = new GameObject("MusicVolumeIndicator");
+		options.SoundVolumeIndicator = new GameObject("SoundVolumeIndicator");
+		options.HandidnessCheck = Toggle(Place("HandidnessCheck"), false);
+		foreach (string m in new[] { "MusicVolumeUp", "MusicVolumeDown", "SoundVolumeUp", "SoundVolumeDown", "setHandidness" })
+			Button(m, options, m);
+		GameObject slider = Place("MusicSlider");
+		slider.AddComponent<BoxCollider>().size = new Vector3(80, 60, 1);
+		slider.AddComponent<UISlider>().defaultValue = 0.7f;
+		slider.AddComponent<VolumeController>().VolumeItem = options.MusicVolumeReader;
+
+		// Chapter select: a button per chapter (its collider off until the chapter is complete)
+		// with its picture <btn>_Play and its ranking <btn>_Rank.
+		for (int i = 1; i <= 7; i++)
+		{
+			HotSpot chapter = Button("Chapter0" + i, loader, "loadChapter0" + i);
+			chapter.GetComponent<BoxCollider>().enabled = false;
+			ChapterSelectButton select = chapter.gameObject.AddComponent<ChapterSelectButton>();
+			select.ChapterName = Chapters[i - 1];
+			select.ButtonStates = new Texture[] { new Texture2D("chapter_open"), new Texture2D("rank_1"), new Texture2D("rank_2"), new Texture2D("rank_3") };
+			Picture(chapter.name + "_Play", "chapter_locked");
+			Picture(chapter.name + "_Rank", "rank_none");
+		}
+
+		// The title screens' pictures with their German and French versions.
+		langTextureSwap swap = new GameObject("langTextureSwap").AddComponent<langTextureSwap>();
+		swap.PlayerSelect = Picture("PlayerSelect", "PlayerSelect");
+		swap.ModeScreen = Picture("ModeScreen", "ModeScreen");
+		swap.OptionsScreen = Picture("OptionsScreen", "Options");
+		swap.tPlayerSelectDE = new Texture2D("PlayerSelect_de");
+		swap.tPlayerSelectFR = new Texture2D("PlayerSelect_fr");
+		swap.tModeScreenDE = new Texture2D("ModeScreen_de");
+		swap.tOptionsDE = new Texture2D("Options_de");
+		swap.tOptionsFR = new Texture2D("Options_fr");
+	}
+
+	public static VolumeReader Reader(string volumeName)
+	{
+		GameObject go = new GameObject(volumeName + "Reader");
+		go.AddComponent<AudioSource>();
+		VolumeReader reader = go.AddComponent<VolumeReader>();
+		reader.VolumeName = volumeName;
+		return reader;
+	}
+
+	// An object drawn with a texture (art is a blank placeholder named after it).
+	public static GameObject Picture(string name, string texture)
+	{
+		GameObject go = new GameObject(name);
+		go.AddComponent<MeshRenderer>().sharedMaterial = new Material { mainTexture = new Texture2D(texture) };
+		return go;
 	}
 }

@@ -331,6 +331,9 @@ public class UISlider : MonoBehaviour, IUIObject
 		set { this.value = System.Math.Max(0f, System.Math.Min(1f, value)); }
 	}
 
+	// The slider starts at its default value.
+	void Start() { Value = defaultValue; }
+
 	GameObject IUIObject.gameObject { get { return gameObject; } }
 	Transform IUIObject.transform { get { return transform; } }
 	public bool controlIsEnabled { get; set; } = true;
