@@ -28,8 +28,8 @@ public class AnimationRandomizer : MonoBehaviour {
         if(!CurrentObject.IsAnimating())
         {
             // The int form of Random.Range excludes its maximum. With weights {1,3}, RandomRange
-            // is 3 and n falls in 0..1, so index 1 can only come from n == 1.
-            int n = Random.Range(0,RandomRange-1);
+            // is 3 and n falls in 0..3, so index 1 comes from n == 1, 2 or 3.
+            int n = Random.Range(0,RandomRange+1);
             int weightVal = 0;
             for(int i = 0;i < AnimationWeight.Length;i++)
             {

@@ -200,6 +200,8 @@ public class SpriteBase : MonoBehaviour
 {
 	public delegate void AnimCompleteDelegate(SpriteBase sprite);
 	public int defaultAnim;
+	// Host: the animation indices played, in order.
+	public readonly List<int> Played = new List<int>();
 	AnimCompleteDelegate animComplete;
 	bool animating;
 	float animEnd;
@@ -209,6 +211,7 @@ public class SpriteBase : MonoBehaviour
 	public void PlayAnim(int index)
 	{
 		animating = true;
+		Played.Add(index);
 		animEnd = Time.time + AnimLength(index);
 	}
 
