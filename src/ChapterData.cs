@@ -142,7 +142,7 @@ public class ChapterData : MonoBehaviour
 					}
 					else if(string.Compare("look2",h, true)==0)
 					{
-						actionColumnMap[headerCounter] = StringAction_t.look1;
+						actionColumnMap[headerCounter] = StringAction_t.look2;
 					}
 					else if(string.Compare("pickup",h, true)==0)
 					{
@@ -365,7 +365,7 @@ public class ChapterData : MonoBehaviour
 			
 			case StringAction_t.look2:
 			{
-				ShowLook1String(theBox,item);
+				ShowLook2String(theBox,item);
 			}
 			break;
 			

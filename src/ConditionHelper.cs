@@ -158,7 +158,7 @@ public class ConditionHelper
             }
 
             // An empty array in any mode is not met, whereas a null array is met.
-            return !(cond.Length == 0);
+            return false;
         }
     }
     

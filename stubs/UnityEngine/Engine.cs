@@ -69,6 +69,8 @@ namespace UnityEngine
 		}
 		public static void Frames(int count) { for (int i = 0; i < count; i++) Frame(); }
 		public static void Seconds(float seconds) { Frames((int)Math.Ceiling(seconds / FrameLength)); }
+		// A [Serializable] object as a scene's data holds it: its fields filled as Unity's serializer does.
+		public static T Serialized<T>() where T : new() { T v = new T(); Serializer.FillDefaults(v, 0); return v; }
 
 		static List<MonoBehaviour> Live()
 		{

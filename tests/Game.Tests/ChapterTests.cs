@@ -1,17 +1,337 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
+// J10 (levels), J11 (clicks on scene objects), J12 (story states), J42 (save and continue) in a chapter scene.
 public class ChapterTests
 {
+	// A chapter save key of the default player in normal mode (jobs.md §1.5).
+	static string Key(string suffix) { return "_DefaultChapter_011" + suffix; }
+	static void SaveStates(params States_t[] states) { PlayerPrefs.SetString(Key("States"), string.Join(",", states.Select(s => ((int)s).ToString()).ToArray())); }
+
+	static HotSpot Button(string name, Transform parent, float x, float y, MonoBehaviour target, string method)
+	{
+		HotSpot b = ChapterScene.Spot<HotSpot>(name, parent, x, y);
+		b.ActionsOnClick.reflectTo = target;
+		b.ActionsOnClick.methodName = method;
+		return b;
+	}
+
+	static void Tap(string name) { Host.Tap(GameObject.Find(name)); }
+	static void TapAndFade(string name) { Tap(name); Engine.Seconds(1.2f); }
+
+	// A hidden-object scene's door (HO_LevelSelector): level 2 once LEFT_WIN is held, level 1 after RIGHT_WIN and BOTH_WIN.
+	static void Selector(Transform hall)
+	{
+		HO_LevelSelector sel = ChapterScene.Spot<HotSpot>("AtticDoor", hall, 100, 100).gameObject.AddComponent<HO_LevelSelector>();
+		sel.FirstLevel = 2;
+		sel.FirstLevelNeeds = States_t.LEFT_WIN;
+		sel.FirstLevelState = States_t.RIGHT_WIN;
+		sel.SecondLevel = 1;
+		sel.SecondLevelState = States_t.BOTH_WIN;
+		sel.HOClosedState = States_t.ROWONE_CORRECT;
+	}
+	static void Particles()
+	{
+		new GameObject("HOParticleSystem").transform.position = new Vector3(0, 900, 0);
+		Host.Add<ParticleEmitter>("HOParticle");
+	}
+
 	[Fact]
-	public void EnteringAChapterLoadsTheInventoryThenTheSavedLevel()
+	public void J10_EnteringAChapterOpensTheSavedLevelAndArrowsMapButtonsAndSelectorsSwapLevelRoots()
 	{
 		Host.Reset();
-		var chapter = new ChapterScene { Levels = { { "Hall", null }, { "Cellar", null } } };
-		Transform hall = chapter.Load();
-		Assert.Equal("Hall", hall.name);
-		Assert.Equal(new[] { "Chapter_01", "Inventory", "Hall" }, Engine.LevelRequests.ToArray());
+		PlayerPrefs.SetInt(Key("LEVEL"), 1);
+		PlayerPrefs.SetInt(Key("Hall_Remaining"), 5);
+		SaveStates(States_t.LEFT_WIN);
+		AudioClip drips = new AudioClip("drips");
+		var chapter = new ChapterScene
+		{
+			Levels =
+			{
+				{ "Hall", hall =>
+					{
+						Selector(hall);
+					} },
+				{ "Cellar", cellar =>
+					{
+						cellar.GetComponent<Level>().AmbientAudio = drips;
+						HO_MapButton map = ChapterScene.Spot<HO_MapButton>("MapToHall", cellar, 200, 0);
+						map.ActionsOnClick.GoToLevel = 0;
+						map.MapItemsLeft = Host.Add<SpriteText>("Count", map.transform);
+					} },
+				{ "Attic", null },
+			},
+			Core = () =>
+			{
+				Button("Back", null, -480, 0, ChapterScene.Controller, "PreviousLevel");
+				Button("Next", null, 480, 0, ChapterScene.Controller, "NextLevel");
+				new GameObject("HOParticleSystem").transform.position = new Vector3(0, 900, 0);
+				Host.Add<ParticleEmitter>("HOParticle");
+			},
+		};
+
+		Assert.Equal("Cellar", chapter.Load().name);
+		Assert.Equal(new[] { "Chapter_01", "Inventory", "Cellar" }, Engine.LevelRequests);
+		Assert.True(ChapterScene.Controller.envAudioSource.isPlaying && ChapterScene.Controller.envAudioSource.clip == drips);
+		Assert.Equal("5", GameObject.Find("MapToHall/Count").GetComponent<SpriteText>().Text);
+
+		TapAndFade("Back");
+		Assert.NotNull(GameObject.Find("/Hall"));
+		Assert.Null(GameObject.Find("/Cellar"));
+		Assert.Equal(0, PlayerPrefs.GetInt(Key("LEVEL")));
+		TapAndFade("Next");
+		Assert.Null(GameObject.Find("/Hall"));
+		Assert.Equal(1, PlayerPrefs.GetInt(Key("LEVEL")));
+		TapAndFade("MapToHall");
+		Assert.Equal(new Vector3(100, 100, 0), GameObject.Find("HOParticleSystem").transform.position);
+		TapAndFade("AtticDoor");
+		Assert.NotNull(GameObject.Find("/Attic"));
+		Assert.Equal(new Vector3(0, 900, 0), GameObject.Find("HOParticleSystem").transform.position);
+		Assert.Equal(2, PlayerPrefs.GetInt(Key("LEVEL")));
+		Assert.Equal(new[] { "Cellar", "Hall", "Cellar", "Hall", "Attic" }, Engine.LevelRequests.Skip(2));
 		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void J10_ArrowsStopAtTheEndsAndIgnoreATapWhileTheFaderRuns()
+	{
+		Host.Reset();
+		new ChapterScene
+		{
+			Levels = { { "Hall", null }, { "Cellar", null }, { "Attic", null } },
+			Core = () =>
+			{
+				Button("Back", null, -480, 0, ChapterScene.Controller, "PreviousLevel");
+				Button("Next", null, 480, 0, ChapterScene.Controller, "NextLevel");
+				ChapterScene.Spot<HotSpot>("Here", null, 0, 300).ActionsOnClick.GoToLevel = 0;
+			},
+		}.Load();
+		TapAndFade("Back");
+		TapAndFade("Here");
+		Tap("Next");
+		Engine.Seconds(0.6f);
+		Assert.NotNull(GameObject.Find("/Cellar"));
+		TapAndFade("Next");
+		Assert.Equal(new[] { "Chapter_01", "Inventory", "Hall", "Cellar" }, Engine.LevelRequests);
+		TapAndFade("Next");
+		TapAndFade("Next");
+		Assert.Equal(new[] { "Hall", "Cellar", "Attic" }, Engine.LevelRequests.Skip(2));
+		Assert.Equal(2, PlayerPrefs.GetInt(Key("LEVEL")));
+	}
+
+	[Fact]
+	public void J10_TheLevelSelectorOpensTheSceneTheStoryStatesCallFor()
+	{
+		var cases = new[]
+		{
+			new { held = new States_t[0], open = false, to = 2 },
+			new { held = new[] { States_t.LEFT_WIN, States_t.RIGHT_WIN }, open = false, to = 2 },
+			new { held = new[] { States_t.RIGHT_WIN, States_t.BOTH_WIN }, open = true, to = 1 },
+			new { held = new[] { States_t.RIGHT_WIN, States_t.BOTH_WIN, States_t.ROWONE_CORRECT }, open = false, to = 2 },
+		};
+		foreach (var c in cases)
+		{
+			Host.Reset();
+			SaveStates(c.held);
+			new ChapterScene { Levels = { { "Hall", Selector } }, Core = Particles }.Load();
+			Engine.Frame();
+			HotSpot door = GameObject.Find("AtticDoor").GetComponent<HotSpot>();
+			Assert.Equal(c.open, door.GetComponent<BoxCollider>().size != Vector3.zero);
+			Assert.Equal(c.open ? 100 : 900, GameObject.Find("HOParticleSystem").transform.position.y);
+			Assert.Equal(c.to, door.ActionsOnClick.GoToLevel);
+		}
+	}
+
+	static Precondition Needs(States_t state, StringAction_t say)
+	{
+		Precondition p = Engine.Serialized<Precondition>();
+		p.State.State = state;
+		p.State.StringAction = say;
+		return p;
+	}
+	static bool Has(States_t s) { return ChapterScene.Data.HasState(s); }
+	static string Hud() { return HeadsUpText.instance.GetComponentInChildren<SpriteText>().Text; }
+	const string Strings = ChapterScene.CsvHeader + "\nnegative,That does nothing.\npassport,1000,A worn passport.,It is in the case.\nchest,1001,The chest opens.,The chest is locked.";
+
+	[Fact]
+	public void J11_ATapShowsTheLookStringAndRunsTheActionsAndAFailedConditionOnlyItsString()
+	{
+		Host.Reset();
+		SaveStates(States_t.RIGHT_WIN);
+		AudioClip click = new AudioClip("click");
+		new ChapterScene
+		{
+			Csv = Strings,
+			Levels = { { "Hall", hall =>
+			{
+				ShowHide drawer = ChapterScene.Showable("Drawer", hall, false, -200, 0);
+				drawer.gameObject.AddComponent<GroupFader>().Duration = 1f;
+				drawer.ActionsOnShow.AddState.State = States_t.ROWTWO_CORRECT;
+				ShowHide coin = ChapterScene.Showable("Coin", hall, false, -300, 0);
+				ListOfMultiStateToggles dials = ChapterScene.Add<ListOfMultiStateToggles>("Dials", hall);
+				dials.Toggles = new[] { ChapterScene.Add<MultiStateToggle>("Dial", dials.transform) };
+				dials.Toggles[0].theImageList = new[] { new GameObject("Dial0"), new GameObject("Dial1") };
+				ShowParticle spark = ChapterScene.Add<ShowParticle>("Spark", hall);
+				spark.particle = Host.Add<ParticleEmitter>("SparkPrefab").gameObject;
+				PackedSprite bird = ChapterScene.Add<PackedSprite>("Bird", hall);
+				bird.textureAnimations = new[] { new TextureAnim { frameCount = 15 } };
+
+				HotSpot box = ChapterScene.Spot<HotSpot>("Case", hall, 0, 0);
+				box.scene_item = Scene_Items_t.PASSPORT;
+				box.TextBox = ChapterScene.Box("Box", hall);
+				box.gameObject.AddComponent<Animation>();
+				ActionOnHelper a = box.ActionsOnClick;
+				a.AddState.State = States_t.LEFT_WIN;
+				a.RemoveState.State = States_t.RIGHT_WIN;
+				a.reflectTo = ChapterScene.Add<MiniStateAdder>("Lamp", hall);
+				((MiniStateAdder)a.reflectTo).StateToAdd = States_t.BOTH_WIN;
+				a.methodName = "QuickStateAdd";
+				a.ShowObjects = new[] { drawer };
+				a.HideObjects = new[] { ChapterScene.Showable("Curtain", hall, true, 200, 0) };
+				a.MoveObjects = new[] { ChapterScene.Add<Mover>("Lid", hall) };
+				a.MoveObjects[0].position = new Vector3(0, 50, 0);
+				a.RotateObjects = new[] { ChapterScene.Add<Rotator>("Wheel", hall) };
+				a.RotateObjects[0].NumSteps = 4;
+				a.RotateObjects[0].Final = new Vector3(0, 0, 80);
+				a.playSound = click;
+				a.Toggle = dials;
+				a.TogleIndex = 1;
+				a.showParticles = new[] { spark };
+				a.PlayAnimation = 0;
+				a.AdditionalSprites = new[] { bird };
+				a.PlayAnimatedSequence = 0;
+				a.TheHotSpot = new[] { box.gameObject.AddComponent<HotSpotIsDone>() };
+				a.OFAchievementID = 7;
+				a.ZoomControl = ZoomState.Disable;
+
+				HotSpot chest = ChapterScene.Spot<HotSpot>("Chest", hall, 100, 100);
+				chest.scene_item = (Scene_Items_t)1001;
+				chest.EnabledWhen.RequiredALL = new[] { Needs(States_t.LEFT_WIN, StringAction_t.look1) };
+				chest.ActionsOnClick.AddState.State = States_t.ROWONE_CORRECT;
+				chest.ActionsOnClick.ShowObjects = new[] { coin };
+			} } },
+		}.Load();
+		OpenFeint.Calls.Clear();
+
+		Tap("Chest");
+		Assert.Equal("The chest is locked.", Hud());
+		Assert.False(Has(States_t.ROWONE_CORRECT) || GameObject.Find("Coin").GetComponent<ShowHide>().Visible);
+		Assert.Empty(OpenFeint.Calls);
+
+		Tap("Case");
+		Assert.Equal("A worn passport.", GameObject.Find("Box/Text").GetComponent<SpriteText>().Text);
+		Assert.True(GameObject.Find("Box").GetComponent<ShowHide>().Visible);
+		Assert.True(Has(States_t.LEFT_WIN) && Has(States_t.BOTH_WIN) && !Has(States_t.RIGHT_WIN));
+		Assert.True(GameObject.Find("Drawer").GetComponent<ShowHide>().Visible && !Has(States_t.ROWTWO_CORRECT));
+		Assert.False(GameObject.Find("Curtain").renderer.enabled);
+		Assert.Equal(new Vector3(0, 50, 0), GameObject.Find("Lid").transform.localPosition);
+		Assert.Equal(20f, GameObject.Find("Wheel").transform.localEulerAngles.z, 3);
+		Assert.Equal(new[] { click }, ChapterScene.Controller.sfxAudioSource.Played);
+		Assert.Equal(1, GameObject.Find("Dial").GetComponent<MultiStateToggle>().TogglePosition);
+		Assert.True(GameObject.Find("Bird").GetComponent<PackedSprite>().IsAnimating());
+		Assert.Equal(1, GameObject.Find("Case").animation.PlayCount);
+		Assert.Equal(Vector3.zero, GameObject.Find("Case").GetComponent<BoxCollider>().size);
+		Assert.Contains("SubmitAchievement:7", OpenFeint.Calls);
+		Assert.True(Camera.main.GetComponent<CameraControls>().bDisabled);
+		Engine.Seconds(1.1f);
+		Assert.True(Has(States_t.ROWTWO_CORRECT));
+		Assert.True(GameObject.Find("SparkPrefab(Clone)").particleEmitter.emit);
+
+		Tap("Chest");
+		Assert.Equal("The chest opens.", Hud());
+		Assert.True(Has(States_t.ROWONE_CORRECT) && GameObject.Find("Coin").GetComponent<ShowHide>().Visible);
+		Engine.Seconds(5f);
+		Assert.False(GameObject.Find("Box").GetComponent<ShowHide>().Visible);
+		Assert.Empty(Engine.Errors);
+	}
+
+	static HotSpot Says(string name, Transform parent, float x, int item, StringAction_t action)
+	{
+		HotSpot h = ChapterScene.Spot<HotSpot>(name, parent, x, 0);
+		h.scene_item = (Scene_Items_t)item;
+		h.clickStringAction = action;
+		return h;
+	}
+
+	[Fact]
+	public void J11_LookLinesTakeTurnsAndTheLook2ColumnIsShownAsLook2()
+	{
+		Host.Reset();
+		new ChapterScene
+		{
+			Csv = "name,id,look,look,look1,look2\nstatue,1002,A statue.,Still a statue.,Its base is cracked.,A name is carved.",
+			Levels = { { "Hall", hall =>
+			{
+				Says("Look", hall, -200, 1002, StringAction_t.look);
+				Says("Look1", hall, 0, 1002, StringAction_t.look1);
+				Says("Look2", hall, 200, 1002, StringAction_t.look2);
+			} } },
+		}.Load();
+		var seen = new System.Collections.Generic.List<string>();
+		foreach (string spot in new[] { "Look", "Look", "Look", "Look1", "Look1", "Look2" }) { Tap(spot); seen.Add(Hud()); }
+		Assert.Equal(new[] { "A statue.", "Still a statue.", "A statue.", "Its base is cracked.", "Its base is cracked.", "A name is carved." }, seen);
+	}
+
+	[Fact]
+	public void J11_AFailedItemConditionSaysTheItemStringFirstAndANotAnyConditionHoldsTheSpotOnlyWhileItsStateIsHeld()
+	{
+		Host.Reset();
+		new ChapterScene
+		{
+			Csv = Strings + ",,,,Not without a tool.",
+			Items = new[] { Inventory_Items_t.SCISSORS },
+			Levels = { { "Hall", hall =>
+			{
+				HotSpot chest = Says("Chest", hall, 0, 1001, StringAction_t.look);
+				Precondition tool = Needs(States_t.NONE, StringAction_t.NONE);
+				tool.Inventory.Inventory = Inventory_Items_t.SCISSORS;
+				tool.Inventory.StringAction = StringAction_t.not_enough_to_drop;
+				chest.EnabledWhen.RequiredALL = new[] { tool, Needs(States_t.LEFT_WIN, StringAction_t.look1) };
+				chest.EnabledWhen.NotANY = new[] { Needs(States_t.BOTH_WIN, StringAction_t.look1) };
+				chest.ActionsOnClick.AddState.State = States_t.ROWONE_CORRECT;
+			} } },
+		}.Load();
+		var seen = new System.Collections.Generic.List<string>();
+		Action tapChest = () => { HeadsUpText.instance.GetComponentInChildren<SpriteText>().Text = ""; Tap("Chest"); seen.Add(Hud()); Engine.Seconds(2); };
+		tapChest();
+		InventoryController.instance.AddToInventory(Inventory_Items_t.SCISSORS, 1);
+		tapChest();
+		ChapterScene.Data.AddState(States_t.LEFT_WIN);
+		ChapterScene.Data.AddState(States_t.BOTH_WIN);
+		tapChest();
+		Assert.False(Has(States_t.ROWONE_CORRECT));
+		ChapterScene.Data.RemoveState(States_t.BOTH_WIN);
+		tapChest();
+		Assert.Equal(new[] { "Not without a tool.", "The chest is locked.", "", "The chest opens." }, seen);
+		Assert.True(Has(States_t.ROWONE_CORRECT));
+	}
+
+	[Fact]
+	public void J11_AOneShotSpotActsOnceAndAnExitLoadsTheNextChapter()
+	{
+		Host.Reset();
+		new ChapterScene { Name = "Chapter_02", Levels = { { "Dock", null } } }.Register();
+		new ChapterScene
+		{
+			Levels = { { "Hall", hall =>
+			{
+				ChapterScene.Spot<OneShotHotSpot>("Note", hall, 0, 0).ActionsOnClick.AddState.State = States_t.LEFT_WIN;
+				ChapterScene.Spot<HotSpot>("Exit", hall, 300, 0).ActionsOnClick.GoToChapter = "Chapter_02";
+			} } },
+		}.Load();
+		Tap("Note");
+		ChapterScene.Data.RemoveState(States_t.LEFT_WIN);
+		Tap("Note");
+		Assert.False(Has(States_t.LEFT_WIN));
+		Assert.Equal(1, PlayerPrefs.GetInt(Key("Noteclick")));
+
+		EtceteraAndroid.Calls.Clear();
+		Tap("Exit");
+		Engine.Frames(3);
+		Assert.Equal(new[] { "showProgressDialog:Loading Level|", "hideProgressDialog" }, EtceteraAndroid.Calls);
+		Assert.True(GameObject.Find("/Dock") && !GameObject.Find("/Hall"));
+		Assert.Equal("Chapter_02", ((GameSave)UnityEngine.Object.FindObjectOfType(typeof(GameSave))).ChapterName);
 	}
 }
