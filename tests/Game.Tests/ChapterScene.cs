@@ -9,9 +9,11 @@ using UnityEngine;
 // Options (set before Load): Name ("Chapter_01"), Csv (the strings CSV: CsvHeader + rows "label,id,look,..."),
 // Items (one InventoryItem each under "/InventoryItems"), Core / Inv (more objects for the chapter scene / the
 // "Inventory" level, built with the rest). Each level root carries a Level; its callback adds the content.
+// Register() alone registers the levels for a load the game itself asks for (GoToChapter, the title's Continue).
 // Spot / Showable / Box / Add make level objects; Add gives every objGUID field the object's name (fixed save keys).
+// Controller, Data, CurrentLevel: the running SceneController, ChapterData and level root.
 // A later launch: Engine.Reset() (PlayerPrefs stay) and chapter.Load() again. UI objects sit on layer UILayer,
-// seen by "UICamera" only; the level is seen by "Main Camera".
+// seen by "UICamera" only; the level is seen by "Main Camera" (at 0,0,-10, 1024 x 768 world units on screen).
 class ChapterScene
 {
 	public const int UILayer = 8;

@@ -10,12 +10,15 @@ public class ChapterTests
 	static string Key(string suffix) { return "_DefaultChapter_011" + suffix; }
 	static void SaveStates(params States_t[] states) { PlayerPrefs.SetString(Key("States"), string.Join(",", states.Select(s => ((int)s).ToString()).ToArray())); }
 
-	static HotSpot Button(string name, Transform parent, float x, float y, MonoBehaviour target, string method)
+	// Arrows in the chapter scene that call the SceneController ("Previous", "Next").
+	static void Arrows()
 	{
-		HotSpot b = ChapterScene.Spot<HotSpot>(name, parent, x, y);
-		b.ActionsOnClick.reflectTo = target;
-		b.ActionsOnClick.methodName = method;
-		return b;
+		foreach (string dir in new[] { "Previous", "Next" })
+		{
+			HotSpot b = ChapterScene.Spot<HotSpot>(dir, null, dir == "Next" ? 480 : -480, 0);
+			b.ActionsOnClick.reflectTo = ChapterScene.Controller;
+			b.ActionsOnClick.methodName = dir + "Level";
+		}
 	}
 
 	static void Tap(string name) { Host.Tap(GameObject.Find(name)); }
@@ -50,10 +53,7 @@ public class ChapterTests
 		{
 			Levels =
 			{
-				{ "Hall", hall =>
-					{
-						Selector(hall);
-					} },
+				{ "Hall", Selector },
 				{ "Cellar", cellar =>
 					{
 						cellar.GetComponent<Level>().AmbientAudio = drips;
@@ -63,21 +63,16 @@ public class ChapterTests
 					} },
 				{ "Attic", null },
 			},
-			Core = () =>
-			{
-				Button("Back", null, -480, 0, ChapterScene.Controller, "PreviousLevel");
-				Button("Next", null, 480, 0, ChapterScene.Controller, "NextLevel");
-				new GameObject("HOParticleSystem").transform.position = new Vector3(0, 900, 0);
-				Host.Add<ParticleEmitter>("HOParticle");
-			},
+			Core = () => { Arrows(); Particles(); },
 		};
 
 		Assert.Equal("Cellar", chapter.Load().name);
 		Assert.Equal(new[] { "Chapter_01", "Inventory", "Cellar" }, Engine.LevelRequests);
+		Assert.Equal(1, PlayerPrefs.GetInt("Chapter_01PlayedOnce"));
 		Assert.True(ChapterScene.Controller.envAudioSource.isPlaying && ChapterScene.Controller.envAudioSource.clip == drips);
 		Assert.Equal("5", GameObject.Find("MapToHall/Count").GetComponent<SpriteText>().Text);
 
-		TapAndFade("Back");
+		TapAndFade("Previous");
 		Assert.NotNull(GameObject.Find("/Hall"));
 		Assert.Null(GameObject.Find("/Cellar"));
 		Assert.Equal(0, PlayerPrefs.GetInt(Key("LEVEL")));
@@ -101,14 +96,9 @@ public class ChapterTests
 		new ChapterScene
 		{
 			Levels = { { "Hall", null }, { "Cellar", null }, { "Attic", null } },
-			Core = () =>
-			{
-				Button("Back", null, -480, 0, ChapterScene.Controller, "PreviousLevel");
-				Button("Next", null, 480, 0, ChapterScene.Controller, "NextLevel");
-				ChapterScene.Spot<HotSpot>("Here", null, 0, 300).ActionsOnClick.GoToLevel = 0;
-			},
+			Core = () => { Arrows(); ChapterScene.Spot<HotSpot>("Here", null, 0, 300).ActionsOnClick.GoToLevel = 0; },
 		}.Load();
-		TapAndFade("Back");
+		TapAndFade("Previous");
 		TapAndFade("Here");
 		Tap("Next");
 		Engine.Seconds(0.6f);
@@ -309,29 +299,211 @@ public class ChapterTests
 	}
 
 	[Fact]
-	public void J11_AOneShotSpotActsOnceAndAnExitLoadsTheNextChapter()
+	public void J11_AnExitLoadsTheNextChapterBehindTheProgressDialog()
 	{
 		Host.Reset();
 		new ChapterScene { Name = "Chapter_02", Levels = { { "Dock", null } } }.Register();
-		new ChapterScene
-		{
-			Levels = { { "Hall", hall =>
-			{
-				ChapterScene.Spot<OneShotHotSpot>("Note", hall, 0, 0).ActionsOnClick.AddState.State = States_t.LEFT_WIN;
-				ChapterScene.Spot<HotSpot>("Exit", hall, 300, 0).ActionsOnClick.GoToChapter = "Chapter_02";
-			} } },
-		}.Load();
-		Tap("Note");
-		ChapterScene.Data.RemoveState(States_t.LEFT_WIN);
-		Tap("Note");
-		Assert.False(Has(States_t.LEFT_WIN));
-		Assert.Equal(1, PlayerPrefs.GetInt(Key("Noteclick")));
-
+		new ChapterScene { Levels = { { "Hall", hall => ChapterScene.Spot<HotSpot>("Exit", hall, 300, 0).ActionsOnClick.GoToChapter = "Chapter_02" } } }.Load();
 		EtceteraAndroid.Calls.Clear();
 		Tap("Exit");
 		Engine.Frames(3);
 		Assert.Equal(new[] { "showProgressDialog:Loading Level|", "hideProgressDialog" }, EtceteraAndroid.Calls);
 		Assert.True(GameObject.Find("/Dock") && !GameObject.Find("/Hall"));
 		Assert.Equal("Chapter_02", ((GameSave)UnityEngine.Object.FindObjectOfType(typeof(GameSave))).ChapterName);
+	}
+
+	static EZSimpleState Step(States_t when, States_t then)
+	{
+		EZSimpleState st = Engine.Serialized<EZSimpleState>();
+		st.State = when;
+		st.Precondition.Show_String.scene_item = (Scene_Items_t)1001;
+		st.Precondition.Show_String.StringAction = StringAction_t.look1;
+		st.Postcondition.AddState.State = then;
+		return st;
+	}
+
+	[Fact]
+	public void J12_AStateAddedByATapSetsOffListenersStepsAndAnimations()
+	{
+		Host.Reset();
+		new ChapterScene
+		{
+			Csv = Strings,
+			Levels = { { "Hall", hall =>
+			{
+				ShowHide door = ChapterScene.Showable("Door", hall, false, -300, 0);
+				ActionOnStateChange watcher = ChapterScene.Add<ActionOnStateChange>("Watcher", hall);
+				watcher.Delay = 1f;
+				watcher.Conds.RequiredALL = new[] { Needs(States_t.LEFT_WIN, StringAction_t.NONE) };
+				watcher.theAction.ShowObjects = new[] { door };
+
+				PackedSprite bird = ChapterScene.Add<PackedSprite>("Bird", hall);
+				bird.textureAnimations = new[] { new TextureAnim { frameCount = 30 } };
+				ActionAfterSpriteAnimation song = bird.gameObject.AddComponent<ActionAfterSpriteAnimation>();
+				song.AnimationComplete.AddState.State = States_t.ROWTWO_CORRECT;
+
+				HotSpot bell = ChapterScene.Spot<HotSpot>("Bell", hall, 0, 0);
+				bell.ActionsOnClick.AddState.State = States_t.LEFT_WIN;
+				bell.ActionsOnClick.reflectTo = song;
+				bell.ActionsOnClick.methodName = "AnimationPlaying";
+				bell.ActionsOnClick.PlayAnimation = 0;
+				bell.ActionsOnClick.AdditionalSprites = new[] { bird };
+
+				StateMachineHotSpot guard = ChapterScene.Spot<StateMachineHotSpot>("Guard", hall, 200, 0);
+				guard.States = new[] { Step(States_t.LEFT_WIN, States_t.RIGHT_WIN), Step(States_t.BOTH_WIN, States_t.ROWFIVE_CORRECT) };
+			} } },
+		}.Load();
+
+		Tap("Guard");
+		Assert.Equal("The chest is locked.", Hud());
+		Assert.False(Has(States_t.RIGHT_WIN));
+		Tap("Bell");
+		Assert.True(Has(States_t.LEFT_WIN));
+		Assert.False(GameObject.Find("Door").GetComponent<ShowHide>().Visible || Has(States_t.ROWTWO_CORRECT));
+		Engine.Seconds(2.1f);
+		Assert.True(GameObject.Find("Door").GetComponent<ShowHide>().Visible && Has(States_t.ROWTWO_CORRECT));
+		Tap("Guard");
+		Assert.True(Has(States_t.RIGHT_WIN));
+		Assert.Equal(1, GameObject.Find("Guard").GetComponent<StateMachineHotSpot>().StateIndex);
+		Tap("Guard");
+		Assert.False(Has(States_t.ROWFIVE_CORRECT));
+		ChapterScene.Data.RemoveState(States_t.LEFT_WIN);
+		Assert.Equal(new[] { States_t.ROWTWO_CORRECT, States_t.RIGHT_WIN }.Select(x => ((int)x).ToString()), PlayerPrefs.GetString(Key("States")).Split(','));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void J12_ObjectsSetThemselvesUpFromTheSavedStatesWhenALevelLoads()
+	{
+		Host.Reset();
+		SaveStates(States_t.LEFT_WIN, States_t.RIGHT_WIN);
+		new ChapterScene
+		{
+			Csv = Strings + "\nguard,1003,Halt!,Pass.",
+			Levels = { { "Hall", hall =>
+			{
+				ActionExists lit = ChapterScene.Add<ActionExists>("Lit", hall);
+				lit.State = States_t.LEFT_WIN;
+				lit.StateExists.ShowObjects = new[] { ChapterScene.Showable("Lantern", hall, false) };
+				ActionExists rung = ChapterScene.Add<ActionExists>("Rung", hall);
+				rung.State = States_t.BOTH_WIN;
+				rung.StateExists.ShowObjects = new[] { ChapterScene.Showable("Bell", hall, false) };
+
+				SimpleChestOpener chest = ChapterScene.Add<SimpleChestOpener>("Chest", hall);
+				chest.OpenState = States_t.RIGHT_WIN;
+				chest.ClosedChest = ChapterScene.Showable("ClosedChest", hall, true);
+				chest.OpenChest = ChapterScene.Showable("OpenChest", hall, false);
+
+				GuardChecker check = ChapterScene.Add<GuardChecker>("Check", hall);
+				check.WearableStates = new[] { States_t.LEFT_WIN, States_t.RIGHT_WIN };
+				check.PlayerPrefName = "GuardPassed";
+				check.GuardArms = new[] { "Arm0", "Arm1", "Arm2", "Arm3" }.Select(n => ChapterScene.Showable(n, hall, n == "Arm0" || n == "Arm1")).ToArray();
+				check.Guards = new[] { "Guard0", "Guard1" }.Select(n => ChapterScene.Add<StateMachineHotSpot>(n, hall)).ToArray();
+				foreach (StateMachineHotSpot g in check.Guards) { g.States = new EZSimpleState[0]; g.scene_item = (Scene_Items_t)1003; }
+				check.Guards[1].clickStringAction = StringAction_t.look1;
+
+				PrisonerWantList prisoner = ChapterScene.Add<PrisonerWantList>("Prisoner", hall);
+				prisoner.FirstObjectState = States_t.LEFT_WIN;
+				prisoner.WantsItemState = States_t.BOTH_WIN;
+				prisoner.HandOut = ChapterScene.Showable("HandOut", hall, false);
+				prisoner.Helmet = ChapterScene.Showable("Helmet", hall, false);
+				prisoner.UnicornHorn = ChapterScene.Showable("Horn", hall, false);
+
+				ActionAfterAnimation fall = ChapterScene.Add<ActionAfterAnimation>("Fall", hall);
+				fall.gameObject.AddComponent<Animation>().Play();
+				fall.AnimationComplete.AddState.State = States_t.ROWFOUR_CORRECT;
+			} } },
+		}.Load();
+		Func<string, bool> shown = n => GameObject.Find(n).GetComponent<ShowHide>().Visible;
+		Assert.Equal(new[] { true, false, false, true, false, false, true, true, true, true, false },
+			new[] { "Lantern", "Bell", "ClosedChest", "OpenChest", "Arm0", "Arm1", "Arm2", "Arm3", "HandOut", "Helmet", "Horn" }.Select(shown));
+		Assert.Equal(1, PlayerPrefs.GetInt("GuardPassed"));
+		Assert.Equal("Pass.", Hud());
+		Assert.False(Has(States_t.ROWFOUR_CORRECT));
+		Engine.Seconds(1f);
+		Assert.True(Has(States_t.ROWFOUR_CORRECT));
+	}
+
+	// Hall: a switch (state, hide, show, move), a one-shot note, a guard with steps, a block dragged onto a shelf.
+	static ChapterScene SavedChapter()
+	{
+		return new ChapterScene
+		{
+			Levels =
+			{
+				{ "Hall", hall =>
+				{
+					HotSpot sw = ChapterScene.Spot<HotSpot>("Switch", hall, -300, 0);
+					sw.ActionsOnClick.AddState.State = States_t.LEFT_WIN;
+					sw.ActionsOnClick.HideObjects = new[] { ChapterScene.Showable("Curtain", hall, true) };
+					sw.ActionsOnClick.ShowObjects = new[] { ChapterScene.Showable("Painting", hall, false) };
+					sw.ActionsOnClick.MoveObjects = new[] { ChapterScene.Add<Mover>("Lid", hall) };
+					sw.ActionsOnClick.MoveObjects[0].position = new Vector3(0, 50, 0);
+					ChapterScene.Spot<OneShotHotSpot>("Note", hall, -200, 0).ActionsOnClick.TheHotSpot = new[] { ChapterScene.Spot<HotSpotIsDone>("Knob", hall, -200, 100) };
+					ChapterScene.Spot<StateMachineHotSpot>("Guard", hall, -100, 0).States = new[] { Step(States_t.LEFT_WIN, States_t.RIGHT_WIN), Step(States_t.BOTH_WIN, States_t.NONE) };
+
+					HotSpot grip = ChapterScene.Spot<HotSpot>("Block", hall, 0, -200);
+					Dragger block = grip.gameObject.AddComponent<Dragger>();
+					block.objGUID = "Block";
+					block.Persist = true;
+					block.HotSpots = new[] { ChapterScene.Spot<BoxCollider>("Shelf", hall, 200, 200, 100, 100).gameObject };
+					grip.Type = POINTER_INFO.INPUT_EVENT.PRESS;
+					grip.ActionsOnClick.reflectTo = block;
+					grip.ActionsOnClick.methodName = "StartDrag";
+					grip.ActionsOnClick.ZoomControl = ZoomState.Disable;
+				} },
+				{ "Cellar", null },
+			},
+			Core = Arrows,
+		};
+	}
+
+	[Fact]
+	public void J42_QuittingAndLoadingTheChapterAgainRestoresTheLevelStatesAndSceneObjects()
+	{
+		string file = System.IO.Path.GetTempFileName();
+		try
+		{
+			Host.Reset();
+			PlayerPrefs.FilePath = file;
+			SavedChapter().Load();
+			foreach (string spot in new[] { "Switch", "Note", "Guard" }) Tap(spot);
+			Host.Drag(GameObject.Find("Block"), GameObject.Find("Shelf"));
+			TapAndFade("Next");
+
+			Engine.Reset();
+			PlayerPrefs.FilePath = file;
+			Assert.Equal("Cellar", SavedChapter().Load().name);
+			Assert.True(Has(States_t.LEFT_WIN) && Has(States_t.RIGHT_WIN));
+			TapAndFade("Previous");
+			Func<string, GameObject> find = GameObject.Find;
+			Assert.False(find("Curtain").GetComponent<ShowHide>().Visible || find("Curtain").renderer.enabled);
+			Assert.True(find("Painting").GetComponent<ShowHide>().Visible && find("Painting").renderer.enabled);
+			Assert.Equal(new Vector3(0, 50, 0), find("Lid").transform.localPosition);
+			Assert.True(Vector3.Distance(new Vector3(200, 200, -2), find("Block").transform.localPosition) < 0.01f);
+			Assert.Equal(Vector3.zero, find("Note").GetComponent<BoxCollider>().size);
+			Assert.Equal(Vector3.zero, find("Knob").GetComponent<BoxCollider>().size);
+			Assert.Equal(1, find("Guard").GetComponent<StateMachineHotSpot>().StateIndex);
+			Assert.Empty(Engine.Errors);
+		}
+		finally { PlayerPrefs.FilePath = null; System.IO.File.Delete(file); }
+	}
+
+	[Fact]
+	public void J42_EachProfileAndPlayModeKeepsItsOwnChapterSave()
+	{
+		Host.Reset();
+		SavedChapter().Load();
+		Tap("Switch");
+		TapAndFade("Next");
+		var runs = new[] { new { guid = "ann", mode = 0, level = "Hall" }, new { guid = "_Default", mode = 2, level = "Hall" }, new { guid = "_Default", mode = 0, level = "Cellar" } };
+		foreach (var run in runs)
+		{
+			Engine.Reset();
+			PlayerPrefs.SetString("CurrentPlayerGUID", run.guid);
+			PlayerPrefs.SetInt("GamePlayMode", run.mode);
+			Assert.Equal(run.level, SavedChapter().Load().name);
+			Assert.Equal(run.level == "Cellar", Has(States_t.LEFT_WIN));
+		}
 	}
 }
