@@ -37,6 +37,9 @@ public class FocusHints : MonoBehaviour
                 {
                     if (h.scene_item == item && h.IsHintActive())
                     {
+                        if (m_particle != null) {
+                            m_particle.TurnOff();
+                        }
                         // Uses the level's particle so both hint types look alike.
                         m_particle = new ShowParticleHelper(h.gameObject, level.particle, 0, 2, 3, h.gameObject.transform.localPosition);
                         m_particle.Show(0, true);
