@@ -45,6 +45,8 @@ public class CameraControls : MonoBehaviour {
 	public void Enable()
 	{
 		bDisabled = false;
+		// A pointer lifted while disabled was never seen to go up.
+		numTracking = 0;
 		GameSave.SetChapterInt("camera_disabled", 0);
 	}
 

@@ -39,7 +39,7 @@ public class HintAndCameraTests
 		lh.particle = Host.Add<ParticleEmitter>("Sparkle", level).gameObject;
 		return lh;
 	}
-	// Where the hint particle is now (null when none is shown).
+	// Where the hint particle is now (null when none is shown); ShowParticleHelper puts it 1000 units left of its target.
 	static Vector3? Sparkle()
 	{
 		GameObject p = GameObject.Find("Sparkle(Clone)");
@@ -320,5 +320,166 @@ public class HintAndCameraTests
 			System.IO.Directory.Delete(Resources.Root, true);
 			Resources.Root = root;
 		}
+	}
+
+	static Camera Main { get { return ChapterScene.Controller.GameCamera; } }
+	static void Drag(int id, float x0, float y0, params float[] xy)
+	{
+		UIManager.instance.PointerDown(new Vector3(x0, y0, 0), id);
+		Engine.Frame();
+		for (int i = 0; i < xy.Length; i += 2) { UIManager.instance.PointerMove(new Vector3(xy[i], xy[i + 1], 0), id); Engine.Frame(); }
+		UIManager.instance.PointerUp(new Vector3(xy[xy.Length - 2], xy[xy.Length - 1], 0), id);
+		Engine.Frame();
+	}
+	// Two fingers 200 pixels apart at the centre of an 800 x 480 screen; the second moves to each x in turn.
+	static void Pinch(params float[] xs)
+	{
+		UIManager.instance.PointerDown(new Vector3(300, 240, 0), 0);
+		UIManager.instance.PointerDown(new Vector3(500, 240, 0), 1);
+		Engine.Frame();
+		foreach (float x in xs) { UIManager.instance.PointerMove(new Vector3(x, 240, 0), 1); Engine.Frame(); }
+		UIManager.instance.PointerUp(new Vector3(300, 240, 0), 0);
+		UIManager.instance.PointerUp(new Vector3(xs.Last(), 240, 0), 1);
+		Engine.Frame();
+	}
+	static void OnScreen(int width, int height, Action test)
+	{
+		int w = Screen.width, h = Screen.height;
+		Screen.width = width;
+		Screen.height = height;
+		try { test(); }
+		finally { Screen.width = w; Screen.height = h; }
+	}
+
+	[Fact]
+	public void J44_APinchZoomsInADragPansTheCameraUpToTheEdgeAndADisabledCameraDoesNotMove()
+	{
+		Host.Reset();
+		OnScreen(800, 480, () =>
+		{
+			new ChapterScene
+			{
+				Levels = { { "Hall", null } },
+				Core = () =>
+				{
+					ChapterScene.Spot<HotSpot>("Lock", null, -300, 200).ActionsOnClick.ZoomControl = ZoomState.Disable;
+					ChapterScene.Spot<HotSpot>("Unlock", null, 300, 200).ActionsOnClick.ZoomControl = ZoomState.Enable;
+					ChapterScene.Spot<HotSpot>("Home", null, 0, 100).ActionsOnClick.ZoomControl = ZoomState.Reset;
+				},
+			}.Load();
+			Assert.Equal(new[] { 255f, 355f, 255f }, new[] { Main.orthographicSize, ChapterScene.Controller.UICamera.orthographicSize, Main.GetComponent<CameraControls>().CamMaxOrtho });
+
+			Pinch(520);
+			Assert.Equal(255f / 1.1f, Main.orthographicSize, 3);
+			Pinch(600);
+			Assert.Equal(200f, Main.orthographicSize);
+			Vector3 zoomed = Main.transform.position;
+			Drag(0, 400, 240, 430, 240);
+			Assert.Equal(zoomed.x - 25, Main.transform.position.x, 3);
+			Drag(0, 400, 240, 700, 240, 780, 100);
+			Assert.Equal(new Vector3(-(255 - 200) * 800 / 480f * 0.8f, 55, -10), Main.transform.position);
+			Drag(0, 700, 100, 100, 400);
+			Assert.Equal(new Vector3((255 - 200) * 800 / 480f, -55, -10), Main.transform.position);
+			Tap("Home");
+			Assert.Equal(new Vector3(0, 0, -10), Main.transform.position);
+			Assert.Equal(255f, Main.orthographicSize);
+
+			Pinch(600);
+			Tap("Lock");
+			Assert.Equal(new Vector3(0, 0, -10), Main.transform.position);
+			Assert.Equal(255f, Main.orthographicSize);
+			Assert.Equal(1, PlayerPrefs.GetInt(Key("camera_disabled")));
+			Pinch(600);
+			Drag(0, 400, 240, 700, 240);
+			Assert.Equal(new Vector3(0, 0, -10), Main.transform.position);
+			Assert.Equal(255f, Main.orthographicSize);
+
+			Tap("Unlock");
+			Assert.Equal(0, PlayerPrefs.GetInt(Key("camera_disabled")));
+			Pinch(600);
+			Assert.Equal(200f, Main.orthographicSize);
+			Assert.Empty(Engine.Errors);
+		});
+	}
+
+	[Fact]
+	public void J44_AnItemDraggedOutOfTheInventoryLeavesTheZoomedViewAndOneFingerPansAgainAfterwards()
+	{
+		Host.Reset();
+		OnScreen(800, 480, () =>
+		{
+			new ChapterScene
+			{
+				Items = new[] { Inventory_Items_t.SCISSORS },
+				Levels = { { "Hall", null } },
+				Inv = () =>
+				{
+					HotSpot slot = GameObject.Find("Inventory/InvSlot1").AddComponent<HotSpot>();
+					slot.Type = POINTER_INFO.INPUT_EVENT.PRESS;
+					slot.ActionsOnClick.reflectTo = InventoryController.instance;
+					slot.ActionsOnClick.methodName = "BeginDragInv1";
+				},
+			}.Load();
+			InventoryController.instance.AddToInventory(Inventory_Items_t.SCISSORS, 1);
+			Engine.Seconds(2);
+			Pinch(600);
+			Vector3 zoomed = Main.transform.position, slot = UIManager.instance.ScreenPointOf(GameObject.Find("Inventory/InvSlot1"));
+			Drag(0, slot.x, slot.y, slot.x + 50, slot.y + 100, slot.x + 100, slot.y + 200);
+			Assert.Equal(zoomed, Main.transform.position);
+			Assert.Equal(200f, Main.orthographicSize);
+			Assert.Equal(0, PlayerPrefs.GetInt(Key("camera_disabled")));
+			Drag(0, 400, 240, 430, 240);
+			Assert.Equal(200f, Main.orthographicSize);
+			Assert.Equal(zoomed.x - 25, Main.transform.position.x, 3);
+			Assert.Empty(Engine.Errors);
+		});
+	}
+
+	[Fact]
+	public void J44_TheChapterTheTitleAndOtherScenesFitTheirCamerasToTheDeviceAndScreenShape()
+	{
+		var cases = new[]
+		{
+			new { w = 800, h = 480, ipad = false, game = 255f, ui = 355f, max = 255f, uiY = 0f, gameY = 0f, title = 164f, other = 384f },
+			new { w = 888, h = 480, ipad = false, game = 247f, ui = 326f, max = 247f, uiY = 60f, gameY = 0f, title = 150f, other = 384f },
+			new { w = 1280, h = 800, ipad = false, game = 384f, ui = 384f, max = 341.5f, uiY = 0f, gameY = 0f, title = 168f, other = 384f },
+			new { w = 480, h = 320, ipad = false, game = 384f, ui = 384f, max = 341.5f, uiY = 0f, gameY = 0f, title = 162f, other = 384f },
+			new { w = 1024, h = 768, ipad = true, game = 380f, ui = 380f, max = 380f, uiY = 0f, gameY = 1f, title = 384f, other = 380f },
+		};
+		try
+		{
+			foreach (var c in cases)
+			{
+				iPhoneSettings.generation = c.ipad ? iPhoneGeneration.iPad2Gen : iPhoneGeneration.Unknown;
+				OnScreen(c.w, c.h, () =>
+				{
+					Host.Reset();
+					new ChapterScene { Levels = { { "Hall", null } }, Core = () => ChapterScene.Controller.iPadOrthoSize = 380 }.Load();
+					Camera ui = ChapterScene.Controller.UICamera;
+					Assert.Equal(new[] { c.game, c.ui, c.max, c.uiY, c.gameY },
+						new[] { Main.orthographicSize, ui.orthographicSize, Main.GetComponent<CameraControls>().CamMaxOrtho, ui.transform.position.y, Main.transform.position.y });
+
+					Host.Reset();
+					PlayerPrefs.SetInt("AmazonFirstRun", 1);
+					SetPlatform other = null;
+					Engine.Build(() =>
+					{
+						Host.Add<Camera>("Main Camera").tag = "MainCamera";
+						Host.Add<GameSave>("GameSave");
+						TitleManager title = Host.Add<TitleManager>("TitleManager");
+						title.ContinueButton = ChapterScene.Showable("Continue", null, false);
+						title.UpsellScreen = ChapterScene.Showable("Upsell", null, false);
+						other = Host.Add<SetPlatform>("CutScene");
+						other.GameCamera = Host.Add<Camera>("CutSceneCamera");
+						other.UICamera = Host.Add<Camera>("CutSceneUI");
+						other.iPadOrthoSize = 380;
+					});
+					Engine.Frame();
+					Assert.Equal(new[] { c.title, c.other, c.other }, new[] { Camera.main.orthographicSize, other.GameCamera.orthographicSize, other.UICamera.orthographicSize });
+					Assert.Empty(Engine.Errors);
+				});
+			}
+		}
+		finally { iPhoneSettings.generation = iPhoneGeneration.Unknown; }
 	}
 }
