@@ -128,7 +128,7 @@ public class HiddenObjectTests
 		Assert.Equal(listed, Labels());
 		Assert.True(Struck(0) && Struck(1) && !Struck(2) && !Struck(3) && !Struck(4));
 		Assert.False(Collides(ItemOf(listed[0])) || ItemOf(listed[1]).renderer.enabled);
-		Camera.main.orthographicSize = 200;
+		Camera.main.orthographicSize = 300;
 		Find(listed[2]);
 		Find(listed[3]);
 		Assert.False(ChapterScene.Data.HasState(States_t.LEFT_WIN));
