@@ -685,6 +685,7 @@ public class InventoryController : MonoBehaviour {
 			returnTo.y = posInInv.y ;
 			itm.Swatch.transform.position = returnTo ;
 			itm.Count = itm.Count - numToRemove ;
+			ChapterData.instance.NotifyInventoryChanged( itm.ID ) ;
 		}
 		else
 		{

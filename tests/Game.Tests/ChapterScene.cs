@@ -138,7 +138,7 @@ class ChapterScene
 		{
 			InventoryItem item = Ui<InventoryItem>(id.ToString(), items.transform);
 			item.Item = id;
-			item.gameObject.AddComponent<MeshRenderer>().enabled = false;
+			item.gameObject.AddComponent<MeshRenderer>();
 		}
 		if (Inv != null) Inv();
 	}
