@@ -501,7 +501,7 @@ public class InventoryController : MonoBehaviour {
 	{
 		// Advances one slot past the current window when items remain to the right of the last
 		// visible slot.
-		if ( LastSlotIdx <= m_inventory.Count )
+		if ( LastSlotIdx < m_inventory.Count - 1 )
 		{
 			ScrollMakeVisible( LastSlotIdx +1 );
 		}

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J13 (pick up), J14 (use an item on the scene by dragging) in a chapter scene.
+// J13 (pick up), J14 (use an item on the scene by dragging), J15 (the inventory bar) in a chapter scene.
 public class InventoryTests
 {
 	const Inventory_Items_t Key = Inventory_Items_t.DRAWER_KEY, Scissors = Inventory_Items_t.SCISSORS, Gem = Inventory_Items_t.GEM, Food = Inventory_Items_t.GOPHER_FOOD;
@@ -415,6 +415,126 @@ public class InventoryTests
 		Assert.Equal(new[] { Scissors }, Held());
 		Assert.Null(GameObject.Find("Bowl"));
 		Assert.Equal(0, PlayerPrefs.GetInt(Save("BowlSH"), -1));
+		Assert.Empty(Engine.Errors);
+	}
+
+	static readonly Inventory_Items_t[] Seven = { Key, Scissors, Food, Gem, Inventory_Items_t.KEY, Inventory_Items_t.STEAK, Inventory_Items_t.MATCHES };
+
+	// A button of the Inventory scene calling one of the controller's methods.
+	static HotSpot BarButton(string name, float x, string method)
+	{
+		HotSpot b = ChapterScene.Spot<HotSpot>(name, GameObject.Find("/Inventory").transform, x, 0, 40, 40);
+		b.gameObject.layer = ChapterScene.UILayer;
+		b.ActionsOnClick.reflectTo = GameObject.Find("InventoryController").GetComponent<InventoryController>();
+		b.ActionsOnClick.methodName = method;
+		return b;
+	}
+
+	[Fact]
+	public void J15_TheArrowsScrollSevenItemsThroughSixSlotsAndTheSeventhCanBeUsed()
+	{
+		Host.Reset();
+		new ChapterScene
+		{
+			Items = Seven,
+			Inv = () =>
+			{
+				Start(Key, 1, Seven)();
+				BarButton("Left", -330, "ScrollLeft");
+				BarButton("Right", 330, "ScrollRight");
+			},
+			Levels = { { "Hall", hall => Wants("Grill", hall, 0, 100, 1000, Inventory_Items_t.MATCHES) } },
+		}.Load();
+		Assert.Equal(new[] { false, true, true, true, true, true, true }, Shown());
+		Host.Tap(GameObject.Find("Left"));
+		Host.Tap(GameObject.Find("Left"));
+		Assert.Equal(new[] { true, true, true, true, true, true, false }, Shown());
+		Assert.Equal(SlotAt(1), Bar.Inventory[0].Swatch.transform.position);
+		Host.Tap(GameObject.Find("Right"));
+		Host.Tap(GameObject.Find("Right"));
+		Assert.Equal(new[] { false, true, true, true, true, true, true }, Shown());
+		Assert.Equal(SlotAt(6), Bar.Inventory[6].Swatch.transform.position);
+
+		DragSlot(6, "Grill");
+		Engine.Seconds(1f);
+		Assert.Equal(Seven.Take(6).ToArray(), Held());
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void J15_TheBarSlidesOpenAndShutAQuickHideSnapsItADragTucksItAwayAndOnOldIPadsItStays()
+	{
+		Host.Reset();
+		new ChapterScene { Items = new[] { Key }, Inv = Start(Key, 1, Key), Levels = { { "Hall", null } } }.Load();
+		Transform bar = GameObject.Find("/Inventory").transform;
+		Vector3 shut = bar.position, open = shut + Bar.InventoryDelta;
+		Action slide = () => Engine.Seconds(0.5f);
+
+		Bar.HideInventory();
+		slide();
+		Assert.Equal(shut, bar.position);
+		Bar.ShowHideInventory();
+		Engine.Frame();
+		Bar.ShowHideInventory();
+		slide();
+		Assert.Equal(open, bar.position);
+		Bar.HideInventory();
+		slide();
+		Assert.Equal(shut, bar.position);
+
+		Bar.ShowHideInventory();
+		slide();
+		Bar.QuickHideInventory();
+		Assert.Equal(shut, bar.position);
+		Bar.ShowHideInventory();
+		slide();
+		Assert.Equal(open, bar.position);
+
+		Bar.AutoShowHide = true;
+		DragSlot(1, "Hall");
+		slide();
+		Assert.Equal(shut, bar.position);
+		Assert.Equal(SlotAt(1), Bar.Inventory[0].Swatch.transform.position);
+
+		iPhoneSettings.generation = iPhoneGeneration.iPad2Gen;
+		try
+		{
+			Bar.ShowHideInventory();
+			slide();
+			Assert.Equal(shut, bar.position);
+		}
+		finally { iPhoneSettings.generation = iPhoneGeneration.Unknown; }
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void J15_TheTextAndMapBarsTakeTurnsEscapeOpensTheGameMenuAndTheTitleButtonLeavesTheChapter()
+	{
+		Host.Reset();
+		new ChapterScene
+		{
+			Core = () => GameObject.Find("_SceneController").GetComponent<SceneController>().MapBar = ChapterScene.Showable("MapBar", null, false),
+			Levels = { { "Hall", null } },
+		}.Load();
+		ShowHide text = Bar.TextBar, map = GameObject.Find("MapBar").GetComponent<ShowHide>();
+		Func<bool[]> bars = () => new[] { text.Visible, map.Visible };
+		Bar.ShowTextBar();
+		Assert.Equal(new[] { true, false }, bars());
+		Bar.ShowMapBar();
+		Assert.Equal(new[] { false, true }, bars());
+		Bar.ShowPack();
+		Assert.Equal(new[] { false, false }, bars());
+
+		Input.SetKey("escape", true);
+		Engine.Frame();
+		Input.SetKey("escape", false);
+		Assert.True(Bar.GameMenu.Visible);
+
+		EtceteraAndroid.Calls.Clear();
+		Bar.LoadTitleScreen();
+		Engine.Frame();
+		Assert.Equal("Main_Menu", Engine.LevelRequests.Last());
+		Assert.Equal(new[] { "showProgressDialog:Loading Main Menu|" }, EtceteraAndroid.Calls);
 		Assert.Empty(Engine.Errors);
 	}
 }
