@@ -501,7 +501,7 @@ public class InventoryController : MonoBehaviour {
 	{
 		// Advances one slot past the current window when items remain to the right of the last
 		// visible slot.
-		if ( LastSlotIdx <= m_inventory.Count )
+		if ( LastSlotIdx < m_inventory.Count - 1 )
 		{
 			ScrollMakeVisible( LastSlotIdx +1 );
 		}
@@ -685,6 +685,7 @@ public class InventoryController : MonoBehaviour {
 			returnTo.y = posInInv.y ;
 			itm.Swatch.transform.position = returnTo ;
 			itm.Count = itm.Count - numToRemove ;
+			ChapterData.instance.NotifyInventoryChanged( itm.ID ) ;
 		}
 		else
 		{
