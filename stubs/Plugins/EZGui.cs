@@ -140,6 +140,8 @@ public class UIManager : MonoBehaviour
 		hit = new RaycastHit();
 		Camera[] cams = Cameras();
 		cam = cams.Length > 0 ? cams[0] : null;
+		// A finger is on the screen: an object moved off screen (a hidden ShowHide) is not hit.
+		if (screenPos.x < 0 || screenPos.y < 0 || screenPos.x > Screen.width || screenPos.y > Screen.height) return false;
 		BoxCollider[] boxes = FindObjectsOfType(typeof(BoxCollider)).Cast<BoxCollider>().ToArray();
 		foreach (Camera c in cams)
 		{
@@ -200,6 +202,8 @@ public class SpriteBase : MonoBehaviour
 {
 	public delegate void AnimCompleteDelegate(SpriteBase sprite);
 	public int defaultAnim;
+	// Host: the animation indices played, in order.
+	public readonly List<int> Played = new List<int>();
 	AnimCompleteDelegate animComplete;
 	bool animating;
 	float animEnd;
@@ -209,6 +213,7 @@ public class SpriteBase : MonoBehaviour
 	public void PlayAnim(int index)
 	{
 		animating = true;
+		Played.Add(index);
 		animEnd = Time.time + AnimLength(index);
 	}
 
@@ -330,6 +335,9 @@ public class UISlider : MonoBehaviour, IUIObject
 		get { return value; }
 		set { this.value = System.Math.Max(0f, System.Math.Min(1f, value)); }
 	}
+
+	// The slider starts at its default value.
+	void Start() { Value = defaultValue; }
 
 	GameObject IUIObject.gameObject { get { return gameObject; } }
 	Transform IUIObject.transform { get { return transform; } }
