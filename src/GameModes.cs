@@ -192,7 +192,6 @@ public class GameModes : MonoBehaviour {
 		//This is used to add or subtract time in timed mode. Handy helper for the Testing phase. addToTime and subFromTime are public; switch in inspector for objects host.
 		//Not, that this way you can only add or take away when you are watching the clock and not in an animation/loop (like in Hints/shortcuts.
 		if(addToTime != 0){
-			addToTime = 0;
 			return retVal + addToTime;
 		} else if(subFromTime != 0) {
 			return retVal - subFromTime;

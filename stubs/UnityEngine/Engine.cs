@@ -99,8 +99,7 @@ namespace UnityEngine
 				if (!load.Value)
 					foreach (GameObject go in objects.ToArray())
 						if (go.transform.parent == null && !go.keepOnLoad) DestroyNow(go);
-				Application.loadedLevelName = load.Key;
-				Application.loadedLevel = LevelIndex(load.Key);
+				if (!load.Value) { Application.loadedLevelName = load.Key; Application.loadedLevel = LevelIndex(load.Key); } // additive loads keep it
 				Build(build);
 			}
 		}
