@@ -119,7 +119,7 @@ public class	HiddenObjectGame : MonoBehaviour {
         hintBox = GameObject.Find("HintBox");
 		if(SceneController.instance.Multiplayer)
 		{
-			MPTime		= PlayerPrefs.GetInt("MPTime");
+			MPTime		= PlayerPrefs.GetInt("MPTimer");
 			StartTime	= Time.time;
 		}
 	}
@@ -524,18 +524,16 @@ public class	HiddenObjectGame : MonoBehaviour {
 		}
 		else if(Player1Score > Player2Score)
 		{
-			// Each branch writes the same mesh twice, so only the second assignment of each pair
-			// has any effect.
 			InventoryController.instance.BackgroundMeshes[0].renderer.sharedMaterial.mainTexture		= InventoryController.instance.Backgrounds[1];
-			InventoryController.instance.ResultsMeshes[1].renderer.sharedMaterial.mainTexture			= InventoryController.instance.Results[4];
-			InventoryController.instance.BackgroundMeshes[0].renderer.sharedMaterial.mainTexture			= InventoryController.instance.Backgrounds[0];
+			InventoryController.instance.ResultsMeshes[0].renderer.sharedMaterial.mainTexture			= InventoryController.instance.Results[4];
+			InventoryController.instance.BackgroundMeshes[1].renderer.sharedMaterial.mainTexture			= InventoryController.instance.Backgrounds[0];
 			InventoryController.instance.ResultsMeshes[1].renderer.sharedMaterial.mainTexture			= InventoryController.instance.Results[3];
 		}
 		else
 		{
 			InventoryController.instance.BackgroundMeshes[0].renderer.sharedMaterial.mainTexture		= InventoryController.instance.Backgrounds[0];
-			InventoryController.instance.ResultsMeshes[1].renderer.sharedMaterial.mainTexture			= InventoryController.instance.Results[2];
-			InventoryController.instance.BackgroundMeshes[0].renderer.sharedMaterial.mainTexture		= InventoryController.instance.Backgrounds[1];
+			InventoryController.instance.ResultsMeshes[0].renderer.sharedMaterial.mainTexture			= InventoryController.instance.Results[2];
+			InventoryController.instance.BackgroundMeshes[1].renderer.sharedMaterial.mainTexture		= InventoryController.instance.Backgrounds[1];
 			InventoryController.instance.ResultsMeshes[1].renderer.sharedMaterial.mainTexture			= InventoryController.instance.Results[5];
 		}
 		InventoryController.instance.MPResults.Show(true,true);

@@ -50,6 +50,7 @@ class ChapterScene
 	{
 		Engine.RegisterLevel(Name, BuildChapter);
 		Engine.RegisterLevel("Inventory", BuildInventory);
+		Engine.RegisterLevel("MPInv", BuildInventory); // the two-player chapter's (SceneController.Multiplayer)
 		foreach (var level in Levels)
 		{
 			var l = level;
