@@ -253,41 +253,37 @@ public class SpriteText : MonoBehaviour
 	public void SetFont(TextAsset newFont, Material fontMaterial) { font = newFont; this.fontMaterial = fontMaterial; }
 }
 
-public class UIListItemContainer : MonoBehaviour, IUIContainer
+// What the kit's controls share: the IUIObject members, input delegates run on every event.
+public class UIControl : MonoBehaviour, IUIObject
 {
 	readonly List<EZInputDelegate> inputDelegates = new List<EZInputDelegate>();
+	protected EZValueChangedDelegate valueChanged;
 
 	GameObject IUIObject.gameObject { get { return gameObject; } }
 	Transform IUIObject.transform { get { return transform; } }
 	public bool controlIsEnabled { get; set; } = true;
 	public bool DetargetOnDisable { get; set; }
 	public IUIContainer Container { get; set; }
-	public bool RequestContainership(IUIContainer cont) { return false; }
+	public virtual bool RequestContainership(IUIContainer cont) { return false; }
 	public bool GotFocus() { return false; }
-	public void OnInput(POINTER_INFO ptr) { foreach (var d in inputDelegates.ToArray()) d(ref ptr); }
+	public virtual void OnInput(POINTER_INFO ptr) { foreach (var d in inputDelegates.ToArray()) d(ref ptr); }
 	public void SetInputDelegate(EZInputDelegate del) { inputDelegates.Clear(); inputDelegates.Add(del); }
 	public void AddInputDelegate(EZInputDelegate del) { inputDelegates.Add(del); }
 	public void RemoveInputDelegate(EZInputDelegate del) { inputDelegates.Remove(del); }
-	public void SetValueChangedDelegate(EZValueChangedDelegate del) { }
-	public void AddValueChangedDelegate(EZValueChangedDelegate del) { }
-	public void RemoveValueChangedDelegate(EZValueChangedDelegate del) { }
+	public void SetValueChangedDelegate(EZValueChangedDelegate del) { valueChanged = del; }
+	public void AddValueChangedDelegate(EZValueChangedDelegate del) { valueChanged += del; }
+	public void RemoveValueChangedDelegate(EZValueChangedDelegate del) { valueChanged -= del; }
 }
 
-public class UIListItem : MonoBehaviour, IUIListObject
+public class UIListItemContainer : UIControl, IUIContainer { }
+
+public class UIListItem : UIControl, IUIListObject
 {
-	readonly List<EZInputDelegate> inputDelegates = new List<EZInputDelegate>();
+	public override bool RequestContainership(IUIContainer cont) { Container = cont; return true; }
 
-	GameObject IUIObject.gameObject { get { return gameObject; } }
-	Transform IUIObject.transform { get { return transform; } }
-	public bool controlIsEnabled { get; set; } = true;
-	public bool DetargetOnDisable { get; set; }
-	public IUIContainer Container { get; set; }
-	public bool RequestContainership(IUIContainer cont) { Container = cont; return true; }
-	public bool GotFocus() { return false; }
-
-	public void OnInput(POINTER_INFO ptr)
+	public override void OnInput(POINTER_INFO ptr)
 	{
-		foreach (var d in inputDelegates.ToArray()) d(ref ptr);
+		base.OnInput(ptr);
 		if (ptr.evt != POINTER_INFO.INPUT_EVENT.TAP || !controlIsEnabled) return;
 		for (Transform t = transform.parent; t != null; t = t.parent)
 		{
@@ -295,13 +291,6 @@ public class UIListItem : MonoBehaviour, IUIListObject
 			if (list != null) { list.ItemSelected(this); return; }
 		}
 	}
-
-	public void SetInputDelegate(EZInputDelegate del) { inputDelegates.Clear(); inputDelegates.Add(del); }
-	public void AddInputDelegate(EZInputDelegate del) { inputDelegates.Add(del); }
-	public void RemoveInputDelegate(EZInputDelegate del) { inputDelegates.Remove(del); }
-	public void SetValueChangedDelegate(EZValueChangedDelegate del) { }
-	public void AddValueChangedDelegate(EZValueChangedDelegate del) { }
-	public void RemoveValueChangedDelegate(EZValueChangedDelegate del) { }
 }
 
 public class UIScrollList : MonoBehaviour
@@ -322,13 +311,11 @@ public class UIScrollList : MonoBehaviour
 	}
 }
 
-public class UISlider : MonoBehaviour, IUIObject
+public class UISlider : UIControl
 {
 	public float defaultValue;
 	public float width = 200f;
 	float value;
-	readonly List<EZInputDelegate> inputDelegates = new List<EZInputDelegate>();
-	EZValueChangedDelegate valueChanged;
 
 	public float Value
 	{
@@ -339,30 +326,15 @@ public class UISlider : MonoBehaviour, IUIObject
 	// The slider starts at its default value.
 	void Start() { Value = defaultValue; }
 
-	GameObject IUIObject.gameObject { get { return gameObject; } }
-	Transform IUIObject.transform { get { return transform; } }
-	public bool controlIsEnabled { get; set; } = true;
-	public bool DetargetOnDisable { get; set; }
-	public IUIContainer Container { get; set; }
-	public bool RequestContainership(IUIContainer cont) { return false; }
-	public bool GotFocus() { return false; }
-
-	public void OnInput(POINTER_INFO ptr)
+	public override void OnInput(POINTER_INFO ptr)
 	{
 		if (ptr.evt == POINTER_INFO.INPUT_EVENT.DRAG && controlIsEnabled && width > 0f)
 		{
 			Value += ptr.inputDelta.x / width;
 			if (valueChanged != null) valueChanged(this);
 		}
-		foreach (var d in inputDelegates.ToArray()) d(ref ptr);
+		base.OnInput(ptr);
 	}
-
-	public void SetInputDelegate(EZInputDelegate del) { inputDelegates.Clear(); inputDelegates.Add(del); }
-	public void AddInputDelegate(EZInputDelegate del) { inputDelegates.Add(del); }
-	public void RemoveInputDelegate(EZInputDelegate del) { inputDelegates.Remove(del); }
-	public void SetValueChangedDelegate(EZValueChangedDelegate del) { valueChanged = del; }
-	public void AddValueChangedDelegate(EZValueChangedDelegate del) { valueChanged += del; }
-	public void RemoveValueChangedDelegate(EZValueChangedDelegate del) { valueChanged -= del; }
 }
 
 public class UIProgressBar : MonoBehaviour
