@@ -118,4 +118,144 @@ public class MiniGameTests
 		Assert.True(GameObject.Find("Chest").GetComponent<DragonChest>().WinGame_HasWon);
 		Assert.False(MiniGameScene.SkipShown);
 	}
+
+	static float Turned(string rotator) { return GameObject.Find(rotator).transform.localEulerAngles.z; }
+	static bool TileAt(float x, float y) { return UnityEngine.Object.FindObjectsOfType(typeof(DragonChestTile)).Any(t => ((DragonChestTile)t).transform.position == new Vector3(x, y, 0)); }
+
+	[Fact]
+	public void J24_TheArrowsShiftRowsAndColumnsWithWrapAndEachPatternMatchedTurnsALockTillTheChestOpens()
+	{
+		Host.Reset();
+		var scene = new MiniGameScene { Game = Chest };
+		scene.Load();
+		DragonChest chest = GameObject.Find("Chest").GetComponent<DragonChest>();
+		Assert.True(TileAt(-280, 140) && !TileAt(0, 140));
+		Tap("L0");
+		Assert.True(TileAt(0, 140) && !TileAt(-160, 140));
+		Tap("B7");
+		Assert.True(TileAt(0, 140) && TileAt(0, 100) && !TileAt(0, -20));
+		TapAll("T7 R0");
+		Engine.Seconds(1);
+		Assert.Equal(0f, Turned("Lock1"));
+
+		TapAll("R1 R2 R2 R3 R3 R3 L5 L6 L6 L7 L7 L7");
+		Engine.Seconds(0.6f);
+		Assert.Equal(90f, Turned("Lock1"), 3);
+		Assert.True(TileAt(-280, 140) && TileAt(80, -20));
+		TapAll("L4 B1 B2 B2 B3 L5 B3 L6 B3 R7 B0");
+		Engine.Seconds(0.6f);
+		Assert.Equal(90f, Turned("Lock2"), 3);
+		Assert.False(MiniGameScene.Won(chest));
+		TapAll("L4 L5 L6 L6 L7 R0 R1 R2 R3 R3 T5 T5 T6 T6 T6 R0 R0 L3 B5 L6 T1");
+		Assert.False(MiniGameScene.Won(chest));
+		Engine.Seconds(0.6f);
+		Assert.Equal(90f, Turned("Lock3"), 3);
+		Assert.True(MiniGameScene.Won(chest) && Has(States_t.BOTH_WIN));
+		Assert.False(MiniGameScene.SkipShown || GameObject.Find("GameOwner").GetComponent<ShowHide>().Visible);
+		Assert.Empty(Engine.Errors);
+
+		scene.Reload();
+		Assert.True(GameObject.Find("Chest").GetComponent<DragonChest>().WinGame_HasWon);
+		Assert.False(GameObject.Find("GameOwner").GetComponent<ShowHide>().Visible);
+	}
+
+	// Kings and queens: the 17 squares of a cross (rows 0, 1, 3, 4 at columns 1-3, all of row 2) named "C<row><column>",
+	// 100 apart from (-200, 200); kings start above, queens below. The move counter shows 0, 0, 2; the "GameOver" sign
+	// slides in from y 1000. "Machine" opens the game when LEFT_WIN is held, else the "SlidePuzzle".
+	static void Coins(Transform owner)
+	{
+		CoinPuzzleGame game = ChapterScene.Add<CoinPuzzleGame>("Coins", owner);
+		game.King = Piece("King");
+		game.Queen = Piece("Queen");
+		game.ParentForPieces = new GameObject("Pieces");
+		game.ParentForPieces.transform.parent = owner;
+		game.PuzzlePieces = new CoinPuzzlePiece[17];
+		int n = 0;
+		for (int r = 0; r < 5; r++)
+			for (int c = 0; c < 5; c++)
+			{
+				if (r != 2 && (c < 1 || c > 3)) continue;
+				CoinPuzzlePiece pc = game.PuzzlePieces[n++] = ChapterScene.Spot<CoinPuzzlePiece>("C" + r + c, owner, -200 + 100 * c, 200 - 100 * r, 80, 80);
+				pc.Pos.row = r;
+				pc.Pos.column = c;
+				pc.State = r < 2 || (r == 2 && c < 2) ? CoinPuzzlePieceState.king : r > 2 || c > 2 ? CoinPuzzlePieceState.queen : CoinPuzzlePieceState.empty;
+			}
+		GameObject[] digits = Enumerable.Range(0, 10).Select(i => Piece("Digit" + i)).ToArray();
+		game.HundredsCounter = Counter("Hundreds", owner, 300, digits, 0);
+		game.TensCounter = Counter("Tens", owner, 340, digits, 0);
+		game.OnesCounter = Counter("Ones", owner, 380, digits, 2);
+		game.GameOver = ChapterScene.Add<Mover>("GameOver", owner, 0, 1000);
+		game.GameOver.Toggle = true;
+		game.positiveMoveSound = new AudioClip("slide");
+		game.negativeMoveSound = new AudioClip("buzz");
+		OnWin(game.ActionOnWin, owner);
+	}
+	static GameObject Piece(string name) { GameObject go = ChapterScene.Add<MeshRenderer>(name, null, 5000, 0).gameObject; return go; }
+	static CoinPuzzleCounter Counter(string name, Transform owner, float x, GameObject[] digits, int shows)
+	{
+		CoinPuzzleCounter counter = ChapterScene.Add<CoinPuzzleCounter>(name, owner, x, 300);
+		counter._0to9 = (GameObject[])digits.Clone();
+		counter.val = shows;
+		return counter;
+	}
+	static void Machine(Transform room)
+	{
+		CoinMachineStates machine = ChapterScene.Spot<HotSpot>("Machine", room, 400, -300).gameObject.AddComponent<CoinMachineStates>();
+		machine.SecondGameState = States_t.LEFT_WIN;
+		machine.Minigames = new[] { ChapterScene.Showable("SlidePuzzle", room, false), GameObject.Find("GameOwner").GetComponent<ShowHide>() };
+		machine.GetComponent<HotSpot>().ActionsOnClick.reflectTo = machine;
+		machine.GetComponent<HotSpot>().ActionsOnClick.methodName = "CheckCondition";
+	}
+	// What the player sees: the rows of the board ('K', 'Q', '.' for a free square, ' ' off the board) and the counter.
+	static string Board()
+	{
+		var at = GameObject.Find("Pieces").transform.Cast<Transform>().ToDictionary(t => t.position, t => t.name[0]);
+		return string.Join("/", Enumerable.Range(0, 5).Select(r => new string(Enumerable.Range(0, 5).Select(c =>
+			GameObject.Find("C" + r + c) == null ? ' ' : at.ContainsKey(new Vector3(-200 + 100 * c, 200 - 100 * r, 0)) ? at[new Vector3(-200 + 100 * c, 200 - 100 * r, 0)] : '.').ToArray())).ToArray());
+	}
+	static string Moves() { return string.Concat(new[] { "Hundreds", "Tens", "Ones" }.Select(n => GameObject.Find(n).transform.Cast<Transform>().First(d => d.position == d.parent.position).name.Substring(5, 1)).ToArray()); }
+	const string Kings = " KKK / KKK /KK.QQ/ QQQ / QQQ ";
+
+	[Fact]
+	public void J23_APieceSlidesOrJumpsAnOppositeOneTheBoardResetsWhenTheMovesRunOutAndSwappedSidesWin()
+	{
+		Host.Reset();
+		var scene = new MiniGameScene { Shown = false, Game = Coins, Room = Machine };
+		scene.Load();
+		CoinPuzzleGame game = GameObject.Find("Coins").GetComponent<CoinPuzzleGame>();
+		AudioSource sfx = ChapterScene.Controller.sfxAudioSource;
+		Tap("Machine");
+		Assert.True(GameObject.Find("SlidePuzzle").GetComponent<ShowHide>().Visible && !MiniGameScene.SkipShown);
+		ChapterScene.Data.AddState(States_t.LEFT_WIN);
+		Tap("Machine");
+		Assert.True(GameObject.Find("GameOwner").GetComponent<ShowHide>().Visible && MiniGameScene.SkipShown);
+		Assert.Equal(Kings, Board());
+
+		TapAll("C01 C20");
+		Assert.Equal(Kings, Board());
+		Assert.Equal("002", Moves());
+		Assert.Equal(new[] { "buzz", "buzz" }, sfx.Played.Select(c => c.name));
+		TapAll("C21 C23");
+		Assert.Equal(" KKK / KKK /KQK.Q/ QQQ / QQQ ", Board());
+		Assert.Equal("000", Moves());
+		Assert.Equal(new Vector3(0, 0, 0), GameObject.Find("GameOver").transform.position);
+		Engine.Seconds(3.1f);
+		Assert.Equal(Kings, Board());
+		Assert.Equal("101", Moves());
+		Assert.Equal(new Vector3(0, 1000, 0), GameObject.Find("GameOver").transform.position);
+
+		TapAll("C12 C32 C42 C22 C02 C12 C32 C22 C21 C11 C31 C41 C21 C01 C11 C31 C21 C23 C13 C33 C43 C23 C03 C13 C33 C23 C24 C22 C20 C21 C23");
+		Assert.False(MiniGameScene.Won(game));
+		Tap("C22");
+		Assert.Equal(" QQQ / QQQ /QQ.KK/ KKK / KKK ", Board());
+		Assert.Equal("069", Moves());
+		Assert.True(MiniGameScene.Won(game) && Has(States_t.BOTH_WIN));
+		Assert.False(MiniGameScene.SkipShown || GameObject.Find("GameOwner").GetComponent<ShowHide>().Visible);
+		Assert.Empty(Engine.Errors);
+
+		scene.Reload();
+		Assert.True(GameObject.Find("Coins").GetComponent<CoinPuzzleGame>().WinGame_HasWon);
+		Tap("Machine");
+		Assert.True(GameObject.Find("GameOwner").GetComponent<ShowHide>().Visible && !MiniGameScene.SkipShown);
+	}
 }
