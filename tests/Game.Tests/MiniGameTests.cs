@@ -258,4 +258,115 @@ public class MiniGameTests
 		Tap("Machine");
 		Assert.True(GameObject.Find("GameOwner").GetComponent<ShowHide>().Visible && !MiniGameScene.SkipShown);
 	}
+
+	// Inventory slots as the inventory scene wires them: a press on InvSlotN starts dragging the Nth item.
+	static void Slots()
+	{
+		for (int i = 1; i <= 6; i++)
+		{
+			HotSpot slot = GameObject.Find("Inventory/InvSlot" + i).AddComponent<HotSpot>();
+			slot.Type = POINTER_INFO.INPUT_EVENT.PRESS;
+			slot.ActionsOnClick.reflectTo = GameObject.Find("InventoryController").GetComponent<InventoryController>();
+			slot.ActionsOnClick.methodName = "BeginDragInv" + i;
+		}
+	}
+	// Press the item's slot, drag and let go where the item (drawn above the finger) is over the target.
+	static void Drop(Inventory_Items_t item, string target)
+	{
+		InventoryController inv = InventoryController.instance;
+		Vector3 from = UIManager.instance.ScreenPointOf(GameObject.Find("Inventory/InvSlot" + (inv.Inventory.FindIndex(i => i.ID == item) + 1)));
+		Vector3 to = UIManager.instance.ScreenPointOf(GameObject.Find(target)) - new Vector3(0, inv.GetXOffset(), 0);
+		UIManager.instance.PointerDown(from);
+		Engine.Frame();
+		for (int i = 1; i <= 4; i++) { UIManager.instance.PointerMove(Vector3.Lerp(from, to, i / 4f)); Engine.Frame(); }
+		UIManager.instance.PointerUp(to);
+		Engine.Seconds(1.5f);
+	}
+
+	const Inventory_Items_t Accordion = Inventory_Items_t.CH5_SNAKECHARMER_ACCORDION, Melodica = Inventory_Items_t.CH5_SNAKECHARMER_PURPLETHING,
+		Flute = Inventory_Items_t.CH5_SNAKECHARMER_FLUTE, Drum = Inventory_Items_t.CH5_SNAKECHARMER_DRUM;
+	static readonly string[] Snakes = { "Oswald", "Fabiano", "Ringo" };
+
+	// The snake charmer: snakes 200 apart from x -200 with 7 places each, 40 apart up from y -100; under each a
+	// "Button1..3" that holds any instrument dropped on it and plays it when tapped; "Basket" gives the instruments.
+	static void Charmer(Transform owner)
+	{
+		Chapter_05_MiniGame game = ChapterScene.Add<Chapter_05_MiniGame>("Charmer", owner);
+		game.itemGive = new[] { Accordion, Melodica, Flute, Drum };
+		Inventory_Items_t[] right = { Accordion, Melodica, Flute };
+		string[] instruments = { "accordion", "melodica", "flute" };
+		for (int s = 0; s < 3; s++)
+		{
+			float x = -200 + 200 * s;
+			GameObject snake = ChapterScene.Add<MeshRenderer>(Snakes[s], owner, x, -100).gameObject;
+			GameObject[] places = Enumerable.Range(0, 7).Select(k => Marker(Snakes[s] + k, owner, x, -100 + 40 * k)).ToArray();
+			AudioClip[] notes = Enumerable.Range(0, 6).Select(k => new AudioClip(instruments[s] + k)).ToArray();
+			if (s == 0) { game.Oswald = snake; game.OswaldLocations = places; game.AccordionSounds = notes; }
+			if (s == 1) { game.Fabiano = snake; game.FabianoLocations = places; game.MelodicaSounds = notes; }
+			if (s == 2) { game.Ringo = snake; game.RingoLocations = places; game.PanfluteSounds = notes; }
+
+			SceneInventoryHotSpot button = ChapterScene.Spot<SceneInventoryHotSpot>("Button" + (s + 1), owner, x, -200, 80, 80);
+			button.siType = SceneInventoryHotSpot.TYPE.Tap;
+			button.Inventory = game.itemGive.Select(item => { var a = Engine.Serialized<AcceptInventoryData>(); a.Item = item; return a; }).ToArray();
+			MusicGameButton music = button.gameObject.AddComponent<MusicGameButton>();
+			music.ButtonIndex = s + 1;
+			music.GameManager = game;
+			music.CorrectItem = right[s];
+			button.ActionsOnClick.reflectTo = music;
+			button.ActionsOnClick.methodName = "CastToManager";
+		}
+		game.WinSound = new AudioClip("win");
+		OnWin(game.ActionOnWin, owner);
+	}
+	static int Height(string snake) { return (int)Math.Round(GameObject.Find(snake).transform.position.y); }
+
+	[Fact]
+	public void J22_EachSnakeRisesToTheRightInstrumentAndFiveFourSixStartTheDanceAndTheWin()
+	{
+		Host.Reset();
+		var scene = new MiniGameScene { Game = Charmer };
+		scene.Chapter.Items = new[] { Accordion, Melodica, Flute, Drum };
+		scene.Chapter.Inv = Slots;
+		scene.Room = room =>
+		{
+			HotSpot basket = ChapterScene.Spot<HotSpot>("Basket", room, 400, -200);
+			basket.ActionsOnClick.reflectTo = GameObject.Find("Charmer").GetComponent<Chapter_05_MiniGame>();
+			basket.ActionsOnClick.methodName = "processGive";
+		};
+		scene.Load();
+		Chapter_05_MiniGame game = GameObject.Find("Charmer").GetComponent<Chapter_05_MiniGame>();
+		AudioSource sfx = ChapterScene.Controller.sfxAudioSource;
+		Tap("Basket");
+		Assert.Equal(new[] { Accordion, Melodica, Flute, Drum }, InventoryController.instance.Inventory.Select(i => i.ID).ToArray());
+
+		Drop(Drum, "Button1");
+		Assert.Equal(Drum, GameObject.Find("Button1").GetComponentInChildren<InventoryItem>().Item);
+		Tap("Button1");
+		Engine.Seconds(0.5f);
+		Assert.Equal(-100, Height("Oswald"));
+		Assert.Empty(sfx.Played);
+		Drop(Accordion, "Button1");
+		Assert.True(InventoryController.instance.HasInventoryItem(Drum) && !InventoryController.instance.HasInventoryItem(Accordion));
+		TapAll("Button1 Button1 Button1 Button1 Button1");
+		Drop(Melodica, "Button2");
+		TapAll("Button2 Button2 Button2 Button2");
+		Drop(Flute, "Button3");
+		TapAll("Button3 Button3 Button3 Button3 Button3");
+		Engine.Seconds(0.5f);
+		Assert.Equal(new[] { 100, 60, 100 }, Snakes.Select(Height).ToArray());
+		Assert.False(MiniGameScene.Won(game));
+		Tap("Button3");
+		Engine.Seconds(4.5f);
+		Assert.False(MiniGameScene.Won(game));
+		Engine.Seconds(0.6f);
+		Assert.True(MiniGameScene.Won(game) && Has(States_t.BOTH_WIN));
+		Assert.Equal("accordion0 accordion1 accordion2 accordion3 accordion4 melodica0 melodica1 melodica2 melodica3 flute0 flute1 flute2 flute3 flute4 flute5",
+			string.Join(" ", sfx.Played.Select(c => c.name).TakeWhile(n => n != "win").ToArray()));
+		Assert.Equal("win", sfx.Played.Last().name);
+		Assert.Empty(Engine.Errors);
+
+		scene.Reload();
+		Assert.True(GameObject.Find("Charmer").GetComponent<Chapter_05_MiniGame>().WinGame_HasWon);
+		Assert.Equal(Flute, GameObject.Find("Button3").GetComponentInChildren<InventoryItem>().Item);
+	}
 }
