@@ -8,6 +8,7 @@ public class MiniGameTests
 {
 	static bool Has(States_t s) { return ChapterScene.Data.HasState(s); }
 	static void Tap(string name) { Host.Tap(GameObject.Find(name)); }
+	static bool Shown(string name) { return GameObject.Find(name).GetComponent<ShowHide>().Visible; }
 	static void TapAll(string names) { foreach (string n in names.Split(' ')) Tap(n); }
 	static GameObject Marker(string name, Transform parent, float x, float y) { GameObject go = new GameObject(name); go.transform.parent = parent; go.transform.localPosition = new Vector3(x, y, 0); return go; }
 	static Precondition Needs(States_t state)
@@ -33,14 +34,8 @@ public class MiniGameTests
 		chest.RedSquare.AddComponent<MeshRenderer>();
 		chest.TopLeft = new[] { Marker("Board", owner, -280, 140), Marker("Pattern", owner, 80, 140) };
 		chest.BottomRight = new[] { Marker("BoardEnd", owner, 0, -140), Marker("PatternEnd", owner, 360, -140) };
-		Rotator[] locks = new Rotator[3];
-		for (int i = 0; i < 3; i++)
-		{
-			locks[i] = ChapterScene.Add<Rotator>("Lock" + (i + 1), owner, -100 + 100 * i, -300);
-			locks[i].NumSteps = 1;
-			locks[i].Final = new Vector3(0, 0, 90);
-			locks[i].duration = 0.5f;
-		}
+		Rotator[] locks = Enumerable.Range(1, 3).Select(i => ChapterScene.Add<Rotator>("Lock" + i, owner, -200 + 100 * i, -300)).ToArray();
+		foreach (Rotator r in locks) { r.NumSteps = 1; r.Final = new Vector3(0, 0, 90); r.duration = 0.5f; }
 		chest.Lock1 = locks[0];
 		chest.Lock2 = locks[1];
 		chest.Lock3 = locks[2];
@@ -105,7 +100,7 @@ public class MiniGameTests
 		Assert.True(skip.skipReady.Visible);
 		MiniGameScene.TapSkip();
 		Assert.True(MiniGameScene.Won(chest) && Has(States_t.BOTH_WIN));
-		Assert.False(MiniGameScene.SkipShown || skip.skipReady.Visible || GameObject.Find("GameOwner").GetComponent<ShowHide>().Visible);
+		Assert.False(MiniGameScene.SkipShown || skip.skipReady.Visible || Shown("GameOwner"));
 		Assert.Null(ChapterScene.Data.m_CurrentMiniGame);
 		Assert.Equal(0, MiniGameScene.Slider);
 		Assert.Empty(Engine.Errors);
@@ -151,12 +146,12 @@ public class MiniGameTests
 		Engine.Seconds(0.6f);
 		Assert.Equal(90f, Turned("Lock3"), 3);
 		Assert.True(MiniGameScene.Won(chest) && Has(States_t.BOTH_WIN));
-		Assert.False(MiniGameScene.SkipShown || GameObject.Find("GameOwner").GetComponent<ShowHide>().Visible);
+		Assert.False(MiniGameScene.SkipShown || Shown("GameOwner"));
 		Assert.Empty(Engine.Errors);
 
 		scene.Reload();
 		Assert.True(GameObject.Find("Chest").GetComponent<DragonChest>().WinGame_HasWon);
-		Assert.False(GameObject.Find("GameOwner").GetComponent<ShowHide>().Visible);
+		Assert.False(Shown("GameOwner"));
 	}
 
 	// Kings and queens: the 17 squares of a cross (rows 0, 1, 3, 4 at columns 1-3, all of row 2) named "C<row><column>",
@@ -190,7 +185,7 @@ public class MiniGameTests
 		game.negativeMoveSound = new AudioClip("buzz");
 		OnWin(game.ActionOnWin, owner);
 	}
-	static GameObject Piece(string name) { GameObject go = ChapterScene.Add<MeshRenderer>(name, null, 5000, 0).gameObject; return go; }
+	static GameObject Piece(string name) { return ChapterScene.Add<MeshRenderer>(name, null, 5000, 0).gameObject; }
 	static CoinPuzzleCounter Counter(string name, Transform owner, float x, GameObject[] digits, int shows)
 	{
 		CoinPuzzleCounter counter = ChapterScene.Add<CoinPuzzleCounter>(name, owner, x, 300);
@@ -225,10 +220,10 @@ public class MiniGameTests
 		CoinPuzzleGame game = GameObject.Find("Coins").GetComponent<CoinPuzzleGame>();
 		AudioSource sfx = ChapterScene.Controller.sfxAudioSource;
 		Tap("Machine");
-		Assert.True(GameObject.Find("SlidePuzzle").GetComponent<ShowHide>().Visible && !MiniGameScene.SkipShown);
+		Assert.True(Shown("SlidePuzzle") && !MiniGameScene.SkipShown);
 		ChapterScene.Data.AddState(States_t.LEFT_WIN);
 		Tap("Machine");
-		Assert.True(GameObject.Find("GameOwner").GetComponent<ShowHide>().Visible && MiniGameScene.SkipShown);
+		Assert.True(Shown("GameOwner") && MiniGameScene.SkipShown);
 		Assert.Equal(Kings, Board());
 
 		TapAll("C01 C20");
@@ -250,37 +245,13 @@ public class MiniGameTests
 		Assert.Equal(" QQQ / QQQ /QQ.KK/ KKK / KKK ", Board());
 		Assert.Equal("069", Moves());
 		Assert.True(MiniGameScene.Won(game) && Has(States_t.BOTH_WIN));
-		Assert.False(MiniGameScene.SkipShown || GameObject.Find("GameOwner").GetComponent<ShowHide>().Visible);
+		Assert.False(MiniGameScene.SkipShown || Shown("GameOwner"));
 		Assert.Empty(Engine.Errors);
 
 		scene.Reload();
 		Assert.True(GameObject.Find("Coins").GetComponent<CoinPuzzleGame>().WinGame_HasWon);
 		Tap("Machine");
-		Assert.True(GameObject.Find("GameOwner").GetComponent<ShowHide>().Visible && !MiniGameScene.SkipShown);
-	}
-
-	// Inventory slots as the inventory scene wires them: a press on InvSlotN starts dragging the Nth item.
-	static void Slots()
-	{
-		for (int i = 1; i <= 6; i++)
-		{
-			HotSpot slot = GameObject.Find("Inventory/InvSlot" + i).AddComponent<HotSpot>();
-			slot.Type = POINTER_INFO.INPUT_EVENT.PRESS;
-			slot.ActionsOnClick.reflectTo = GameObject.Find("InventoryController").GetComponent<InventoryController>();
-			slot.ActionsOnClick.methodName = "BeginDragInv" + i;
-		}
-	}
-	// Press the item's slot, drag and let go where the item (drawn above the finger) is over the target.
-	static void Drop(Inventory_Items_t item, string target)
-	{
-		InventoryController inv = InventoryController.instance;
-		Vector3 from = UIManager.instance.ScreenPointOf(GameObject.Find("Inventory/InvSlot" + (inv.Inventory.FindIndex(i => i.ID == item) + 1)));
-		Vector3 to = UIManager.instance.ScreenPointOf(GameObject.Find(target)) - new Vector3(0, inv.GetXOffset(), 0);
-		UIManager.instance.PointerDown(from);
-		Engine.Frame();
-		for (int i = 1; i <= 4; i++) { UIManager.instance.PointerMove(Vector3.Lerp(from, to, i / 4f)); Engine.Frame(); }
-		UIManager.instance.PointerUp(to);
-		Engine.Seconds(1.5f);
+		Assert.True(Shown("GameOwner") && !MiniGameScene.SkipShown);
 	}
 
 	const Inventory_Items_t Accordion = Inventory_Items_t.CH5_SNAKECHARMER_ACCORDION, Melodica = Inventory_Items_t.CH5_SNAKECHARMER_PURPLETHING,
@@ -326,7 +297,6 @@ public class MiniGameTests
 		Host.Reset();
 		var scene = new MiniGameScene { Game = Charmer };
 		scene.Chapter.Items = new[] { Accordion, Melodica, Flute, Drum };
-		scene.Chapter.Inv = Slots;
 		scene.Room = room =>
 		{
 			HotSpot basket = ChapterScene.Spot<HotSpot>("Basket", room, 400, -200);
@@ -339,18 +309,18 @@ public class MiniGameTests
 		Tap("Basket");
 		Assert.Equal(new[] { Accordion, Melodica, Flute, Drum }, InventoryController.instance.Inventory.Select(i => i.ID).ToArray());
 
-		Drop(Drum, "Button1");
+		MiniGameScene.Drop(Drum, "Button1");
 		Assert.Equal(Drum, GameObject.Find("Button1").GetComponentInChildren<InventoryItem>().Item);
 		Tap("Button1");
 		Engine.Seconds(0.5f);
 		Assert.Equal(-100, Height("Oswald"));
 		Assert.Empty(sfx.Played);
-		Drop(Accordion, "Button1");
+		MiniGameScene.Drop(Accordion, "Button1");
 		Assert.True(InventoryController.instance.HasInventoryItem(Drum) && !InventoryController.instance.HasInventoryItem(Accordion));
 		TapAll("Button1 Button1 Button1 Button1 Button1");
-		Drop(Melodica, "Button2");
+		MiniGameScene.Drop(Melodica, "Button2");
 		TapAll("Button2 Button2 Button2 Button2");
-		Drop(Flute, "Button3");
+		MiniGameScene.Drop(Flute, "Button3");
 		TapAll("Button3 Button3 Button3 Button3 Button3");
 		Engine.Seconds(0.5f);
 		Assert.Equal(new[] { 100, 60, 100 }, Snakes.Select(Height).ToArray());
@@ -368,5 +338,102 @@ public class MiniGameTests
 		scene.Reload();
 		Assert.True(GameObject.Find("Charmer").GetComponent<Chapter_05_MiniGame>().WinGame_HasWon);
 		Assert.Equal(Flute, GameObject.Find("Button3").GetComponentInChildren<InventoryItem>().Item);
+	}
+
+	// Simon: "Simon0".."Simon3" and "SimonStart" (the last of Buttons, never flashed) in a row; a flash is "Bright<i>"
+	// brought over its button fading in and out in 0.2 s; a wrong press flashes every "BrightAll<i>"; the "Protect"
+	// screen stops taps while the pattern plays; Crack0..9 show as rounds are solved.
+	static void Simon(Transform owner)
+	{
+		Simon_Puzzle game = ChapterScene.Add<Simon_Puzzle>("Simon", owner);
+		game.Buttons = new GameObject[5];
+		game.ButtonsBright = new GameObject[4];
+		game.ButtonsBrightShowAll = new GameObject[4];
+		for (int i = 0; i < 5; i++)
+		{
+			HotSpot button = ChapterScene.Spot<HotSpot>(i < 4 ? "Simon" + i : "SimonStart", owner, -200 + 100 * i, 0);
+			Simon_Button sb = button.gameObject.AddComponent<Simon_Button>();
+			sb.GameManager = game;
+			sb.ButtonIndex = i < 4 ? i : 10;
+			button.ActionsOnClick.reflectTo = sb;
+			button.ActionsOnClick.methodName = "ButtonPressed";
+			game.Buttons[i] = button.gameObject;
+			if (i == 4) break;
+			GroupFader flash = ChapterScene.Add<GroupFader>("Bright" + i, owner, 0, 1000);
+			flash.gameObject.AddComponent<MeshRenderer>().material.color = new Color(1, 1, 1, 0);
+			flash.Duration = 0.2f;
+			flash.reflectTo = game;
+			flash.FadeInCompletionMethod = "FadeIn";
+			flash.FadeOutCompletionMethod = "FadeOut";
+			game.ButtonsBright[i] = flash.gameObject;
+			game.ButtonsBrightShowAll[i] = ChapterScene.Showable("BrightAll" + i, owner, false, -200 + 100 * i, 0).gameObject;
+			game.ButtonsBrightShowAll[i].AddComponent<GroupFader>().Duration = 0.2f;
+		}
+		game.BrightHiddenLocation = Marker("BrightPark", owner, 0, 1000);
+		game.Cracks = Enumerable.Range(0, 10).Select(i => ChapterScene.Showable("Crack" + i, owner, false)).ToArray();
+		game.ProtectScreen = ChapterScene.Showable("Protect", owner, false);
+		game.ProtectScreen.transform.localPosition = new Vector3(0, 0, -1);
+		game.ProtectScreen.gameObject.AddComponent<BoxCollider>().size = new Vector3(600, 200, 1);
+		OnWin(game.ActionOnWin, owner);
+	}
+	// What the player sees while the pattern plays (the "Protect" screen up): the buttons that light, in order.
+	static string[] Watch()
+	{
+		var seen = new System.Collections.Generic.List<string>();
+		bool[] lit = new bool[4];
+		for (int f = 0; f < 900 && Shown("Protect"); f++)
+		{
+			Engine.Frame();
+			for (int i = 0; i < 4; i++)
+			{
+				GameObject flash = GameObject.Find("Bright" + i);
+				bool on = flash.renderer.material.color.a > 0.5f && flash.transform.position == GameObject.Find("Simon" + i).transform.position;
+				if (on && !lit[i]) seen.Add("Simon" + i);
+				lit[i] = on;
+			}
+		}
+		return seen.ToArray();
+	}
+
+	[Fact]
+	public void J21_SimonPlaysRoundsOf3To6FlashesAWrongPressRestartsTheRoundAndFourRoundsWin()
+	{
+		Host.Reset();
+		var scene = new MiniGameScene { Game = Simon };
+		scene.Load();
+		Simon_Puzzle game = GameObject.Find("Simon").GetComponent<Simon_Puzzle>();
+		// Simon has no Skip: a full slider's tap reaches no one and only spends the recharge.
+		Engine.Seconds(31);
+		Debug.Messages.Clear();
+		MiniGameScene.TapSkip();
+		Assert.Equal(new[] { "Error: SendMessage Skip has no receiver!" }, Debug.Messages);
+		Assert.True(MiniGameScene.Slider < 0.1f && !MiniGameScene.Won(game));
+
+		Tap("SimonStart");
+		string[] round = Watch();
+		Assert.Equal(3, round.Length);
+		Tap("Simon" + (round[0][5] - '0' + 1) % 4);
+		Engine.Frame();
+		Assert.True(Shown("BrightAll0") && Shown("BrightAll3"));
+		Engine.Seconds(1);
+		Assert.False(Shown("BrightAll0") || Shown("Crack0"));
+		TapAll(string.Join(" ", round));
+		Assert.False(Shown("Crack0"));
+
+		for (int n = 3; n <= 6; n++)
+		{
+			Tap("SimonStart");
+			round = Watch();
+			Assert.Equal(n, round.Length);
+			Assert.False(MiniGameScene.Won(game));
+			TapAll(string.Join(" ", round));
+			Assert.True(Shown("Crack" + (n * 2 - 3)));
+		}
+		Assert.True(MiniGameScene.Won(game) && Has(States_t.BOTH_WIN));
+		Assert.False(Shown("GameOwner"));
+		Assert.Empty(Engine.Errors);
+
+		scene.Reload();
+		Assert.True(GameObject.Find("Simon").GetComponent<Simon_Puzzle>().WinGame_HasWon);
 	}
 }
