@@ -221,6 +221,7 @@ public class Monkey_Puzzle : MiniGame
 							{	
 								Column3[RowIndex_Col3].renderer.material = NewMaterialLayout[3];
 							}							
+							VerifySolution(CurrentStage);
 						}
 					}
 				}
@@ -859,8 +860,8 @@ public class Monkey_Puzzle : MiniGame
 			}
 		}
 		
-		// The solution is checked at click time, against the layout the tiles will have after the
-		// slide, even though the materials are only applied when the animation ends.
+		// During the slide the turned row's tiles hold HiddenLocation's material, so a turned row is
+		// checked again in Update once its materials are in place.
 		VerifySolution(CurrentStage);
 		return true;
 	}
