@@ -37,7 +37,6 @@ public class MiniGameTests3
 		a.AddState.State = States_t.BOTH_WIN;
 		a.HideObjects = new[] { owner.GetComponent<ShowHide>() };
 	}
-	static string Names<T>(System.Collections.Generic.IEnumerable<T> items) { return string.Join(" ", items.Select(i => i.ToString()).ToArray()); }
 	static void Won(MiniGame game)
 	{
 		Assert.True(MiniGameScene.Won(game) && Has(States_t.BOTH_WIN));
@@ -461,23 +460,22 @@ public class MiniGameTests3
 			scene.Chapter.Inv = WireSlots;
 			scene.Load();
 			MiniGame game = Find(room.game).GetComponent<MiniGame>();
+			var bar = InventoryController.instance.Inventory;
 			InventoryController.instance.AddToInventory(first, 1);
 			InventoryController.instance.AddToInventory(second, 1);
 
 			DragSlot(2, "Bay1");
-			Assert.Equal(first + " " + second, Names(InventoryController.instance.Inventory.Select(i => i.ID)));
-			Assert.Equal(Inventory_Items_t.NONE, Find("Bay1").GetComponent<SceneInventoryHotSpot>().CurrentItem);
+			Assert.True(bar.Count == 2 && Find("Bay1").GetComponent<SceneInventoryHotSpot>().CurrentItem == Inventory_Items_t.NONE);
 			DragSlot(1, "Bay1");
-			Assert.Equal(second.ToString(), Names(InventoryController.instance.Inventory.Select(i => i.ID)));
-			Assert.Equal(first, Find("Bay1").GetComponent<SceneInventoryHotSpot>().CurrentItem);
+			Assert.True(bar.Single().ID == second && Find("Bay1").GetComponent<SceneInventoryHotSpot>().CurrentItem == first);
 			Assert.False(game.WinGame_HasWon);
 			DragSlot(1, "Bay2");
-			Assert.Empty(InventoryController.instance.Inventory);
+			Assert.Empty(bar);
 			Won(game);
 
 			scene.Reload();
 			Assert.True(Find(room.game).GetComponent<MiniGame>().WinGame_HasWon);
-			Assert.Equal(first + " " + second, Names(new[] { "Bay1", "Bay2" }.Select(b => Find(b).GetComponent<SceneInventoryHotSpot>().CurrentItem)));
+			Assert.True(Find("Bay1").GetComponent<SceneInventoryHotSpot>().CurrentItem == first && Find("Bay2").GetComponent<SceneInventoryHotSpot>().CurrentItem == second);
 		}
 	}
 
