@@ -11,7 +11,8 @@ using UnityEngine;
 // "Inventory" level, built with the rest). Each level root carries a Level; its callback adds the content.
 // Register() alone registers the levels for a load the game itself asks for (GoToChapter, the title's Continue).
 // Spot / Showable / Box / Add make level objects; Add gives every objGUID field the object's name (fixed save keys).
-// Controller, Data, CurrentLevel: the running SceneController, ChapterData and level root.
+// Controller, Data, CurrentLevel: the running SceneController, ChapterData and level root. The inventory slots
+// InvSlot1..6 are HotSpots whose press calls BeginDragInvN; DragSlot(n, "Target") drags slot n's item onto an object.
 // A later launch: Engine.Reset() (PlayerPrefs stay) and chapter.Load() again. UI objects sit on layer UILayer,
 // seen by "UICamera" only; the level is seen by "Main Camera" (at 0,0,-10, 1024 x 768 world units on screen).
 class ChapterScene
@@ -134,6 +135,14 @@ class ChapterScene
 		ic.MultiObjectOveraly.transform.parent = t;
 		ic.MultiObjectText = Ui<SpriteText>("MultiObjectText", ic.MultiObjectOveraly.transform);
 		ic.MultiObjectCount = Ui<SpriteText>("MultiObjectCount", ic.MultiObjectOveraly.transform);
+		// The slots as the scene wires them: a press on InvSlotN calls BeginDragInvN.
+		for (int i = 1; i <= 6; i++)
+		{
+			HotSpot press = GameObject.Find("Inventory/InvSlot" + i).AddComponent<HotSpot>();
+			press.Type = POINTER_INFO.INPUT_EVENT.PRESS;
+			press.ActionsOnClick.reflectTo = ic;
+			press.ActionsOnClick.methodName = "BeginDragInv" + i;
+		}
 
 		GameObject items = new GameObject("InventoryItems");
 		items.transform.position = new Vector3(5000, 0, 0);
@@ -144,6 +153,19 @@ class ChapterScene
 			item.gameObject.AddComponent<MeshRenderer>();
 		}
 		if (Inv != null) Inv();
+	}
+
+	// A player's drag of the item in slot N: press on the slot, move in steps and let go where the item,
+	// drawn GetXOffset() above the finger, covers the target.
+	public static void DragSlot(int slot, string onto, int steps = 4)
+	{
+		Vector3 a = UIManager.instance.ScreenPointOf(GameObject.Find("Inventory/InvSlot" + slot));
+		Vector3 b = UIManager.instance.ScreenPointOf(GameObject.Find(onto)) - new Vector3(0, InventoryController.instance.GetXOffset(), 0);
+		UIManager.instance.PointerDown(a);
+		Engine.Frame();
+		for (int i = 1; i <= steps; i++) { UIManager.instance.PointerMove(Vector3.Lerp(a, b, i / (float)steps)); Engine.Frame(); }
+		UIManager.instance.PointerUp(b);
+		Engine.Frame();
 	}
 
 	// A component on a new object, every objGUID field set to the object's name, placed at x, y.

@@ -412,13 +412,6 @@ public class HintAndCameraTests
 			{
 				Items = new[] { Inventory_Items_t.SCISSORS },
 				Levels = { { "Hall", null } },
-				Inv = () =>
-				{
-					HotSpot slot = GameObject.Find("Inventory/InvSlot1").AddComponent<HotSpot>();
-					slot.Type = POINTER_INFO.INPUT_EVENT.PRESS;
-					slot.ActionsOnClick.reflectTo = InventoryController.instance;
-					slot.ActionsOnClick.methodName = "BeginDragInv1";
-				},
 			}.Load();
 			InventoryController.instance.AddToInventory(Inventory_Items_t.SCISSORS, 1);
 			Engine.Seconds(2);

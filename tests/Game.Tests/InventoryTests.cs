@@ -16,19 +16,6 @@ public class InventoryTests
 	static string Hud() { return HeadsUpText.instance.GetComponentInChildren<SpriteText>().Text; }
 	static bool Has(States_t s) { return ChapterScene.Data.HasState(s); }
 
-	// The slots as the Inventory scene wires them: a press on InvSlotN calls BeginDragInvN.
-	static void WireSlots()
-	{
-		InventoryController ic = GameObject.Find("InventoryController").GetComponent<InventoryController>();
-		for (int i = 1; i <= 6; i++)
-		{
-			HotSpot slot = GameObject.Find("Inventory/InvSlot" + i).AddComponent<HotSpot>();
-			slot.Type = POINTER_INFO.INPUT_EVENT.PRESS;
-			slot.ActionsOnClick.reflectTo = ic;
-			slot.ActionsOnClick.methodName = "BeginDragInv" + i;
-		}
-	}
-
 	// A scene object the player picks up: a HotSpot with a ScreenToInventory saved under its name.
 	static ScreenToInventory Pickup(string name, Transform parent, float x, Inventory_Items_t item, int sceneItem)
 	{
@@ -37,19 +24,6 @@ public class InventoryTests
 		s.Inventory = item;
 		s.SceneItem = (Scene_Items_t)sceneItem;
 		return s;
-	}
-
-	// A player's drag of the item in slot N: press on the slot, move in steps and let go where the item,
-	// drawn GetXOffset() above the finger, covers the target.
-	static void DragSlot(int slot, string onto, int steps = 4)
-	{
-		Vector3 a = UIManager.instance.ScreenPointOf(GameObject.Find("Inventory/InvSlot" + slot));
-		Vector3 b = UIManager.instance.ScreenPointOf(GameObject.Find(onto)) - new Vector3(0, Bar.GetXOffset(), 0);
-		UIManager.instance.PointerDown(a);
-		Engine.Frame();
-		for (int i = 1; i <= steps; i++) { UIManager.instance.PointerMove(Vector3.Lerp(a, b, i / (float)steps)); Engine.Frame(); }
-		UIManager.instance.PointerUp(b);
-		Engine.Frame();
 	}
 
 	// A hotspot that takes item when its condition holds, then runs its drop action.
@@ -69,7 +43,6 @@ public class InventoryTests
 	{
 		return () =>
 		{
-			WireSlots();
 			GameObject.Find("InventoryItems/" + pieces).GetComponent<InventoryItem>().count = needed;
 			GameObject.Find("InventoryController").GetComponent<InventoryController>().ExistingInventory = existing;
 		};
@@ -181,7 +154,6 @@ public class InventoryTests
 		{
 			Csv = Strings + "\ndrawer,1001,A locked drawer.,The key turns.",
 			Items = new[] { Key, Scissors },
-			Inv = WireSlots,
 			Levels = { { "Hall", hall =>
 			{
 				Pickup("DrawerKey", hall, 200, Key, 1000);
@@ -195,7 +167,7 @@ public class InventoryTests
 		Engine.Seconds(1.5f);
 		Assert.Equal(new[] { Key, Scissors }, Held());
 
-		DragSlot(1, "Drawer");
+		ChapterScene.DragSlot(1, "Drawer");
 		Assert.True(Has(States_t.LEFT_WIN));
 		Assert.Equal("The key turns.", Hud());
 		Engine.Seconds(1f);
@@ -203,7 +175,7 @@ public class InventoryTests
 		Assert.Equal(SlotAt(1), Bar.Inventory[0].Swatch.transform.position);
 		Assert.Equal("1001", PlayerPrefs.GetString(Save("Inv")));
 
-		DragSlot(1, "Door");
+		ChapterScene.DragSlot(1, "Door");
 		Assert.Equal("That does nothing.", Hud());
 		Assert.NotEqual(SlotAt(1), Bar.Inventory[0].Swatch.transform.position);
 		Engine.Seconds(1f);
@@ -254,7 +226,7 @@ public class InventoryTests
 			} } },
 		};
 		chapter.Load();
-		DragSlot(1, "Hook");
+		ChapterScene.DragSlot(1, "Hook");
 		Engine.Seconds(1f);
 		Assert.True(Has(States_t.LEFT_WIN));
 		Assert.Empty(Held());
@@ -273,7 +245,7 @@ public class InventoryTests
 		Assert.Null(GameObject.Find("Hook/DRAWER_KEY(Clone)"));
 		Assert.Equal(0, PlayerPrefs.GetInt(Save("Hook")));
 
-		DragSlot(1, "Hook");
+		ChapterScene.DragSlot(1, "Hook");
 		Engine.Seconds(1f);
 		DragInScene("Hook", "Nail");
 		Engine.Frame();
@@ -314,21 +286,21 @@ public class InventoryTests
 		chapter.Load();
 		Assert.Equal(3, Bar.Inventory[0].Count);
 
-		DragSlot(1, "Chest");
+		ChapterScene.DragSlot(1, "Chest");
 		Engine.Seconds(1f);
 		Assert.Equal("Not yet.", Hud());
 		Assert.False(Has(States_t.RIGHT_WIN));
 		Assert.Equal(3, Bar.Inventory[0].Count);
 
 		ChapterScene.Data.AddState(States_t.LEFT_WIN);
-		DragSlot(1, "Chest");
+		ChapterScene.DragSlot(1, "Chest");
 		Assert.Equal("It opens.", Hud());
 		Assert.True(Has(States_t.RIGHT_WIN));
 		Assert.Equal(1, Bar.Inventory[0].Count);
 		Assert.Equal("1", Counter());
 		Assert.Equal(SlotAt(1), Bar.Inventory[0].Swatch.transform.position);
 
-		DragSlot(1, "Shelf");
+		ChapterScene.DragSlot(1, "Shelf");
 		Engine.Seconds(1f);
 		Assert.True(Has(States_t.BOTH_WIN));
 		Assert.Equal(new[] { Gem }, Held());
@@ -361,9 +333,9 @@ public class InventoryTests
 			} } },
 		};
 		chapter.Load();
-		DragSlot(1, "Safe");
+		ChapterScene.DragSlot(1, "Safe");
 		Assert.Equal("That does nothing.", Hud());
-		DragSlot(2, "Safe");
+		ChapterScene.DragSlot(2, "Safe");
 		Assert.Equal("Not yet.", Hud());
 		Engine.Seconds(1f);
 		Assert.False(Has(States_t.LEFT_WIN));
@@ -371,11 +343,11 @@ public class InventoryTests
 		Host.Tap(GameObject.Find("Pebble"));
 		Engine.Seconds(1.5f);
 		Assert.Equal(2, Bar.Inventory[1].Count);
-		DragSlot(2, "Safe");
+		ChapterScene.DragSlot(2, "Safe");
 		Engine.Seconds(1f);
 		Assert.True(Has(States_t.LEFT_WIN));
 		Assert.Equal(new[] { Key }, Held());
-		DragSlot(1, "Safe");
+		ChapterScene.DragSlot(1, "Safe");
 		Engine.Seconds(1f);
 		Assert.True(Has(States_t.RIGHT_WIN));
 		Assert.Empty(Held());
@@ -455,7 +427,7 @@ public class InventoryTests
 		Assert.Equal(new[] { false, true, true, true, true, true, true }, Shown());
 		Assert.Equal(SlotAt(6), Bar.Inventory[6].Swatch.transform.position);
 
-		DragSlot(6, "Grill");
+		ChapterScene.DragSlot(6, "Grill");
 		Engine.Seconds(1f);
 		Assert.Equal(Seven.Take(6).ToArray(), Held());
 		Assert.Empty(Engine.Errors);
@@ -491,7 +463,7 @@ public class InventoryTests
 		Assert.Equal(open, bar.position);
 
 		Bar.AutoShowHide = true;
-		DragSlot(1, "Hall");
+		ChapterScene.DragSlot(1, "Hall");
 		slide();
 		Assert.Equal(shut, bar.position);
 		Assert.Equal(SlotAt(1), Bar.Inventory[0].Swatch.transform.position);

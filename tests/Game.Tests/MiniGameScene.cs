@@ -8,8 +8,7 @@ using UnityEngine;
 // on the level root), Chapter (the ChapterScene underneath: Name, Csv, Items, Core, Inv, more Levels).
 // The "Inventory" level also gets "GlobalSkipButton" (UI layer, hidden until a game shows it: HotSpot + ShowHide +
 // SkipButton, children "SkipSlider" (y scale fills to 0.8 in 30 s), "SkipReady" (ShowHide), "SkipPressed" (parked at
-// y 1000) and "SkipUnpressed" looks), "ButtonList" (a collider the game turns off), and InvSlot1..6 made HotSpots that
-// start a drag from the inventory on a press (BeginDragInvN), unless they already have one.
+// y 1000) and "SkipUnpressed" looks) and "ButtonList" (a collider the game turns off).
 // Skip / SkipShown / Slider read the skip button; TapSkip() taps it (press, a frame, release). A later launch: mg.Reload() (PlayerPrefs stay).
 // Won(game) reads the game's saved "<objGUID>won" flag. Drop(item, "Target") drags an inventory item onto an object.
 class MiniGameScene
@@ -76,28 +75,13 @@ class MiniGameScene
 		skip.Pressed = Part("SkipPressed", null, 440, 1000).gameObject;
 		skip.Unpressed = Part("SkipUnpressed", spot.transform, 0, 0).gameObject;
 		Part("ButtonList", null, 440, -300).gameObject.AddComponent<BoxCollider>().size = new Vector3(80, 40, 1);
-		for (int i = 1; i <= 6; i++)
-		{
-			GameObject slot = GameObject.Find("Inventory/InvSlot" + i);
-			if (slot.GetComponent<HotSpot>() != null) continue;
-			HotSpot press = slot.AddComponent<HotSpot>();
-			press.Type = POINTER_INFO.INPUT_EVENT.PRESS;
-			press.ActionsOnClick.reflectTo = GameObject.Find("InventoryController").GetComponent<InventoryController>();
-			press.ActionsOnClick.methodName = "BeginDragInv" + i;
-		}
 	}
 
 	// A player's drop: press the item's slot, drag, and let go where the item (drawn above the finger) is over target;
 	// then 1.5 s for the swatch to fade or fly back.
 	public static void Drop(Inventory_Items_t item, string target)
 	{
-		InventoryController inv = InventoryController.instance;
-		Vector3 from = UIManager.instance.ScreenPointOf(GameObject.Find("Inventory/InvSlot" + (inv.Inventory.FindIndex(i => i.ID == item) + 1)));
-		Vector3 to = UIManager.instance.ScreenPointOf(GameObject.Find(target)) - new Vector3(0, inv.GetXOffset(), 0);
-		UIManager.instance.PointerDown(from);
-		Engine.Frame();
-		for (int i = 1; i <= 4; i++) { UIManager.instance.PointerMove(Vector3.Lerp(from, to, i / 4f)); Engine.Frame(); }
-		UIManager.instance.PointerUp(to);
+		ChapterScene.DragSlot(InventoryController.instance.Inventory.FindIndex(i => i.ID == item) + 1, target);
 		Engine.Seconds(1.5f);
 	}
 

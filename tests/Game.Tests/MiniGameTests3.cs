@@ -384,26 +384,10 @@ public class MiniGameTests3
 		Reopened(scene, "GameOwner");
 	}
 
-	// The inventory bar as its scene wires it (a press on InvSlotN calls BeginDragInvN), and a player's drag of the
-	// item in slot N, let go where the item, drawn GetXOffset() above the finger, covers the target.
-	static void WireSlots()
-	{
-		for (int i = 1; i <= 6; i++)
-		{
-			HotSpot slot = Find("Inventory/InvSlot" + i).AddComponent<HotSpot>();
-			slot.Type = POINTER_INFO.INPUT_EVENT.PRESS;
-			slot.ActionsOnClick.reflectTo = Find("InventoryController").GetComponent<InventoryController>();
-			slot.ActionsOnClick.methodName = "BeginDragInv" + i;
-		}
-	}
+	// A player's drag of the item in slot N onto a target, then a second for it to settle.
 	static void DragSlot(int slot, string onto)
 	{
-		Vector3 a = UIManager.instance.ScreenPointOf(Find("Inventory/InvSlot" + slot));
-		Vector3 b = UIManager.instance.ScreenPointOf(Find(onto)) - new Vector3(0, InventoryController.instance.GetXOffset(), 0);
-		UIManager.instance.PointerDown(a);
-		Engine.Frame();
-		for (int i = 1; i <= 4; i++) { UIManager.instance.PointerMove(Vector3.Lerp(a, b, i / 4f)); Engine.Frame(); }
-		UIManager.instance.PointerUp(b);
+		ChapterScene.DragSlot(slot, onto);
 		Engine.Seconds(1);
 	}
 	// A place for one inventory item that adds a state when it takes it.
@@ -457,7 +441,6 @@ public class MiniGameTests3
 			Inventory_Items_t first = room.part, second = room.part + 1;
 			var scene = new MiniGameScene { Game = room.build };
 			scene.Chapter.Items = new[] { first, second };
-			scene.Chapter.Inv = WireSlots;
 			scene.Load();
 			MiniGame game = Find(room.game).GetComponent<MiniGame>();
 			var bar = InventoryController.instance.Inventory;
