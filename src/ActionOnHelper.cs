@@ -211,7 +211,7 @@ public class ActionOnHelper
     }
     
     /// <summary>
-    /// ZoomControl is applied to the CameraControls on the main camera; NO_CHANGE leaves it alone.
+    /// ZoomControl is applied to the CameraControls on the main camera; NONE leaves it alone.
     /// </summary>
     public void ChangeZoomState()
     {
