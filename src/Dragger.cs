@@ -37,7 +37,7 @@ public class Dragger : MonoBehaviour
     public bool FixedZ = false;
 
     private Vector3 origPos;
-    public Inventory_Items_t Inventory; //Defaults to INVENTORY_NONE->applies on all inventory item hotspots
+    public Inventory_Items_t Inventory; //Defaults to NONE->applies on all inventory item hotspots
     AnimateFromTo m_fallbackAnim;
 
     SceneInventoryHotSpot[] siHotSpots;
