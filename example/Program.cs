@@ -71,7 +71,7 @@ static class Program
 		{
 			foreach (var t in newTexts) if (texts == null || !texts.ContainsKey(t.Key) || texts[t.Key] != t.Value) Console.WriteLine("  text     " + t.Key + ": \"" + t.Value + "\"");
 			foreach (var s in newShown) if (shown == null || !shown.ContainsKey(s.Key) || shown[s.Key] != s.Value) Console.WriteLine("  " + (s.Value ? "shown    " : "hidden   ") + s.Key);
-			foreach (var p in newPrefs) if (!prefs.ContainsKey(p.Key) || prefs[p.Key] != p.Value) Console.WriteLine("  saved    " + p.Key + " = " + p.Value);
+			foreach (var p in newPrefs) if (!prefs.ContainsKey(p.Key) || prefs[p.Key] != p.Value) Console.WriteLine("  saved    " + p.Key + " = " + p.Value + (p.Key == "GamePlayMode" ? " (" + (PlayMode)int.Parse(p.Value) + ")" : ""));
 			foreach (var p in prefs) if (!newPrefs.ContainsKey(p.Key)) Console.WriteLine("  deleted  " + p.Key);
 			foreach (string l in Engine.LevelRequests.Skip(levels)) Console.WriteLine("  level    " + l + " requested");
 			foreach (Exception e in Engine.Errors.Skip(errors)) Console.WriteLine("  error    " + e.Message);
