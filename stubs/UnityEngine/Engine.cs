@@ -143,21 +143,14 @@ namespace UnityEngine
 		{
 			var map = new Dictionary<Object, Object>();
 			GameObject copy = null;
-			buildDepth++;
-			try
+			// Like a scene's objects, the copies wake once all their fields are copied.
+			Build(() =>
 			{
 				copy = CloneTree(original, null, map);
 				foreach (var pair in map.ToArray())
 					if (pair.Key is MonoBehaviour) Serializer.CopyFields(pair.Key, pair.Value, map);
-			}
-			finally { buildDepth--; }
-			copy.name = original.name + "(Clone)";
-			if (buildDepth == 0)
-			{
-				List<MonoBehaviour> wake = deferredWake.ToList();
-				deferredWake.Clear();
-				foreach (MonoBehaviour mb in wake) if (!mb.destroyed && mb.gameObject.active) Wake(mb);
-			}
+				copy.name = original.name + "(Clone)";
+			});
 			return wanted == null ? copy : map[wanted];
 		}
 
