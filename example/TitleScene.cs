@@ -110,6 +110,9 @@ public static class TitleScene
 		tm.ContinueButton = Toggle(Button("Continue", tm, "Continue").gameObject, false);
 		Button("Tutorial", tm, "LaunchTutorial");
 		tm.UpsellScreen = Toggle(Place("UpsellScreen"), false);
+		HotSpot closeUpsell = Button("CloseUpsell", null, "");
+		closeUpsell.ActionsOnClick.HideObjects = new[] { tm.UpsellScreen };
+		closeUpsell.transform.parent = tm.UpsellScreen.transform;
 		tm.BFGButtons.iSplash = Toggle(Button("Newsletter", null, "").gameObject, true);
 		tm.BFGButtons.TellAFriend = Button("TellAFriend", null, "");
 		tm.BFGButtons.Rating = Button("Rating", null, "");

@@ -135,8 +135,12 @@ public class TitleManager : MonoBehaviour {
         FlurryAndroid.onEndSession();
     }
 
+    // Set by Load until an alert answers, so only the "Start New Game" alert's OK starts a new game.
+    private bool bNewGameAlert;
+
     void Load()
     {
+        bNewGameAlert = true;
 
         if (Application.isEditor)
         {
@@ -155,12 +159,12 @@ public class TitleManager : MonoBehaviour {
         }
     }
     /// <summary>
-    /// Also called directly with "OK". A new "temp" profile replaces the current one as the active
-    /// profile.
+    /// Also called directly with "OK" by Load. A new "temp" profile replaces the current one as the
+    /// active profile. Other alerts' buttons start nothing.
     /// </summary>
     void alertButtonClickedEvent(string positiveButton)
     {
-        if (positiveButton == "OK")
+        if (positiveButton == "OK" && bNewGameAlert)
         {
             string playerName = "temp";
             GameSave.instance.AddPlayer(playerName, true);
@@ -171,12 +175,13 @@ public class TitleManager : MonoBehaviour {
         
 		  
         }
+        bNewGameAlert = false;
     }
 
 
     void alertCancelledEvent()
     {
-       
+        bNewGameAlert = false;
     }
     void Continue()
 	{

@@ -14,7 +14,7 @@ public class ChapterSelectButton : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		if (PlayerPrefs.GetInt("cheater", 0) == 1)
+		if (PlayerPrefs.GetInt("cheats_on", 0) == 1)
 		{
 			// Cheat mode enables the collider before the completion check, so every chapter can be
 			// picked.

@@ -30,7 +30,7 @@ public class LevelLoader : MonoBehaviour
 
         if (HardCheck != null)
         {
-            HardCheck.Visible = false;
+            HardCheck.Hide(true, true);
         }
     }
 

@@ -132,10 +132,10 @@ public class OptionsMenu : MonoBehaviour {
     
 	// Use this for initialization
 	void Start () {
-        // The default here is about 0.7, but the step methods default to 1, so the first press on
-        // a fresh install moves from 1 and not from the shown value.
-        float currMusicVol = PlayerPrefs.GetFloat(MusicVolumeName,0.6999999f);
-        float currSoundVol = PlayerPrefs.GetFloat(SoundVolumeName,0.6999999f);
+        // The default is 1, as in the step methods and VolumeReader, so the indicator shows the
+        // volume that plays.
+        float currMusicVol = PlayerPrefs.GetFloat(MusicVolumeName,1f);
+        float currSoundVol = PlayerPrefs.GetFloat(SoundVolumeName,1f);
         if(MusicVolumeIndicator != null)
         {
             Vector3 musVolPos = MusicVolumeIndicator.transform.localPosition;

@@ -23,14 +23,16 @@ public class OptionsAndChapterTests
 	public void OptionButtonsStepTheSavedVolumesAndTheHandednessTick()
 	{
 		OpenTitle();
-		Assert.Equal(0.24, X("MusicVolumeIndicator"), 4); // 0.7, which the music slider saved
-		Assert.Equal(0.24, X("SoundVolumeIndicator"), 4); // 0.7 shown, nothing saved
+		// Nothing was saved when the indicators were placed: they show 1, the volume that plays.
+		Assert.Equal(0.6, X("MusicVolumeIndicator"), 4);
+		Assert.Equal(1f, Volume("MusicVolumeReader"));
+		Assert.Equal(0.6, X("SoundVolumeIndicator"), 4);
 		Tap("MusicVolumeDown");
 		Tap("MusicVolumeDown");
 		Assert.Equal(0.5, PlayerPrefs.GetFloat("MusicVolume"), 4);
 		Assert.Equal(0.5, Volume("MusicVolumeReader"), 4);
 		Assert.Equal(0, X("MusicVolumeIndicator"), 4);
-		for (int i = 0; i < 4; i++) Tap("SoundVolumeDown"); // steps from 1, not from the 0.7 shown
+		for (int i = 0; i < 4; i++) Tap("SoundVolumeDown");
 		Tap("SoundVolumeUp");
 		Assert.Equal(0.7, PlayerPrefs.GetFloat("SoundVolume"), 4);
 		Assert.Equal(0.7, Volume("SoundVolumeReader"), 4);

@@ -89,6 +89,10 @@ public class StoreTests
 			Assert.DoesNotContain("Chapter_03", Engine.LevelRequests);
 			Assert.True(TitleManager.instance.UpsellScreen.Visible);
 			Assert.Equal(0, PlayerPrefs.GetInt("requireupsell"));
+			Tap("CloseUpsell");
+			Application.LoadLevel("Main_Menu");
+			Engine.Frames(2);
+			Assert.False(TitleManager.instance.UpsellScreen.Visible);
 			AssertLocked();
 			Assert.Empty(Engine.Errors);
 		}
@@ -198,6 +202,10 @@ public class StoreTests
 		Assert.Equal("logEvent:Started the rating screen", FlurryAndroid.Calls.Last());
 		Assert.DoesNotContain("ShowRating", BFG.Calls);
 		Assert.Empty(Application.OpenedURLs);
+		EtceteraAndroidManager.ClickAlertButton("OK"); // starts no new game
+		Engine.Frames(2);
+		Assert.Equal("Main_Menu", Application.loadedLevelName);
+		Assert.Empty(GameSave.instance.GetPlayers());
 	}
 
 	[Fact]

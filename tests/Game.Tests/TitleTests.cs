@@ -146,6 +146,7 @@ public class TitleTests
 		Assert.Equal(PlayMode.HardMode, GameSave.GamePlayMode);
 		Tap("resetGameMode");
 		Assert.False(tick.Visible);
+		Assert.Equal(tick.HidePos, tick.transform.localPosition);
 		Assert.Equal(PlayMode.Normal, GameSave.GamePlayMode);
 		Tap("onNormalClick");
 		Assert.Equal(guid + "1", GameSave.PlayerKey);
@@ -158,6 +159,13 @@ public class TitleTests
 		Tap("cheaters");
 		Assert.Equal(1, PlayerPrefs.GetInt("cheats_on"));
 		Assert.True(GameObject.Find("levelSelect").GetComponent<ShowHide>().Visible);
+		Application.LoadLevel("Main_Menu");
+		Engine.Frames(2);
+		Tap("Chapter03"); // not complete, but cheats open every chapter
+		Engine.Frame();
+		Assert.Equal("Chapter_03", Application.loadedLevelName);
+		Application.LoadLevel("Main_Menu");
+		Engine.Frames(2);
 		Tap("cheaters");
 		Assert.Equal(0, PlayerPrefs.GetInt("cheats_on"));
 		Assert.False(GameObject.Find("cheatX").GetComponent<ShowHide>().Visible);
