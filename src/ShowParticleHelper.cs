@@ -57,8 +57,6 @@ class ShowParticleHelper {
 					clone = (GameObject)UnityEngine.Object.Instantiate(particle);
 					clone.particleEmitter.emit = true;
 					Vector3 pos = src.transform.position;
-					// The clone spawns 1000 units left of the source in world x, not at it.
-					pos.x -= 1000;
 					clone.transform.position = pos;
 				}
 			}

@@ -39,7 +39,7 @@ public class HintAndCameraTests
 		lh.particle = Host.Add<ParticleEmitter>("Sparkle", level).gameObject;
 		return lh;
 	}
-	// Where the hint particle is now (null when none is shown); ShowParticleHelper puts it 1000 units left of its target.
+	// Where the hint particle is now (null when none is shown); ShowParticleHelper puts it at its target.
 	static Vector3? Sparkle()
 	{
 		GameObject p = GameObject.Find("Sparkle(Clone)");
@@ -67,11 +67,11 @@ public class HintAndCameraTests
 
 		Tap("HintButton");
 		Assert.Equal("Look in the case.", Hud());
-		Assert.Equal(new Vector3(-1000, 0, 0), Sparkle());
+		Assert.Equal(new Vector3(0, 0, 0), Sparkle());
 		Tap("Case");
 		Tap("HintButton");
 		Assert.Equal("The chest opens now.", Hud());
-		Assert.Equal(new Vector3(-800, 0, 0), Sparkle());
+		Assert.Equal(new Vector3(200, 0, 0), Sparkle());
 		Assert.True(GameObject.Find("Sparkle(Clone)").particleEmitter.emit);
 		Engine.Seconds(4.5f);
 		Assert.Null(Sparkle());
@@ -80,7 +80,7 @@ public class HintAndCameraTests
 		Engine.Seconds(59f - Time.time);
 		Assert.Null(Sparkle());
 		Engine.Seconds(1.2f);
-		Assert.Equal(new Vector3(-800, 0, 0), Sparkle());
+		Assert.Equal(new Vector3(200, 0, 0), Sparkle());
 		Assert.Equal("", Hud());
 		Assert.Empty(Engine.Errors);
 	}
@@ -155,11 +155,11 @@ public class HintAndCameraTests
 		Host.Reset();
 		CloseUpHall().Load();
 		Assert.Equal("The chest opens now.", AskForHint());
-		Assert.Equal(new Vector3(-800, 0, 0), Sparkle());
+		Assert.Equal(new Vector3(200, 0, 0), Sparkle());
 		Engine.Seconds(4.5f);
 		Show("CloseUp", true);
 		Assert.Equal("Look in the case.", AskForHint());
-		Assert.Equal(new Vector3(-1000, 0, 0), Sparkle());
+		Assert.Equal(new Vector3(0, 0, 0), Sparkle());
 		Tap("HintButton");
 		Engine.Seconds(6f);
 		Assert.Null(Sparkle());
