@@ -135,9 +135,8 @@ public class	HiddenObjectGame : MonoBehaviour {
 			InventoryController.instance.MultiObjectOveraly.transform.position = InventoryController.instance.TextBar.transform.position;
 			InventoryController.instance.MultiObjectOveraly.transform.parent	= InventoryController.instance.TextBar.transform;
 			InventoryController.instance.MultiObjectCount.Text	= NumberRemaining.ToString();
-			// A stored 0 can't be told apart from "unset", so a saved choice of controller 0 gets
-			// rerolled on the next load.
-			if(GameSave.GetChapterInt(objGUID+"_objcontrol",0) == 0)
+			// With no saved choice (-1), a controller is picked at random.
+			if(GameSave.GetChapterInt(objGUID+"_objcontrol",-1) == -1)
 			{
 				// The seed comes from scene time, which is the same for the same load timing, so
 				// picks may repeat.

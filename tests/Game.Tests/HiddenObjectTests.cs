@@ -210,6 +210,11 @@ public class HiddenObjectTests
 		Find("Desk 2");
 		Assert.True(ChapterScene.Data.HasState(States_t.LEFT_WIN));
 		Assert.Empty(Engine.Errors);
+
+		Host.Reset();
+		PlayerPrefs.SetInt(Key("AtticGame_objcontrol"), 0);   // a saved set 0 is kept too
+		Scene(3, 7, 0, game => game.MultiObjectGame = true, "Shelf:4:", "Desk:4:").Load();
+		Assert.Equal("Shelf", Inv.MultiObjectText.Text);
 	}
 
 	[Fact]
