@@ -50,8 +50,6 @@ public class HiddenObjects : HotSpot {
 		if(GameSave.GetChapterInt("chapterScore", 0) == 0) {
 			GameSave.SetChapterInt("chapterScore", PointValue);
 		} else {
-			// currentScore is only refreshed on this branch, so the multiplayer display below can
-			// show the value from before the first item or from before this click.
 			currentScore = GameSave.GetChapterInt("chapterScore", 0);
 			GameSave.SetChapterInt("chapterScore", currentScore + PointValue);
 		}
@@ -90,11 +88,11 @@ public class HiddenObjects : HotSpot {
 		if(SceneController.instance.Multiplayer) {
 			// Camera "Main Camera02" writes to player 1's score and "Main Camera01" to player 2's.
 			if (ptr.camera.name == "Main Camera02") {
-				theGame.Player1Score = currentScore;
-				InventoryController.instance.Score[0].Text = currentScore.ToString();
+				theGame.Player1Score += PointValue;
+				InventoryController.instance.Score[0].Text = theGame.Player1Score.ToString();
 			} else if (ptr.camera.name == "Main Camera01") {
-				theGame.Player2Score = currentScore;
-				InventoryController.instance.Score[1].Text = currentScore.ToString();
+				theGame.Player2Score += PointValue;
+				InventoryController.instance.Score[1].Text = theGame.Player2Score.ToString();
 			}
 		}
 		

@@ -342,6 +342,7 @@ public class CutSceneModeTests
 	[Theory]
 	[InlineData("2:Lamp 1:Key 1:Rope", "winner win_1 plain lose_2")]
 	[InlineData("1:Lamp 2:Key 2:Rope", "plain lose_1 winner win_2")]
+	[InlineData("1:Lamp 1:Key 2:Rope", "winner win_1 plain lose_2")]
 	public void J40_TwoPlayersPickALevelAndATimeThatTheChapterReadsBackAndTheResultShowsWhoWon(string finds, string shown)
 	{
 		Host.Reset();
@@ -368,6 +369,8 @@ public class CutSceneModeTests
 		Engine.Seconds(3);
 		Assert.True(Shown("MPResults"));
 		Assert.Equal(shown, string.Join(" ", new[] { "Background1", "Result1", "Background2", "Result2" }.Select(Picture)));
+		Assert.Equal(new[] { '1', '2' }.Select(p => (100 * finds.Split(' ').Count(f => f[0] == p)).ToString()), // each his own finds
+			new[] { "Score1", "Score2" }.Select(n => GameObject.Find(n).GetComponent<SpriteText>().Text));
 		Assert.Empty(Engine.Errors);
 	}
 
