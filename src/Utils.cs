@@ -245,9 +245,9 @@ public class HideItemInfo
 
     public void ShowItem()
     {
-        // If no size was saved, colliderSize is zero, so restoring leaves the collider unchanged.
+        // If no size was saved, colliderSize is zero and the collider is left unchanged.
         BoxCollider box = go.GetComponent<BoxCollider>();
-        if (box != null)
+        if (box != null && colliderSize != Utils.vector0)
         {
             box.size = colliderSize;
         }

@@ -244,6 +244,7 @@ public class StartupAndHelperTests
 		Assert.True(root.renderer.enabled);
 		Assert.Equal(new Vector3(1, 1, 1), loses.size);
 		Assert.False(loses.renderer.enabled);                    // it was off before
+		Assert.Equal(new Vector3(3, 3, 1), keeps.size);          // its unsaved box is left as it was
 	}
 
 	// Runs frames for the given time, calling each after every frame.
