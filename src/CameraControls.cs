@@ -142,9 +142,6 @@ public class CameraControls : MonoBehaviour {
 					float newOrthographicSize = origCamOrtho / fingerFactor;
 					
 					origFingerDist = currTrackingDist;
-					// The unclamped size is kept, so further pinching is measured from it even
-					// past the limits.
-					origCamOrtho = newOrthographicSize;
 
 					if (newOrthographicSize < CamMinOrtho) {
 						newOrthographicSize = CamMinOrtho;
@@ -152,6 +149,7 @@ public class CameraControls : MonoBehaviour {
 					if (newOrthographicSize > CamMaxOrtho) {
 						newOrthographicSize = CamMaxOrtho;
 					}
+					origCamOrtho = newOrthographicSize;
 
 					camera.orthographicSize = newOrthographicSize;
 					

@@ -398,6 +398,8 @@ public class HintAndCameraTests
 			Assert.Equal(0, PlayerPrefs.GetInt(Key("camera_disabled")));
 			Pinch(600);
 			Assert.Equal(200f, Main.orthographicSize);
+			Pinch(700, 650);                                       // past the limit and back: measured from the size taken
+			Assert.Equal(200f * 400 / 350, Main.orthographicSize, 3);
 			Assert.Empty(Engine.Errors);
 		});
 	}
