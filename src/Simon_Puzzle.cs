@@ -202,9 +202,9 @@ public class Simon_Puzzle : MiniGame {
 		
 		for( int i=0; i < PatternItems; i++ )
 		{
-			// Next's upper bound is exclusive, so the last entry of Buttons is never chosen; e.g.
-			// 4 buttons gives values 0 to 2.
-			Pattern[i] = rndnumber.Next( 0, Buttons.Length-1 );
+			// Next's upper bound is exclusive, so every entry of Buttons can be chosen; e.g.
+			// 4 buttons gives values 0 to 3.
+			Pattern[i] = rndnumber.Next( 0, Buttons.Length );
 		}
 		
 		// Blocks input while the pattern plays.

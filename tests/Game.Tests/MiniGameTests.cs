@@ -340,13 +340,13 @@ public class MiniGameTests
 		Assert.Equal(Flute, GameObject.Find("Button3").GetComponentInChildren<InventoryItem>().Item);
 	}
 
-	// Simon: "Simon0".."Simon3" and "SimonStart" (the last of Buttons, never flashed) in a row; a flash is "Bright<i>"
+	// Simon: "Simon0".."Simon3" and "SimonStart" (button 10, not one of Buttons) in a row; a flash is "Bright<i>"
 	// brought over its button fading in and out in 0.2 s; a wrong press flashes every "BrightAll<i>"; the "Protect"
 	// screen stops taps while the pattern plays; Crack0..9 show as rounds are solved.
 	static void Simon(Transform owner)
 	{
 		Simon_Puzzle game = ChapterScene.Add<Simon_Puzzle>("Simon", owner);
-		game.Buttons = new GameObject[5];
+		game.Buttons = new GameObject[4];
 		game.ButtonsBright = new GameObject[4];
 		game.ButtonsBrightShowAll = new GameObject[4];
 		for (int i = 0; i < 5; i++)
@@ -357,8 +357,8 @@ public class MiniGameTests
 			sb.ButtonIndex = i < 4 ? i : 10;
 			button.ActionsOnClick.reflectTo = sb;
 			button.ActionsOnClick.methodName = "ButtonPressed";
-			game.Buttons[i] = button.gameObject;
 			if (i == 4) break;
+			game.Buttons[i] = button.gameObject;
 			GroupFader flash = ChapterScene.Add<GroupFader>("Bright" + i, owner, 0, 1000);
 			flash.gameObject.AddComponent<MeshRenderer>().material.color = new Color(1, 1, 1, 0);
 			flash.Duration = 0.2f;
@@ -409,6 +409,10 @@ public class MiniGameTests
 		Assert.Equal(new[] { "Error: SendMessage Skip has no receiver!" }, Debug.Messages);
 		Assert.True(MiniGameScene.Slider < 0.1f && !MiniGameScene.Won(game));
 
+		// Every colour button is drawn: rounds restarted until all four have flashed (30 rounds of 3 flashes at most).
+		var drawn = new System.Collections.Generic.HashSet<string>();
+		for (int k = 0; k < 30 && drawn.Count < 4; k++) { Tap("SimonStart"); drawn.UnionWith(Watch()); }
+		Assert.Equal(4, drawn.Count);
 		Tap("SimonStart");
 		string[] round = Watch();
 		Assert.Equal(3, round.Length);
