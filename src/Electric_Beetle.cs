@@ -378,8 +378,7 @@ public class Electric_Beetle : MiniGame {
 			Doors[1].transform.position = DoorsOpenPosition[1].transform.position;
 
 			HideLightsStageOne();
-					// Stage three animation only starts here or after loading; solving stage two
-					// in play does not set this flag.
+					// Stage three animation starts here on loading, or in CheckStage2Solution in play.
 					AnimateStage3 = true;
 		}
 	}
@@ -396,6 +395,14 @@ public class Electric_Beetle : MiniGame {
 			DisableInput(false);
 			if(IsStage_Two_Solved()){
 							ChapterData.instance.AddState(States_t.CH26_LEVEL2);
+							// Sets up stage three as Start does when it loads at that stage.
+							CurrentStage = 2;
+							ShowHideBoards(CurrentStage,true);
+							ShowHideBoards(1, false);
+							Maps[1].Hide(true,true);
+							Maps[2].Show(true,true);
+							ShowHideLoopingSlots(TimerCountIndex);
+							AnimateStage3 = true;
 							AnimateDoor = new BeetleAnimate(Doors[1], Doors[1].transform.position, DoorsOpenPosition[1].transform.position, 0, 1, 0);
 							MoveDoor = true;
 						SceneController.instance.sfxAudioSource.audio.PlayOneShot(DoorOpenSound);
@@ -1015,9 +1022,13 @@ public class Electric_Beetle : MiniGame {
 
 		if(IsStage_One_Solved()){
 			ChapterData.instance.AddState(States_t.CH26_LEVEL1);
-			// CurrentStage advances only from stage one in play; stage two solving does not move
-			// it to 2 here.
+			// Sets up stage two as Start does when it loads at that stage.
 			CurrentStage ++;
+			ShowHideBoards(CurrentStage,true);
+			ShowHideBoards(0, false);
+			Maps[0].Hide(true,true);
+			Maps[1].Show(true,true);
+			HideLightsStageOne();
 			
 			//Open Level 1 Door
 			AnimateDoor = new BeetleAnimate(Doors[0], Doors[0].transform.position, DoorsOpenPosition[0].transform.position, 0, 1, 0);

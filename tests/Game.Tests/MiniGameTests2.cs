@@ -111,6 +111,7 @@ public class MiniGameTests2
 		Assert.False(Has(States_t.CH26_LEVEL1));
 		Drag("Beetle1", "Slot1_3", 1.5f);
 		Assert.True(Has(States_t.CH26_LEVEL1));
+		Assert.True(game.CurrentStage == 1 && game.Boards[1].Visible && !game.Boards[0].Visible && game.Maps[1].Visible && !lit(5));
 		Assert.Equal(At("DoorOpen0"), At("Door0"));
 		Assert.Equal(300, At("Door1").y, 2);
 
@@ -126,10 +127,11 @@ public class MiniGameTests2
 		}
 		Assert.True(Has(States_t.CH26_LEVEL2));
 		Assert.Equal(At("DoorOpen1"), At("Door1"));
-		Assert.Equal(1, game.CurrentStage);
-
-		// Stage 3 comes up only when the scene loads again: the highlight walks the four slots every 4 s and the slots are
-		// checked when it wraps.
+		// Stage 3 comes up in play as on a load (played here after one): the highlight walks the four slots every 4 s and the slots
+		// are checked when it wraps.
+		Assert.True(game.CurrentStage == 2 && game.Boards[2].Visible && !game.Boards[1].Visible && game.Maps[2].Visible && game.SlotHightlight[0].Visible);
+		Engine.Seconds(4f);
+		Assert.True(game.SlotHightlight[1].Visible && !game.SlotHightlight[0].Visible);
 		mg.Reload();
 		game = Find<Electric_Beetle>("Electric_Beetle");
 		Assert.Equal(2, game.CurrentStage);
