@@ -344,8 +344,7 @@ public class SceneController : MonoBehaviour
     }
 
     /// <summary>
-    /// In multiplayer m_bFadeComplete is never set back to true, so PreviousLevel and NextLevel
-    /// stop working after the first transition.
+    /// Fade-out handler: saves the level (single-player only) and lets the next transition start.
     /// </summary>
     public void SceneController_FadeOutCompletion()
     {
@@ -353,10 +352,9 @@ public class SceneController : MonoBehaviour
         {
             if (GameSave.instance != null)
                 GameSave.instance.WriteLevel(currentLevel);
-
-            m_bFadeComplete = true;
         }
-        
+
+        m_bFadeComplete = true;
     }
 
     void OnApplicationPause(bool pause)

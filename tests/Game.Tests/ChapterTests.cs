@@ -93,11 +93,12 @@ public class ChapterTests
 	public void J10_ArrowsStopAtTheEndsAndIgnoreATapWhileTheFaderRuns()
 	{
 		Host.Reset();
-		new ChapterScene
+		var chapter = new ChapterScene
 		{
 			Levels = { { "Hall", null }, { "Cellar", null }, { "Attic", null } },
 			Core = () => { Arrows(); ChapterScene.Spot<HotSpot>("Here", null, 0, 300).ActionsOnClick.GoToLevel = 0; },
-		}.Load();
+		};
+		chapter.Load();
 		TapAndFade("Previous");
 		TapAndFade("Here");
 		Tap("Next");
@@ -109,6 +110,14 @@ public class ChapterTests
 		TapAndFade("Next");
 		Assert.Equal(new[] { "Hall", "Cellar", "Attic" }, Engine.LevelRequests.Skip(2));
 		Assert.Equal(2, PlayerPrefs.GetInt(Key("LEVEL")));
+
+		// Two players (a later launch): the arrows keep working after the first move.
+		Engine.Reset();
+		chapter.Core += () => GameObject.Find("_SceneController").GetComponent<SceneController>().Multiplayer = true;
+		chapter.Load();
+		TapAndFade("Next");
+		TapAndFade("Next");
+		Assert.Equal(new[] { "Chapter_01", "MPInv", "Hall", "Cellar", "Attic" }, Engine.LevelRequests);
 	}
 
 	[Fact]
