@@ -45,9 +45,9 @@ public class FlipperPuzzleGame : MiniGame
 						for (int i = 0; i < FlipperPieces.Length; i++)
 						{
 								FlipperPieces [i].GetComponent<BoxCollider>().size = ColliderSize;
-
-								GameOver.Move();
 						}
+
+						GameOver.Move();
 				}
 		
 				// Only pieces 6, 11, 12, 13 and 18 decide the win, so both arrays need at least 19

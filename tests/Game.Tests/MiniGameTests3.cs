@@ -53,7 +53,7 @@ public class MiniGameTests3
 	}
 
 	// Flipper tiles: 19 tiles in two rows ("Tile0".."Tile18"); tiles 6, 12 and 18 must show face 1, 11 and 13 face 0.
-	// GameOver slides in from below with its "TryAgain" button, which resets the board.
+	// GameOver slides 800 up from below, once, with its "TryAgain" button, which resets the board.
 	static void Flipper(Transform owner)
 	{
 		FlipperPuzzleGame game = ChapterScene.Add<FlipperPuzzleGame>("FlipperPuzzle_Minigame", owner);
@@ -66,7 +66,8 @@ public class MiniGameTests3
 			return tile;
 		}).ToArray();
 		game.GameOver = ChapterScene.Add<Mover>("GameOver", owner, 0, -1000);
-		game.GameOver.position = new Vector3(0, -200, 0);
+		game.GameOver.position = new Vector3(0, 800, 0);
+		game.GameOver.RelativeMotion = true;
 		Calls("TryAgain", game.GameOver.transform, 0, 0, game, "Reset");
 		OnWin(game.ActionOnWin, owner);
 	}
