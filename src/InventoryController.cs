@@ -277,14 +277,11 @@ public class InventoryController : MonoBehaviour {
 				InventoryItemDef invItem = FindInventoryItem( inv[i] ) ;
 				if ( invItem != null && invItem.gameObject != null )
 				{
-					// Each saved unit is added one at a time, so an id saved with amount 3 calls
-					// AddToInventory three times.
+					// The saved amount is added in one call, so an id saved with amount 2 comes back
+					// as 2 even for a single-piece item.
 					if ( amt.Length > i )
 					{
-						for ( int j = 0 ; j < amt[i] ; j++ )
-						{
-							AddToInventory( invItem.gameObject, invItem.item, invItem.count, 1 ) ;
-						}
+						AddToInventory( invItem.gameObject, invItem.item, invItem.count, amt[i] ) ;
 					}
 				}
 			}

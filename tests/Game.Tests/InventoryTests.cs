@@ -82,6 +82,7 @@ public class InventoryTests
 				key.PickupWhen.RequiredALL = new[] { Needs(States_t.LEFT_WIN, StringAction_t.look1) };
 				key.PickUpAction.AddState.State = States_t.ROWONE_CORRECT;
 				key.PickUpAction.playSound = click;
+				key.NumberOfItems = 2;
 			} } },
 		};
 		chapter.Load();
@@ -103,12 +104,13 @@ public class InventoryTests
 		Assert.Equal(SlotAt(3), Bar.Inventory[2].Swatch.transform.position);
 		Assert.Null(GameObject.Find("DrawerKey"));
 		Assert.Equal("1008,1001,1000", PlayerPrefs.GetString(Save("Inv")));
-		Assert.Equal("1,1,1", PlayerPrefs.GetString(Save("InvCount")));
+		Assert.Equal("1,1,2", PlayerPrefs.GetString(Save("InvCount")));
 		Assert.Empty(Engine.Errors);
 
 		Engine.Reset();
 		chapter.Load();
 		Assert.Equal(new[] { Food, Scissors, Key }, Held());
+		Assert.Equal(2, Bar.Inventory[2].Count);
 		Assert.Equal(new[] { true, true, true }, Shown());
 		Assert.Equal(10200f, GameObject.Find("DrawerKey").transform.position.x);
 		Assert.Empty(Engine.Errors);
