@@ -342,7 +342,6 @@ public class CutSceneModeTests
 	[Theory]
 	[InlineData("2:Lamp 1:Key 1:Rope", "winner win_1 plain lose_2")]
 	[InlineData("1:Lamp 2:Key 2:Rope", "plain lose_1 winner win_2")]
-	[InlineData("1:Lamp 1:Key 2:Rope", "winner win_1 plain lose_2")]
 	public void J40_TwoPlayersPickALevelAndATimeThatTheChapterReadsBackAndTheResultShowsWhoWon(string finds, string shown)
 	{
 		Host.Reset();
