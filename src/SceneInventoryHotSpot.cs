@@ -371,15 +371,15 @@ public class SceneInventoryHotSpot : HotSpotInvDrop
 
   /// <summary>
   /// Only a drop onto another SceneInventoryHotSpot moves the item; that spot's own checks decide
-  /// whether it accepts it.
+  /// whether it accepts it. A refused drop fails, so the item flies back and stays here.
   /// </summary>
   public void OnDraggerDrop(DraggingParams parms)
   {
 	InventoryItem invItem = parms.dragObject.GetComponent<InventoryItem>();
 	SceneInventoryHotSpot sceneHotSpot = parms.droppedOn.GetComponent<SceneInventoryHotSpot>();
 
-	// Check to see if we've dropped it on a scene inventory hotspot.
-	if (invItem != null && sceneHotSpot != null)
+	// Check to see if we've dropped it on a scene inventory hotspot that takes it.
+	if (invItem != null && sceneHotSpot != null && sceneHotSpot.HitTestWantsInventory(invItem.Item))
 	{
 	  // get rid of the clone
 	  if (cloneObj != null)
@@ -397,6 +397,8 @@ public class SceneInventoryHotSpot : HotSpotInvDrop
 
 	  sceneHotSpot.OnDropInventoryItem(invItem.Item);
 	}
+	else
+	  parms.bSucceedDrop = false;
 	
 	bDragging = false;
   }

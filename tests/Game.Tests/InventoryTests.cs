@@ -224,7 +224,9 @@ public class InventoryTests
 				ActionOnHelper drop = Holder<GearPuzzleSpot>("Hook", hall, -200, Key, SceneInventoryHotSpot.TYPE.TapBackAndDragger).Inventory[0].InvDropAction;
 				drop.AddState.State = States_t.LEFT_WIN;
 				drop.ZoomControl = ZoomState.Disable;
-				Holder<EnginePuzzleSlot>("Nail", hall, 200, Key, SceneInventoryHotSpot.TYPE.TapBackToInventory).InventoryPickupAction.AddState.State = States_t.RIGHT_WIN;
+				EnginePuzzleSlot nail = Holder<EnginePuzzleSlot>("Nail", hall, 200, Key, SceneInventoryHotSpot.TYPE.TapBackToInventory);
+				nail.InventoryPickupAction.AddState.State = States_t.RIGHT_WIN;
+				nail.Inventory[0].WantsInventoryWhen.RequiredALL = new[] { Needs(States_t.BOTH_WIN, StringAction_t.NONE) };
 			} } },
 		};
 		chapter.Load();
@@ -249,6 +251,12 @@ public class InventoryTests
 
 		ChapterScene.DragSlot(1, "Hook");
 		Engine.Seconds(1f);
+		// The nail refuses the key till BOTH_WIN: it flies back onto the hook, still held and saved there.
+		DragInScene("Hook", "Nail");
+		Engine.Seconds(1f);
+		Assert.Equal(new[] { 1000, 0 }, new[] { PlayerPrefs.GetInt(Save("Hook")), PlayerPrefs.GetInt(Save("Nail")) });
+		Assert.Equal(-200f, GameObject.Find("Hook/DRAWER_KEY(Clone)").transform.position.x);
+		ChapterScene.Data.AddState(States_t.BOTH_WIN);
 		DragInScene("Hook", "Nail");
 		Engine.Frame();
 		Assert.Null(GameObject.Find("Hook/DRAWER_KEY(Clone)"));
