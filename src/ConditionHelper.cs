@@ -166,9 +166,8 @@ public class ConditionHelper
     {
         bool bRet = true;
 
-        // When RequiredALL fails, RequiredANY must be met. Comparing it with bRet, which is still
-        // true here, leaves its result unchanged.
-        bRet = bRet && (CheckConditions(RequiredALL, true, ref failingPrecondition) || CheckConditions(RequiredANY, false, ref failingPrecondition) == bRet);
+        // RequiredALL must be met, and so must RequiredANY when it holds any conditions.
+        bRet = bRet && CheckConditions(RequiredALL, true, ref failingPrecondition) && (RequiredANY == null || RequiredANY.Length == 0 || CheckConditions(RequiredANY, false, ref failingPrecondition));
         
         // NotANY fails if any of its conditions holds.
         if(bRet == true && NotANY != null && NotANY.Length > 0 )

@@ -289,6 +289,7 @@ public class ChapterTests
 				tool.Inventory.StringAction = StringAction_t.not_enough_to_drop;
 				chest.EnabledWhen.RequiredALL = new[] { tool, Needs(States_t.LEFT_WIN, StringAction_t.look1) };
 				chest.EnabledWhen.NotANY = new[] { Needs(States_t.BOTH_WIN, StringAction_t.look1) };
+				chest.EnabledWhen.RequiredANY = new[] { Needs(States_t.RIGHT_WIN, StringAction_t.NONE), Needs(States_t.ROWTWO_CORRECT, StringAction_t.look1) };
 				chest.ActionsOnClick.AddState.State = States_t.ROWONE_CORRECT;
 			} } },
 		}.Load();
@@ -298,12 +299,14 @@ public class ChapterTests
 		InventoryController.instance.AddToInventory(Inventory_Items_t.SCISSORS, 1);
 		tapChest();
 		ChapterScene.Data.AddState(States_t.LEFT_WIN);
+		tapChest();
+		ChapterScene.Data.AddState(States_t.RIGHT_WIN);
 		ChapterScene.Data.AddState(States_t.BOTH_WIN);
 		tapChest();
 		Assert.False(Has(States_t.ROWONE_CORRECT));
 		ChapterScene.Data.RemoveState(States_t.BOTH_WIN);
 		tapChest();
-		Assert.Equal(new[] { "Not without a tool.", "The chest is locked.", "", "The chest opens." }, seen);
+		Assert.Equal(new[] { "Not without a tool.", "The chest is locked.", "The chest is locked.", "", "The chest opens." }, seen);
 		Assert.True(Has(States_t.ROWONE_CORRECT));
 	}
 
