@@ -152,7 +152,7 @@ public class StateMachineHotSpot : HotSpot
 
   /// <summary>
   /// Only advances StateIndex when the finished state is the current one, so Any states can finish
-  /// out of order without moving the sequence.
+  /// out of order without moving the sequence; it then skips the states already finished.
   /// </summary>
   public void ExecuteDone(int _stateIdx)
   {
@@ -165,7 +165,8 @@ public class StateMachineHotSpot : HotSpot
 
 	  if (_stateIdx == StateIndex)
 	  {
-		StateIndex++;
+		while (StateIndex < States.Length && States[StateIndex].Done)
+		  StateIndex++;
 
 		GameSave.SetChapterInt(objGUID, StateIndex);
 	  }

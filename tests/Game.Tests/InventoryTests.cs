@@ -327,19 +327,23 @@ public class InventoryTests
 		var chapter = new ChapterScene
 		{
 			Csv = ChestCsv,
-			Items = new[] { Key, Gem },
+			Items = new[] { Key, Gem, Food },
 			Inv = Start(Gem, 2, Key, Gem),
 			Levels = { { "Hall", hall =>
 			{
 				Pickup("Pebble", hall, 300, Gem, 1000);
 				StateMachineHotSpot safe = ChapterScene.Spot<StateMachineHotSpot>("Safe", hall, -200, 100);
 				safe.scene_item = (Scene_Items_t)1001;
-				safe.States = new[] { Engine.Serialized<EZSimpleState>(), Engine.Serialized<EZSimpleState>() };
+				safe.States = new[] { Engine.Serialized<EZSimpleState>(), Engine.Serialized<EZSimpleState>(), Engine.Serialized<EZSimpleState>() };
 				safe.States[0].Inventory = Gem;
 				safe.States[0].InventoryCount = 2;
 				safe.States[0].Postcondition.AddState.State = States_t.LEFT_WIN;
-				safe.States[1].Inventory = Key;
-				safe.States[1].Postcondition.AddState.State = States_t.RIGHT_WIN;
+				// Any: taken out of turn.
+				safe.States[1].Inventory = Food;
+				safe.States[1].Any = true;
+				safe.States[1].Postcondition.AddState.State = States_t.BOTH_WIN;
+				safe.States[2].Inventory = Key;
+				safe.States[2].Postcondition.AddState.State = States_t.RIGHT_WIN;
 			} } },
 		};
 		chapter.Load();
@@ -349,6 +353,10 @@ public class InventoryTests
 		Assert.Equal("Not yet.", Hud());
 		Engine.Seconds(1f);
 		Assert.False(Has(States_t.LEFT_WIN));
+		Bar.AddToInventory(Food, 1);
+		ChapterScene.DragSlot(3, "Safe");
+		Engine.Seconds(1f);
+		Assert.True(Has(States_t.BOTH_WIN));
 
 		Host.Tap(GameObject.Find("Pebble"));
 		Engine.Seconds(1.5f);
@@ -361,11 +369,11 @@ public class InventoryTests
 		Engine.Seconds(1f);
 		Assert.True(Has(States_t.RIGHT_WIN));
 		Assert.Empty(Held());
-		Assert.Equal(new[] { 2, 1, 1 }, new[] { "Safe", "Safestate_done0", "Safestate_done1" }.Select(k => PlayerPrefs.GetInt(Save(k))));
+		Assert.Equal(new[] { 3, 1, 1, 1 }, new[] { "Safe", "Safestate_done0", "Safestate_done1", "Safestate_done2" }.Select(k => PlayerPrefs.GetInt(Save(k))));
 
 		Engine.Reset();
 		chapter.Load();
-		Assert.Equal(2, GameObject.Find("Safe").GetComponent<StateMachineHotSpot>().StateIndex);
+		Assert.Equal(3, GameObject.Find("Safe").GetComponent<StateMachineHotSpot>().StateIndex);
 		Assert.Empty(Engine.Errors);
 	}
 
