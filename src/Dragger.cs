@@ -52,6 +52,11 @@ public class Dragger : MonoBehaviour
             {
                 gameObject.transform.localPosition = newPos;
             }
+            int lockset = GameSave.GetChapterInt(objGUID + "lock", Locked ? 1 : 0);
+            if( lockset == 0 )
+                Locked = false;
+            else
+                Locked = true;            
         }
             
     }
@@ -292,11 +297,7 @@ public class Dragger : MonoBehaviour
         if (Persist)
         {
             GameSave.instance.WriteVector3(objGUID, gameObject.transform.localPosition);
-            int lockset = GameSave.GetChapterInt(objGUID + "lock", Locked ? 1 : 0);
-            if( lockset == 0 )
-                Locked = false;
-            else
-                Locked = true;            
+            GameSave.SetChapterInt(objGUID + "lock", Locked ? 1 : 0);
         }
             
     }

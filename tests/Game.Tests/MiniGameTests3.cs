@@ -551,7 +551,7 @@ public class MiniGameTests3
 		Won(Find("Shrine").GetComponent<MiniGame>());
 		Reopened(scene, "Shrine");
 		Assert.Equal(new[] { 2, 0, 1 }, wheels());
-		Assert.Equal(new Vector3(0, -150, 0), at("Gem"));
+		Assert.True(at("Gem") == new Vector3(0, -150, 0) && Find("Gem").GetComponent<Dragger>().Locked);
 	}
 
 	[Fact]
