@@ -141,8 +141,6 @@ public class SceneInventoryHotSpot : HotSpotInvDrop
       else if (siType == TYPE.Tap &&
       	       ptr.evt == POINTER_INFO.INPUT_EVENT.TAP)
       {
-        // bRunAction is a field, so once a Tap sets it the action path stays set for later events
-        // too.
         bRunAction = true;
       }
     	
@@ -181,6 +179,8 @@ public class SceneInventoryHotSpot : HotSpotInvDrop
 
       else if (bRunAction)
       {
+        // Cleared here, so the action runs once per tap and not again on later events.
+        bRunAction = false;
         ActionsOnClick.RunAction(gameObject, null);
       }
     }

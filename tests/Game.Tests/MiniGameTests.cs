@@ -278,6 +278,7 @@ public class MiniGameTests
 
 			SceneInventoryHotSpot button = ChapterScene.Spot<SceneInventoryHotSpot>("Button" + (s + 1), owner, x, -200, 80, 80);
 			button.siType = SceneInventoryHotSpot.TYPE.Tap;
+			button.Type = POINTER_INFO.INPUT_EVENT.DRAG;
 			button.Inventory = game.itemGive.Select(item => { var a = Engine.Serialized<AcceptInventoryData>(); a.Item = item; return a; }).ToArray();
 			MusicGameButton music = button.gameObject.AddComponent<MusicGameButton>();
 			music.ButtonIndex = s + 1;
@@ -302,6 +303,7 @@ public class MiniGameTests
 			HotSpot basket = ChapterScene.Spot<HotSpot>("Basket", room, 400, -200);
 			basket.ActionsOnClick.reflectTo = GameObject.Find("Charmer").GetComponent<Chapter_05_MiniGame>();
 			basket.ActionsOnClick.methodName = "processGive";
+			basket.ActionsOnClick.ZoomControl = ZoomState.Disable;
 		};
 		scene.Load();
 		Chapter_05_MiniGame game = GameObject.Find("Charmer").GetComponent<Chapter_05_MiniGame>();
@@ -318,6 +320,12 @@ public class MiniGameTests
 		MiniGameScene.Drop(Accordion, "Button1");
 		Assert.True(InventoryController.instance.HasInventoryItem(Drum) && !InventoryController.instance.HasInventoryItem(Accordion));
 		TapAll("Button1 Button1 Button1 Button1 Button1");
+		// A finger sliding on the button (it takes drags, and the view is locked) after the taps plays nothing more.
+		Vector3 on = UIManager.instance.ScreenPointOf(GameObject.Find("Button1"));
+		UIManager.instance.PointerDown(on);
+		UIManager.instance.PointerMove(on + new Vector3(9, 0, 0));
+		UIManager.instance.PointerUp(on + new Vector3(9, 0, 0));
+		Engine.Frame();
 		MiniGameScene.Drop(Melodica, "Button2");
 		TapAll("Button2 Button2 Button2 Button2");
 		MiniGameScene.Drop(Flute, "Button3");
