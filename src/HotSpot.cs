@@ -78,8 +78,8 @@ public class HotSpot : MonoBehaviour, IUIObject
 				//	do the work
 				Vector3 tempCollider = new Vector3(0f, 0f, 0f);
 				GetComponent<BoxCollider>().size = tempCollider;
+				m_bEnabled = false;
 			}
-			m_bEnabled = false;
 
 		}else
 		{

@@ -243,6 +243,13 @@ public class ChapterTests
 		Assert.True(Has(States_t.ROWONE_CORRECT) && GameObject.Find("Coin").GetComponent<ShowHide>().Visible);
 		Engine.Seconds(5f);
 		Assert.False(GameObject.Find("Box").GetComponent<ShowHide>().Visible);
+		// Enabling an enabled spot changes nothing: disabling it then still shuts its collider.
+		HotSpot spot = GameObject.Find("Chest").GetComponent<HotSpot>();
+		spot.controlIsEnabled = true;
+		spot.controlIsEnabled = false;
+		Assert.Equal(Vector3.zero, spot.GetComponent<BoxCollider>().size);
+		spot.controlIsEnabled = true;
+		Assert.Equal(new Vector3(60, 60, 1), spot.GetComponent<BoxCollider>().size);
 		Assert.Empty(Engine.Errors);
 	}
 
