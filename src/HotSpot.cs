@@ -27,7 +27,7 @@ public class HotSpot : MonoBehaviour, IUIObject
 	/// <summary>
 	/// Cached so that re-enabling can restore it. It stays zero when there is no BoxCollider.
 	/// </summary>
-	void Start()
+	protected void Start()
 	{		
 		var box = GetComponent<BoxCollider>();
 		if(box != null)

@@ -12,6 +12,7 @@ public class HotSpotInvDrop : HotSpot
 
   void Start()
   {
+    base.Start();
     ActionsOnClick.reflectTo = this;
 
     ActionsOnClick.methodName = "ItemClicked";

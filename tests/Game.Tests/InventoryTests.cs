@@ -168,6 +168,10 @@ public class InventoryTests
 		Host.Tap(GameObject.Find("Shears"));
 		Engine.Seconds(1.5f);
 		Assert.Equal(new[] { Key, Scissors }, Held());
+		// Disabled and enabled again, the drawer takes drops as before.
+		HotSpot drawer = GameObject.Find("Drawer").GetComponent<HotSpot>();
+		drawer.controlIsEnabled = false;
+		drawer.controlIsEnabled = true;
 
 		ChapterScene.DragSlot(1, "Drawer");
 		Assert.True(Has(States_t.LEFT_WIN));
