@@ -69,7 +69,7 @@ public class HotSpotInvDrop : HotSpot
 
 		return precAndInv;
 	  }
-	  else if (prec != null)
+	  else if (inv.Item == item && prec != null)
 	  {
 		precAndInv.prec = prec;
 		precAndInv.precInventory = inv;
