@@ -1,12 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// Runs AnimationComplete whenever the legacy Animation is not playing.
+/// Runs AnimationComplete once each time the legacy Animation stops playing.
 /// </summary>
 public class ActionAfterAnimation : MonoBehaviour
 {
     Animation thisGO;
     public ActionOnHelper AnimationComplete;
+    bool bPlaying = false;
     
     // Use this for initialization
     void Start ()
@@ -17,12 +18,12 @@ public class ActionAfterAnimation : MonoBehaviour
     // Update is called once per frame
     void Update ()
     {
-        // This check repeats every frame, so the action also fires every frame while the animation
-        // stays stopped.
+        // The action fires on the first frame the animation is found stopped after playing.
         if(thisGO.animation.isPlaying == true)
-            return;
-        else
+            bPlaying = true;
+        else if(bPlaying)
         {
+            bPlaying = false;
             AnimationComplete.RunAction(gameObject,null);
         }
     }

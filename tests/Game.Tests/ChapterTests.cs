@@ -431,6 +431,12 @@ public class ChapterTests
 		Assert.False(Has(States_t.ROWFOUR_CORRECT));
 		Engine.Seconds(1f);
 		Assert.True(Has(States_t.ROWFOUR_CORRECT));
+		ChapterScene.Data.RemoveState(States_t.ROWFOUR_CORRECT);
+		Engine.Seconds(1f);
+		Assert.False(Has(States_t.ROWFOUR_CORRECT));             // once per play, not every stopped frame
+		GameObject.Find("Fall").animation.Play();
+		Engine.Seconds(1.1f);
+		Assert.True(Has(States_t.ROWFOUR_CORRECT));
 	}
 
 	// Hall: a switch (state, hide, show, move), a one-shot note, a guard with steps, a block dragged onto a shelf.
