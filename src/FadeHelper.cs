@@ -18,6 +18,7 @@ public class FadeHelper
     bool bFadeIn;
     FadeCallback m_fadeCallback = null;
     int m_callbackData = -1;
+    bool m_bCallbackDue = false;
     
     public FadeHelper(Renderer _r, Color _colorStart, Color _colorEnd, FadeCallback callback = null, int appData = -1)
     {
@@ -73,6 +74,7 @@ public class FadeHelper
     /// </param>
     public void StartFade(float duration, bool _bFadeIn)
     {
+        bFadeIn = _bFadeIn;
         // Directly set
         if(duration == 0)
         {
@@ -83,7 +85,7 @@ public class FadeHelper
         
         startTime = Time.time;
         endTime = startTime + duration;
-        bFadeIn = _bFadeIn;
+        m_bCallbackDue = true;
         // The first frame's color is applied right away, so there is no one-frame flash at the old
         // color.
         Update();
@@ -130,8 +132,10 @@ public class FadeHelper
             
             bDone = true;
 
-            if(m_fadeCallback != null)
+            // The callback runs once, when a started fade ends.
+            if(m_fadeCallback != null && m_bCallbackDue)
 				m_fadeCallback(m_callbackData);
+            m_bCallbackDue = false;
         }
 
         return bDone;

@@ -300,6 +300,14 @@ public class StartupAndHelperTests
 		Assert.False(lamp.enabled);
 		Assert.Equal(new Color(1, 0, 0, 1).ToString(), lamp.material.color.ToString());
 		Assert.Equal(307, heard);
+		// A fade's callback runs once, and none runs before a fade starts; a zero-length fade in stays in.
+		FadeHelper set = new FadeHelper(lamp, new Color(0, 0, 1, 1), new Color(0, 0, 1, 0), d => heard++);
+		Assert.True(set.Update());
+		set.StartFade(0, true);
+		Assert.True(set.Update());
+		Assert.Equal(1f, lamp.material.color.a);
+		Assert.True(fadeOut.Update() && fadeIn.Update());
+		Assert.Equal(307, heard);
 
 		// Out to the minimum alpha, back in, and out again while looping; once looping stops, the
 		// fade in after the current fade out is the last.
