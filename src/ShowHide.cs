@@ -72,7 +72,7 @@ public class ShowHide : MonoBehaviour {
 			{
 				gameObject.transform.localPosition = ShowPos;
 			}
-			ShowInternal(false, true);
+			FadeInCompletion(true);
 		}
 	}
 

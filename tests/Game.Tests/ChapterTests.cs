@@ -189,6 +189,7 @@ public class ChapterTests
 				a.methodName = "QuickStateAdd";
 				a.ShowObjects = new[] { drawer };
 				a.HideObjects = new[] { ChapterScene.Showable("Curtain", hall, true, 200, 0) };
+				a.HideObjects[0].ActionsOnShow.AddState.State = States_t.ROWTHREE_CORRECT;
 				a.MoveObjects = new[] { ChapterScene.Add<Mover>("Lid", hall) };
 				a.MoveObjects[0].position = new Vector3(0, 50, 0);
 				a.RotateObjects = new[] { ChapterScene.Add<Rotator>("Wheel", hall) };
@@ -213,6 +214,7 @@ public class ChapterTests
 			} } },
 		}.Load();
 		OpenFeint.Calls.Clear();
+		Assert.True(Has(States_t.ROWTHREE_CORRECT));                // the curtain starts shown, with its show actions
 
 		Tap("Chest");
 		Assert.Equal("The chest is locked.", Hud());
