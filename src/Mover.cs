@@ -65,12 +65,12 @@ public class Mover : MonoBehaviour {
 		// position again.
 		if (Toggle && bMoved)
 		{
-		    startPos = position;
+		    endPos = origPosition;
 		    
 		    if(UseCurrentPosAsStartPos)
-		        endPos = gameObject.transform.localPosition;
+		        startPos = gameObject.transform.localPosition;
 		    else
-		        endPos = origPosition;
+		        startPos = position;
 		        
 		    // Relative return subtracts the offset from wherever the object is now, overriding the
 		    // start and end chosen above.

@@ -192,6 +192,7 @@ public class ChapterTests
 				a.HideObjects[0].ActionsOnShow.AddState.State = States_t.ROWTHREE_CORRECT;
 				a.MoveObjects = new[] { ChapterScene.Add<Mover>("Lid", hall) };
 				a.MoveObjects[0].position = new Vector3(0, 50, 0);
+				a.MoveObjects[0].Toggle = a.MoveObjects[0].UseCurrentPosAsStartPos = true;
 				a.RotateObjects = new[] { ChapterScene.Add<Rotator>("Wheel", hall) };
 				a.RotateObjects[0].NumSteps = 4;
 				a.RotateObjects[0].Final = new Vector3(0, 0, 80);
@@ -245,6 +246,8 @@ public class ChapterTests
 		Assert.True(Has(States_t.ROWONE_CORRECT) && GameObject.Find("Coin").GetComponent<ShowHide>().Visible);
 		Engine.Seconds(5f);
 		Assert.False(GameObject.Find("Box").GetComponent<ShowHide>().Visible);
+		GameObject.Find("Lid").GetComponent<Mover>().Move();         // a toggled lid goes back
+		Assert.Equal(Vector3.zero, GameObject.Find("Lid").transform.localPosition);
 		Assert.Empty(Engine.Errors);
 	}
 
