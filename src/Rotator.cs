@@ -61,8 +61,8 @@ public class Rotator : MonoBehaviour {
 		// NumSteps, e.g. 17 with 4 steps leaves step 1.
 		int randomTimes = Rand.Next(15, 20); 
 	    currentStep = randomTimes % NumSteps;
-        // Only z is multiplied; x and y end one step from the start.
-        z *= randomTimes;
+        // Only the z step is multiplied; x and y end one step from the start.
+        z = origRotation.z + (z - origRotation.z) * randomTimes;
         endRot.z = z;
         bRotating = true; 
     }

@@ -196,6 +196,10 @@ public class ChapterTests
 				a.RotateObjects = new[] { ChapterScene.Add<Rotator>("Wheel", hall) };
 				a.RotateObjects[0].NumSteps = 4;
 				a.RotateObjects[0].Final = new Vector3(0, 0, 80);
+				Rotator clock = ChapterScene.Add<Rotator>("Clock", hall);
+				clock.transform.localEulerAngles = new Vector3(0, 0, 30);
+				clock.NumSteps = 4;
+				clock.Final = new Vector3(0, 0, 390);
 				a.playSound = click;
 				a.Toggle = dials;
 				a.TogleIndex = 1;
@@ -248,6 +252,10 @@ public class ChapterTests
 		Assert.False(GameObject.Find("Box").GetComponent<ShowHide>().Visible);
 		GameObject.Find("Lid").GetComponent<Mover>().Move();         // a toggled lid goes back
 		Assert.Equal(Vector3.zero, GameObject.Find("Lid").transform.localPosition);
+		Rotator spun = GameObject.Find("Clock").GetComponent<Rotator>();
+		spun.RandomRotate();                                         // whole quarter turns from its 30 degrees
+		Engine.Seconds(3.1f);
+		Assert.Equal((30 + 90 * spun.currentStep) % 360, spun.transform.localEulerAngles.z, 1);
 		Assert.Empty(Engine.Errors);
 	}
 
