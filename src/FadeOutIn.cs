@@ -31,7 +31,7 @@ using UnityEngine;
                 m_fader = new FadeHelper (go.renderer, colorBase, colorMin);
 
                 // and start fading out
-                m_fader.StartFade(m_inDur, false);
+                m_fader.StartFade(m_outDur, false);
             }
         }
 

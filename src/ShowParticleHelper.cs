@@ -41,9 +41,9 @@ class ShowParticleHelper {
 		{
 			UnityEngine.Object.Destroy(clone);
 			clone = null;
-			bMoving = false;
-			bDone = true;
 		}	
+		bMoving = false;
+		bDone = true;
 	}
 	
 	public bool Update()
@@ -72,7 +72,7 @@ class ShowParticleHelper {
 				clone.particleEmitter.emit = false;
 			}
 		}	
-        // True only after the tail has ended or TurnOff destroyed the clone.
+        // True only after the tail has ended or TurnOff stopped the effect.
         return bDone;
 	}
 	
