@@ -189,11 +189,17 @@ public class ChapterTests
 				a.methodName = "QuickStateAdd";
 				a.ShowObjects = new[] { drawer };
 				a.HideObjects = new[] { ChapterScene.Showable("Curtain", hall, true, 200, 0) };
+				a.HideObjects[0].ActionsOnShow.AddState.State = States_t.ROWTHREE_CORRECT;
 				a.MoveObjects = new[] { ChapterScene.Add<Mover>("Lid", hall) };
 				a.MoveObjects[0].position = new Vector3(0, 50, 0);
+				a.MoveObjects[0].Toggle = a.MoveObjects[0].UseCurrentPosAsStartPos = true;
 				a.RotateObjects = new[] { ChapterScene.Add<Rotator>("Wheel", hall) };
 				a.RotateObjects[0].NumSteps = 4;
 				a.RotateObjects[0].Final = new Vector3(0, 0, 80);
+				Rotator clock = ChapterScene.Add<Rotator>("Clock", hall);
+				clock.transform.localEulerAngles = new Vector3(0, 0, 30);
+				clock.NumSteps = 4;
+				clock.Final = new Vector3(0, 0, 390);
 				a.playSound = click;
 				a.Toggle = dials;
 				a.TogleIndex = 1;
@@ -213,6 +219,7 @@ public class ChapterTests
 			} } },
 		}.Load();
 		OpenFeint.Calls.Clear();
+		Assert.True(Has(States_t.ROWTHREE_CORRECT));                // the curtain starts shown, with its show actions
 
 		Tap("Chest");
 		Assert.Equal("The chest is locked.", Hud());
@@ -250,6 +257,12 @@ public class ChapterTests
 		Assert.Equal(Vector3.zero, spot.GetComponent<BoxCollider>().size);
 		spot.controlIsEnabled = true;
 		Assert.Equal(new Vector3(60, 60, 1), spot.GetComponent<BoxCollider>().size);
+		GameObject.Find("Lid").GetComponent<Mover>().Move();         // a toggled lid goes back
+		Assert.Equal(Vector3.zero, GameObject.Find("Lid").transform.localPosition);
+		Rotator spun = GameObject.Find("Clock").GetComponent<Rotator>();
+		spun.RandomRotate();                                         // whole quarter turns from its 30 degrees
+		Engine.Seconds(3.1f);
+		Assert.Equal((30 + 90 * spun.currentStep) % 360, spun.transform.localEulerAngles.z, 1);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -440,6 +453,12 @@ public class ChapterTests
 		Assert.Equal("Pass.", Hud());
 		Assert.False(Has(States_t.ROWFOUR_CORRECT));
 		Engine.Seconds(1f);
+		Assert.True(Has(States_t.ROWFOUR_CORRECT));
+		ChapterScene.Data.RemoveState(States_t.ROWFOUR_CORRECT);
+		Engine.Seconds(1f);
+		Assert.False(Has(States_t.ROWFOUR_CORRECT));             // once per play, not every stopped frame
+		GameObject.Find("Fall").animation.Play();
+		Engine.Seconds(1.1f);
 		Assert.True(Has(States_t.ROWFOUR_CORRECT));
 	}
 
