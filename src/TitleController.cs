@@ -353,8 +353,12 @@ public class TitleController : MonoBehaviour
             return;
         }
         List<PlayerData> playerList = GameSave.instance.GetPlayers();
-        // Assumes the slot index matches the order that GetPlayers returns. An empty slot index
-        // here would go out of range.
+        // The slot index matches the order that GetPlayers returns. A picked slot that is still
+        // empty has no profile to delete.
+        if (currentPlayerIndex >= playerList.Count)
+        {
+            return;
+        }
         string playerGUID = playerList[currentPlayerIndex].playerGUID;
         GameSave.instance.RemovePlayer(playerGUID);
         playerHighlights[currentPlayerIndex].Hide(true, true);

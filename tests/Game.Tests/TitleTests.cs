@@ -55,6 +55,8 @@ public class TitleTests
 		iPhoneKeyboard.Current.done = true;
 		Engine.Frames(2);
 		Assert.Empty(GameSave.instance.GetPlayers());
+		Tap("removePlayer"); // the picked slot is still empty
+		Assert.Empty(Engine.Errors);
 
 		for (int i = 0; i < 7; i++) NewPlayer("P" + i);
 		iPhoneKeyboard keyboard = iPhoneKeyboard.Current;
