@@ -243,6 +243,8 @@ class GameSave : MonoBehaviour
 
     public void RemovePlayer(string playerGUID)
     {
+        instance.CheckReadPlayerList();
+
         int pDataIndex = 0;
         // When no GUID matches, pDataIndex ends at Count, so nothing is removed, but the list is
         // still written out.
@@ -266,6 +268,10 @@ class GameSave : MonoBehaviour
     private void WritePlayerInfo()
     {
         PlayerPrefs.SetString("CurrentPlayerGUID",CurrentPlayerGUID);
+        // The game count and the replay prefix are kept per player, so they are read again for
+        // the player who is now current.
+        UpdatePlayerPrefix();
+        PlayerReplayPrefix = PlayerPrefs.GetString(CurrentPlayerGUID + ChapterName + "replay",string.Empty);
 
         // Names and GUIDs are kept as two parallel arrays that share one index. An empty list
         // deletes both keys instead of writing empty arrays.

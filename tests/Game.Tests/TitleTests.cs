@@ -5,10 +5,9 @@ using Xunit;
 // The title screen of the start (example/TitleScene.cs), played by taps.
 public class TitleTests
 {
-	static void OpenTitle()
+	static void OpenTitle(bool reset = true)
 	{
-		Host.Reset();
-		TitleScene.Register();
+		if (reset) { Host.Reset(); TitleScene.Register(); }
 		Application.LoadLevel("Main_Menu");
 		Engine.Frames(2);
 	}
@@ -43,6 +42,24 @@ public class TitleTests
 		Tap("removePlayer");
 		Assert.Equal("", Text("slot01"));
 		Assert.Equal("Ann", Text("CurrentPlayer"));
+
+		// Ann beat the game, so her keys count 2; a new or a picked profile keys its own count.
+		string ann = GameSave.instance.PlayerGUID;
+		PlayerPrefs.SetInt("BeatGame", 1);
+		OpenTitle(false);
+		Assert.Equal(ann + "2", GameSave.PlayerKey);
+		NewPlayer("Cy");
+		string cy = GameSave.instance.PlayerGUID;
+		Assert.Equal(cy + "1", GameSave.PlayerKey);
+		Tap("slot00");
+		Tap("playerOK");
+		Assert.Equal(ann + "2", GameSave.PlayerKey);
+		// A removal before the next scene's GameSave has read the profiles keeps the others.
+		Application.LoadLevel("Chapter_01");
+		Engine.Frame();
+		GameSave.instance.RemovePlayer(cy);
+		Assert.Equal(new[] { "Ann" }, GameDataSaver.ReadStringArray("Players"));
+		Assert.Equal(ann, PlayerPrefs.GetString("CurrentPlayerGUID"));
 		Assert.Empty(Engine.Errors);
 	}
 
