@@ -110,11 +110,12 @@ class GameSave : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The replay prefix counts up: empty becomes "1", then "2", and so on. Each replay therefore
-	/// gets a new set of chapter keys in PrefKey, while older ones are left in place. This throws
-	/// if the stored prefix is not a number.
+	/// The replay prefix counts up from the named chapter's own: empty becomes "1", then "2", and
+	/// so on. Each replay therefore gets a new set of chapter keys in PrefKey, while older ones are
+	/// left in place. This throws if the stored prefix is not a number.
 	/// </summary>
 	public void ChapterReplayFromMain(string curChapterName){
+			PlayerReplayPrefix = PlayerPrefs.GetString(CurrentPlayerGUID + curChapterName + "replay",string.Empty);
 			if(PlayerReplayPrefix == string.Empty){
 				PlayerReplayPrefix = "1";
 			} else {

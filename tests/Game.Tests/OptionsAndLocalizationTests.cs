@@ -161,6 +161,9 @@ public class OptionsAndChapterTests
 		Assert.Equal(3, PlayerPrefs.GetInt("_DefaultChapter_021LEVEL")); // the first play's keys stay
 		Assert.Equal(5, PlayerPrefs.GetInt("_DefaultChapter_0211LEVEL"));
 		Assert.Equal(5, PlayerPrefs.GetInt("_DefaultChapter_0221LEVEL"));
+		OpenTitle(false); // a replay asked for from the title counts on from the chapter's own
+		GameSave.instance.ChapterReplayFromMain("Chapter_02");
+		Assert.Equal("3", PlayerPrefs.GetString("_DefaultChapter_02replay"));
 		Assert.Empty(Engine.Errors);
 	}
 }
