@@ -13,12 +13,12 @@ public class GoogleDownloadCallbackScript : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Receives the download progress as a string and converts it with the current culture's number
-	/// format.
+	/// Receives the download progress as a string with a dot decimal separator, whatever the
+	/// device's culture.
 	/// </summary>
 	public void DownloadProgress(string s)
 	{
-		double progress = System.Convert.ToDouble(s);
+		double progress = System.Convert.ToDouble(s, System.Globalization.CultureInfo.InvariantCulture);
 		GoogleDownload.Progress = progress;
 	}
 	
