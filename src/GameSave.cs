@@ -110,11 +110,12 @@ class GameSave : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The replay prefix counts up: empty becomes "1", then "2", and so on. Each replay therefore
-	/// gets a new set of chapter keys in PrefKey, while older ones are left in place. This throws
-	/// if the stored prefix is not a number.
+	/// The replay prefix counts up from the named chapter's own: empty becomes "1", then "2", and
+	/// so on. Each replay therefore gets a new set of chapter keys in PrefKey, while older ones are
+	/// left in place. This throws if the stored prefix is not a number.
 	/// </summary>
 	public void ChapterReplayFromMain(string curChapterName){
+			PlayerReplayPrefix = PlayerPrefs.GetString(CurrentPlayerGUID + curChapterName + "replay",string.Empty);
 			if(PlayerReplayPrefix == string.Empty){
 				PlayerReplayPrefix = "1";
 			} else {
@@ -243,6 +244,8 @@ class GameSave : MonoBehaviour
 
     public void RemovePlayer(string playerGUID)
     {
+        instance.CheckReadPlayerList();
+
         int pDataIndex = 0;
         // When no GUID matches, pDataIndex ends at Count, so nothing is removed, but the list is
         // still written out.
@@ -266,6 +269,10 @@ class GameSave : MonoBehaviour
     private void WritePlayerInfo()
     {
         PlayerPrefs.SetString("CurrentPlayerGUID",CurrentPlayerGUID);
+        // The game count and the replay prefix are kept per player, so they are read again for
+        // the player who is now current.
+        UpdatePlayerPrefix();
+        PlayerReplayPrefix = PlayerPrefs.GetString(CurrentPlayerGUID + ChapterName + "replay",string.Empty);
 
         // Names and GUIDs are kept as two parallel arrays that share one index. An empty list
         // deletes both keys instead of writing empty arrays.
