@@ -412,6 +412,8 @@ public class	HiddenObjectGame : MonoBehaviour {
 					return;
 		  		HiddenObjects theObj = hiddenObj.SceneObj;
 		  		hintObj		= theObj.hintObj;
+				if(hintObj != null)
+					silHintObjPos	= hintObj.transform.position;
 		  		GameObject hintPart = InventoryController.instance.HintParticle;
             	hintObjPos	= hintPart.transform.position;
 

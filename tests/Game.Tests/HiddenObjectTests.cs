@@ -226,6 +226,8 @@ public class HiddenObjectTests
 		string[] listed = Labels();
 		Tap("HintButton");
 		Assert.True(Visible("HintSelectText"));
+		Transform hinted = GameObject.Find(ItemOf(listed[0]).name + "_S").transform;
+		Vector3 rest = hinted.position;
 		Tap("Label0");
 		Assert.Equal(ItemOf(listed[0]).transform.position - new Vector3(0, 0, 300), Inv.HintParticle.transform.position);
 		Assert.True(Inv.HintParticle.particleEmitter.emit);
@@ -234,6 +236,7 @@ public class HiddenObjectTests
 		Assert.False(Visible("HintSelectText"));
 		Engine.Seconds(3.1f);
 		Assert.False(Inv.HintParticle.particleEmitter.emit);
+		Assert.Equal(rest, hinted.position);   // the paid hint leaves the item's silhouette where it was
 
 		Transform silhouette = GameObject.Find(ItemOf(listed[1]).name + "_S").transform;
 		Vector3 home = silhouette.position;
