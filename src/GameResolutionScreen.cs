@@ -34,7 +34,7 @@ public class GameResolutionScreen : MonoBehaviour
         HintScoreObj.Text = GameSave.GetChapterInt("HintBonus", 0).ToString();
         TotalScoreObj.Text = GameSave.GetChapterInt("TotalScore", 0).ToString();
         HighScoreObj.Text = GameSave.GetChapterInt("highscore", 0).ToString();
-        OverallScoreObj.Text = GameSave.GetChapterInt("highscore", 0).ToString();
+        OverallScoreObj.Text = GameSave.GetOverallScore(0).ToString();
 
         if (ChapterToLoad != string.Empty)
         {
