@@ -113,8 +113,8 @@ public class Simon_Puzzle : MiniGame {
 		
 		
 		
-		 // With no pattern (not started, or after a failure), presses are ignored until button 10
-		 // is pressed again.
+		 // With no pattern (not started, solved, or after a failure), presses are ignored until
+		 // button 10 is pressed again.
 		 if( Pattern != null )
 		{
 			if( ButtonIndex == Pattern[TimesClickedRightButton ] )
@@ -131,12 +131,12 @@ public class Simon_Puzzle : MiniGame {
 			}
 		}
 		
-		// Clicks past the pattern length are not checked here; solving needs exactly
-		// Pattern.Length correct clicks.
+		// Pattern.Length correct clicks solve the round; its pattern is dropped.
 		if( Pattern != null && TimesClickedRightButton == Pattern.Length )
 		{
 			TimesPatternSolved++;
 			ShowCracks();
+			Pattern = null;
 		}
 		
 		// Four rounds solved; each solved round also reveals more cracks.

@@ -432,6 +432,9 @@ public class MiniGameTests
 			Assert.False(MiniGameScene.Won(game));
 			TapAll(string.Join(" ", round));
 			Assert.True(Shown("Crack" + (n * 2 - 3)));
+			// A colour pressed before the next start is ignored.
+			Tap(round[0]);
+			Assert.True(Engine.Errors.Count == 0 && !Shown("BrightAll0"));
 		}
 		Assert.True(MiniGameScene.Won(game) && Has(States_t.BOTH_WIN));
 		Assert.False(Shown("GameOwner"));
