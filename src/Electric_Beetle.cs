@@ -857,7 +857,7 @@ public class Electric_Beetle : MiniGame {
 			if(Pattern6_AnimationIndex_InnerRing[1] <23){
 				Pattern6_AnimationIndex_InnerRing[1]=16;
 			}
-			if(Pattern6_AnimationIndex_InnerRing[2] <15){
+			if(Pattern6_AnimationIndex_InnerRing[2] <16){
 				Pattern6_AnimationIndex_InnerRing[2]=24;
 			}
 			if(Pattern6_AnimationIndex_InnerRing[3] >31){
