@@ -174,12 +174,11 @@ public class Monkey_Puzzle : MiniGame
 				
 		if(AnimateSlots)
 		{
-			// The list is changed inside its own foreach, which throws after the first removal.
-			// The empty catch ends the loop there, so at most one finished animation is removed
-			// per frame, and the rest are handled on later frames.
+			// The loop walks a copy of the list, so a finished animation can be removed from it
+			// while every other one still moves this frame.
 			try
 			{
-				foreach(MonkeyAnimate MA in SlotAnimations)
+				foreach(MonkeyAnimate MA in SlotAnimations.ToArray())
 				{
 					if(MA.OnUpdate())
 					{
@@ -433,7 +432,13 @@ public class Monkey_Puzzle : MiniGame
 						
 						for(int i = 0; i < SlotsToAnimate.Length - 1; i++)
 						{							
-							if(i < 3)
+							if(i == 0)
+							{
+								// Column 1 is empty here, so the column 0 tile skips over it to column 2.
+								MonkeyAnimate MA = new MonkeyAnimate(SlotsToAnimate[i], SlotsToAnimate[i].transform.position, SlotsToAnimate[2].transform.position, 0f, SlideSpeed * 2, 0f);
+								SlotAnimations.Add(MA);
+							}
+							else if(i < 3)
 							{
 								MonkeyAnimate MA = new MonkeyAnimate(SlotsToAnimate[i], SlotsToAnimate[i].transform.position, SlotsToAnimate[i + 1].transform.position, 0f, SlideSpeed, 0f);
 								SlotAnimations.Add(MA);
@@ -653,7 +658,7 @@ public class Monkey_Puzzle : MiniGame
 						SlotsToAnimate[1].renderer.material = Column1[RowIndex_Col1].renderer.material;
 						SlotsToAnimate[2].renderer.material = Column2[RowIndex_Col2].renderer.material;
 						SlotsToAnimate[3].renderer.material = HiddenLocation.renderer.material;
-						SlotsToAnimate[4].renderer.material = Column3[RowIndex_Col2].renderer.material;
+						SlotsToAnimate[4].renderer.material = Column2[RowIndex_Col2].renderer.material;
 						
 						Column0[RowIndex_Col0].renderer.material = HiddenLocation.renderer.material;
 						Column1[RowIndex_Col1].renderer.material = HiddenLocation.renderer.material;
