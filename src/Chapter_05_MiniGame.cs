@@ -119,9 +119,9 @@ public class Chapter_05_MiniGame : MiniGame {
 	{
 		
 
-		// Winning counts: Oswald 5, Fabiano 4, Ringo 6. CheckWin is also called by each iTween
-		// oncomplete, so it can fire more than once.
-		if( Oswald_Raised_Times == 5 && Fabiano_Raised_Times == 4 && Ringo_Raised_Times == 6)
+		// Winning counts: Oswald 5, Fabiano 4, Ringo 6. CheckWin can be called more than once for
+		// a click; once the dance has started, the calls after it start nothing again.
+		if( !AnimateSnakes && Oswald_Raised_Times == 5 && Fabiano_Raised_Times == 4 && Ringo_Raised_Times == 6)
 		{
 			 AnimateOswald = new SnakeAnimate(Oswald, Oswald.transform.position, OswaldLocations[6].transform.position, 0, 0.5f, 0 );
 			 AnimateFabiano = new SnakeAnimate(Fabiano, Fabiano.transform.position, FabianoLocations[6].transform.position, 0, 0.5f, 0 );
