@@ -145,7 +145,7 @@ public class LockPicker : HotSpot
 		//move the object
 		a.x += xOffset;
 
-		//get the center of the pick
+		//a.x now holds the centre of the pick; this is its right end
 		float middle = a.x + (widthPick/2);
 
 		// Inside a band, the pick is placed half its width left of that spring's x.
