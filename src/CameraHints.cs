@@ -35,16 +35,16 @@ public class CameraHints: MonoBehaviour
             {
                 for (int i = 0; i < CameraImages.Length; i++)
                 {
-                    GameObject test = CameraImages[i].gameObject;
+                    GameObject imageObject = CameraImages[i].gameObject;
                     // The object named "focus_STORYELEMENTS" keeps its original textures.
                     if (gameObject.name != "focus_STORYELEMENTS")
                     {
-                        string currentTextureName = test.renderer.material.mainTexture.name;
+                        string currentTextureName = imageObject.renderer.material.mainTexture.name;
                         // A localized texture replaces the image only if one with the same name
                         // exists under the language folder.
                         if ((Resources.Load("textures/de/" + currentTextureName) as Texture2D) != null)
                         {
-                            test.renderer.material.mainTexture = Resources.Load("textures/de/" + currentTextureName) as Texture2D;
+                            imageObject.renderer.material.mainTexture = Resources.Load("textures/de/" + currentTextureName) as Texture2D;
                         }
                     }
                 }
@@ -58,13 +58,13 @@ public class CameraHints: MonoBehaviour
             {
                 for (int i = 0; i < CameraImages.Length; i++)
                 {
-                    GameObject test = CameraImages[i].gameObject;
+                    GameObject imageObject = CameraImages[i].gameObject;
                     if (gameObject.name != "focus_STORYELEMENTS")
                     {
-                        string currentTextureName = test.renderer.material.mainTexture.name;
+                        string currentTextureName = imageObject.renderer.material.mainTexture.name;
                         if ((Resources.Load("textures/fr/" + currentTextureName) as Texture2D) != null)
                         {
-                            test.renderer.material.mainTexture = Resources.Load("textures/fr/" + currentTextureName) as Texture2D;
+                            imageObject.renderer.material.mainTexture = Resources.Load("textures/fr/" + currentTextureName) as Texture2D;
                         }
                     }
                 }
@@ -75,9 +75,9 @@ public class CameraHints: MonoBehaviour
 
     public void showCurrentPage()
     {
-        int states = ChapterData.instance.m_states.Count;
+        int stateCount = ChapterData.instance.m_states.Count;
         // Reads the most recent state; an empty state list throws here.
-        States_t thestate = ChapterData.instance.m_states[states - 1];
+        States_t thestate = ChapterData.instance.m_states[stateCount - 1];
 
         for (int i = 0; i < HintStates.Length; i++)
         {
