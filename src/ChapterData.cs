@@ -239,8 +239,8 @@ public class ChapterData : MonoBehaviour
 		}
 		else if ( Utils.IsFrench())
 		{
-			string deFileName = "fr_" + ChapterStringsCSV.name;
-			result = (TextAsset)Resources.Load(deFileName, typeof(TextAsset));
+			string frFileName = "fr_" + ChapterStringsCSV.name;
+			result = (TextAsset)Resources.Load(frFileName, typeof(TextAsset));
 		}
 		if(result == null)
 		{

@@ -44,8 +44,8 @@ public class CutSceneController : MonoBehaviour
 		}
 		else if ( Utils.IsFrench())
 		{
-			string deFileName = "fr_" + CutSceneFile.name;
-			result = (TextAsset)Resources.Load(deFileName, typeof(TextAsset));
+			string frFileName = "fr_" + CutSceneFile.name;
+			result = (TextAsset)Resources.Load(frFileName, typeof(TextAsset));
 		}
 		else
 		{
