@@ -34,8 +34,8 @@ public class Chapter_05_MiniGame : MiniGame {
 	
 	private bool OswaldUp = false;
 	private bool OswaldDown = false;
-	private bool FabianodUp = false;
-	private bool FabianodDown = false;
+	private bool FabianoUp = false;
+	private bool FabianoDown = false;
 	private bool RingoUp = false;
 	private bool RingoDown = false;
 	
@@ -84,18 +84,18 @@ public class Chapter_05_MiniGame : MiniGame {
 				OswaldUp = true;
 			}
 		
-			if( FabianodUp && AnimateFabiano.OnUpdate() ) 
+			if( FabianoUp && AnimateFabiano.OnUpdate() ) 
 			{	
-				FabianodUp = false;
+				FabianoUp = false;
 				AnimateFabiano = new SnakeAnimate(Fabiano, Fabiano.transform.position, FabianoLocations[6].transform.position, 0, 0.5f, 0 );
-				FabianodDown = true;
+				FabianoDown = true;
 			}
 			
-			if( FabianodDown && AnimateFabiano.OnUpdate() ) 
+			if( FabianoDown && AnimateFabiano.OnUpdate() ) 
 			{	
-				FabianodDown = false;
+				FabianoDown = false;
 				AnimateFabiano = new SnakeAnimate( Fabiano, Fabiano.transform.position, FabianoLocations[0].transform.position, 0, 0.5f, 0);
-				FabianodUp = true;
+				FabianoUp = true;
 			}
 			
 			if( RingoUp && AnimateRingo.OnUpdate() ) 
@@ -129,7 +129,7 @@ public class Chapter_05_MiniGame : MiniGame {
 		
 			// Starting in the Down state makes the first leg move to index 6, then alternate.
 			OswaldDown = true;
-			FabianodDown = true;
+			FabianoDown = true;
 			RingoDown = true;
 			AnimateSnakes = true;
 			fTimer = 0;
