@@ -135,13 +135,13 @@ using UnityEngine;
 
 			m_anim = null;
 
-			int inventoryIndex = 0;
+			int numToRemove = 0;
 			if(m_lastHit != null)
 			{
-				inventoryIndex = m_lastHit.OnDropInventoryItem(m_item.ID);
+				numToRemove = m_lastHit.OnDropInventoryItem(m_item.ID);
 			}
 			// release the hotspot list
 			HotSpots = null;
-			return inventoryIndex;
+			return numToRemove;
 		}
 	}
