@@ -19,21 +19,21 @@ public class Beetle_Item : MonoBehaviour
 	public void ItemDropped()
 	{
 	    Dragger dragScript = GetComponent<Dragger>();
-	    GameObject go = dragScript.m_lastHit;			
+	    GameObject dropTarget = dragScript.m_lastHit;			
 				
-		if(go != null)
+		if(dropTarget != null)
 		{						
 			// The hit object has to carry Item_Drop_Location, or this fails.
-			Item_Drop_Location dropScript = go.GetComponent<Item_Drop_Location>();
+			Item_Drop_Location dropScript = dropTarget.GetComponent<Item_Drop_Location>();
 			DropIndex = dropScript.DropIndex;			
 			
-            var position = go.transform.position;
+            var position = dropTarget.transform.position;
 			// Lowering z by 30 keeps the item drawn in front of the drop target.
 			position.z = position.z - 30;
 			transform.position = position;
 			
 			// Parenting to the drop target makes the item follow it.
-			transform.parent = go.transform;
+			transform.parent = dropTarget.transform;
 			
 			GameManager.GetComponent<Electric_Beetle>().ProcessDroppedItem(Beetle_Piece_Index, DropIndex);			
 			SceneController.instance.sfxAudioSource.audio.PlayOneShot(dropScript.SoundToPlayOnDrop);
