@@ -31,8 +31,7 @@ public class AnimateToHOInventory : AnimateFromTo {
         iTween.RotateBy(obj,iTween.Hash("name", gameObject.name + "rotateBy", "easetype", "linear", "amount", new Vector3(0f, 0f, 1f), "time", 1f, "looptype", "loop"));
 
 
-        GameObject shrinker   = fadeObj;
-        if (bFadeOutObj && (null != shrinker) && (null != shrinker.GetComponent<Renderer>()))
+        if (bFadeOutObj && (null != fadeObj) && (null != fadeObj.GetComponent<Renderer>()))
         {
             // A fade is only made when the faded object has a Renderer.
             m_itemToInventoryFader = new FadeOut(fadeObj, duration, true, false, null, -1);
