@@ -18,8 +18,7 @@ public class AnimationRandomizer : MonoBehaviour {
         for(int i = 0;i < AnimationWeight.Length;i++)
             RandomRange += AnimationWeight[i];
         
-        GameObject go = this.gameObject;
-        CurrentObject = go.GetComponent<PackedSprite>();
+        CurrentObject = this.gameObject.GetComponent<PackedSprite>();
     }
     
     // Update is called once per frame
