@@ -526,31 +526,31 @@ public class Electric_Beetle : MiniGame {
 	private void MoveLightsOuterRing(bool MoveForward, GameObject[] Lights){
 
 		//Move Light in the right direction
-		Material[] CurrentIndex = new Material[8];
+		Material[] CurrentMaterials = new Material[8];
 		for(int i=0;i<8;i++){
-			CurrentIndex[i] = Lights[i].renderer.material;
+			CurrentMaterials[i] = Lights[i].renderer.material;
 		}
 
 		if(MoveForward){
-			Lights[0].renderer.material = CurrentIndex[1];
-			Lights[1].renderer.material = CurrentIndex[2];
-			Lights[2].renderer.material = CurrentIndex[3];
-			Lights[3].renderer.material = CurrentIndex[4];
-			Lights[4].renderer.material = CurrentIndex[5];
-			Lights[5].renderer.material = CurrentIndex[6];
-			Lights[6].renderer.material = CurrentIndex[7];
-			Lights[7].renderer.material = CurrentIndex[0];
+			Lights[0].renderer.material = CurrentMaterials[1];
+			Lights[1].renderer.material = CurrentMaterials[2];
+			Lights[2].renderer.material = CurrentMaterials[3];
+			Lights[3].renderer.material = CurrentMaterials[4];
+			Lights[4].renderer.material = CurrentMaterials[5];
+			Lights[5].renderer.material = CurrentMaterials[6];
+			Lights[6].renderer.material = CurrentMaterials[7];
+			Lights[7].renderer.material = CurrentMaterials[0];
 		}
 		else
 		{
-			Lights[0].renderer.material = CurrentIndex[7];
-			Lights[1].renderer.material = CurrentIndex[0];
-			Lights[2].renderer.material = CurrentIndex[1];
-			Lights[3].renderer.material = CurrentIndex[2];
-			Lights[4].renderer.material = CurrentIndex[3];
-			Lights[5].renderer.material = CurrentIndex[4];
-			Lights[6].renderer.material = CurrentIndex[5];
-			Lights[7].renderer.material = CurrentIndex[6];
+			Lights[0].renderer.material = CurrentMaterials[7];
+			Lights[1].renderer.material = CurrentMaterials[0];
+			Lights[2].renderer.material = CurrentMaterials[1];
+			Lights[3].renderer.material = CurrentMaterials[2];
+			Lights[4].renderer.material = CurrentMaterials[3];
+			Lights[5].renderer.material = CurrentMaterials[4];
+			Lights[6].renderer.material = CurrentMaterials[5];
+			Lights[7].renderer.material = CurrentMaterials[6];
 		}
 	}
 
