@@ -527,7 +527,7 @@ public class Electric_Beetle : MiniGame {
 
 		//Move Light in the right direction
 		Material[] CurrentMaterials = new Material[8];
-		for(int i=0;i<8;i++){
+		for(int i=0;i<CurrentMaterials.Length;i++){
 			CurrentMaterials[i] = Lights[i].renderer.material;
 		}
 
