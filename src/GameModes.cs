@@ -169,13 +169,11 @@ public class GameModes : MonoBehaviour {
 	// this works because it is integer so we drop decimal.
 	public int Minutes()
 	{
-		int temp = TimeRemaining() / 60;
-		return temp;
+		return TimeRemaining() / 60;
 	}
 	public int Seconds()
 	{
-		int temp = TimeRemaining() % 60;
-		return temp;
+		return TimeRemaining() % 60;
 	}
 	/// <summary>
 	/// Remaining seconds = LevelDuration - (now - start - time spent paused). Example: a duration
