@@ -182,10 +182,10 @@ public class GameModes : MonoBehaviour {
 	/// </summary>
 	public int TimeRemaining()
 	{
-		int temp1, temp2;
-		temp1 = (int) Time.time;
-		temp2 = temp1 - (LevelStartTime + pauseTime);
-		int retVal = LevelDuration - temp2;
+		int now, elapsed;
+		now = (int) Time.time;
+		elapsed = now - (LevelStartTime + pauseTime);
+		int retVal = LevelDuration - elapsed;
 		
 		//This is used to add or subtract time in timed mode. Handy helper for the Testing phase. addToTime and subFromTime are public; switch in inspector for objects host.
 		//Not, that this way you can only add or take away when you are watching the clock and not in an animation/loop (like in Hints/shortcuts.
