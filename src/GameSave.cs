@@ -201,8 +201,7 @@ class GameSave : MonoBehaviour
 
 	public string GetCurrentChapter() {
 		
-		string cCh = PlayerPrefs.GetString(PlayerKey + "CurrentChapter",string.Empty);
-		return cCh;
+		return PlayerPrefs.GetString(PlayerKey + "CurrentChapter",string.Empty);
 	}
 
 
