@@ -397,12 +397,12 @@ class GameSave : MonoBehaviour
         {
             int[] inv = new int[Inventory.Count];
             int[] count = new int[Inventory.Count];
-            int num = 0;
+            int index = 0;
             foreach( InvItem item in Inventory )
             {
-                inv[num] = (int)item.ID;
-                count[num] = item.Count;
-                num++;
+                inv[index] = (int)item.ID;
+                count[index] = item.Count;
+                index++;
             }
     
             GameDataSaver.WriteIntArray( PrefKey + "Inv", inv );
@@ -428,11 +428,11 @@ class GameSave : MonoBehaviour
     public void WriteStates( List<States_t> states )
     {
         int[] ints = new int[states.Count];
-        int num = 0;
-        foreach( States_t obj in states )
+        int index = 0;
+        foreach( States_t state in states )
         {
-            ints[num] = (int)obj;
-            num++;
+            ints[index] = (int)state;
+            index++;
         }
 
         GameDataSaver.WriteIntArray( PrefKey + "States", ints );
