@@ -72,10 +72,10 @@ public class GameResolutionScreen : MonoBehaviour
 
         GameSave.SetChapterInt("TimeBonus", (int)TimeBonus);
         GameSave.SetChapterInt("HintBonus", (int)HintBonusScore);
-        GameSave.SetChapterInt("TotalScore", (int)currentScore);
+        GameSave.SetChapterInt("TotalScore", currentScore);
         if ((HighScore == 0) || (HighScore < currentScore))
         {
-            GameSave.SetChapterInt("highscore", (int)currentScore);
+            GameSave.SetChapterInt("highscore", currentScore);
             HighScoreObj.Text = (currentScore).ToString();
         }
         else
@@ -86,11 +86,11 @@ public class GameResolutionScreen : MonoBehaviour
         if (OverallScore == 0)
         {
             OverallScoreObj.Text = (currentScore).ToString();
-            GameSave.SetOverallScore((int)currentScore);
+            GameSave.SetOverallScore(currentScore);
         }
         else
         {
-            GameSave.SetOverallScore(((int)currentScore )+ (OverallScore));
+            GameSave.SetOverallScore((currentScore )+ (OverallScore));
             OverallScoreObj.Text = ((currentScore )+ (OverallScore)).ToString();
         }
         if (currentScore <= DayHikerMax)
@@ -121,7 +121,7 @@ public class GameResolutionScreen : MonoBehaviour
         FlurryAndroid.logEvent(ChapterCompleteFlurryID);
         if (ChapterCompleteOFID != 0)
         {
-            OpenFeint.SubmitAchievement((int)ChapterCompleteOFID);
+            OpenFeint.SubmitAchievement(ChapterCompleteOFID);
         }
     }
     void OnDestroy()
