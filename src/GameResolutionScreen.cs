@@ -58,10 +58,10 @@ public class GameResolutionScreen : MonoBehaviour
             durSec = 1;
         
         float diffauto = (durSec) / SceneController.instance.levels.Length / 180f;
-        float dbl = 1f / (diffauto + 1f) * 8000f * SceneController.instance.levels.Length;
+        float rawTimeBonus = 1f / (diffauto + 1f) * 8000f * SceneController.instance.levels.Length;
 
 
-        TimeBonus = (int)dbl;
+        TimeBonus = (int)rawTimeBonus;
         HintBonusScore = GameSave.GetChapterInt("hints_left", 0) * HintBonusMultiplier;
 
         TimeScoreObj.Text = TimeBonus.ToString();
