@@ -148,45 +148,45 @@ public class Great_Puzzle_Doors : MiniGame {
 	public void ProcessClick( int ButtonIndex )
 	{
 		// FindEmptySpot returns -1 with no InvisibleBeetle in Grid, which breaks the lookup below.
-		int i = FindEmptySpot();
-		GameObject SwapHolder = Grid[i];
+		int EmptyLocation = FindEmptySpot();
+		GameObject SwapHolder = Grid[EmptyLocation];
 		
 		
-		if( ButtonIndex+1 == i ) 
+		if( ButtonIndex+1 == EmptyLocation ) 
 		{
-			AnimateBeetle = new Beetle_Door_Animate(Grid[ButtonIndex], Grid[ButtonIndex].transform.position, FixedPositions[i].transform.position, 0, 0.5f, 0 );
+			AnimateBeetle = new Beetle_Door_Animate(Grid[ButtonIndex], Grid[ButtonIndex].transform.position, FixedPositions[EmptyLocation].transform.position, 0, 0.5f, 0 );
 			MovingBeetle = true;
 			
 			// Swaps the grid entries at once, before the animation ends, so checks see the new
 			// order immediately.
-			Grid[i] = Grid[ButtonIndex];
+			Grid[EmptyLocation] = Grid[ButtonIndex];
 			Grid[ButtonIndex] = SwapHolder;
 						
 		}
-		else if( ButtonIndex+2 == i ) 
+		else if( ButtonIndex+2 == EmptyLocation ) 
 		{
-			AnimateBeetle = new Beetle_Door_Animate(Grid[ButtonIndex], Grid[ButtonIndex].transform.position, FixedPositions[i].transform.position, 0, 0.5f, 0 );
+			AnimateBeetle = new Beetle_Door_Animate(Grid[ButtonIndex], Grid[ButtonIndex].transform.position, FixedPositions[EmptyLocation].transform.position, 0, 0.5f, 0 );
 			MovingBeetle = true;
 			
-			Grid[i] = Grid[ButtonIndex];
+			Grid[EmptyLocation] = Grid[ButtonIndex];
 			Grid[ButtonIndex] = SwapHolder;
 	
 		}
-		else if( ButtonIndex-1 == i )
+		else if( ButtonIndex-1 == EmptyLocation )
 		{
-			AnimateBeetle = new Beetle_Door_Animate(Grid[ButtonIndex], Grid[ButtonIndex].transform.position, FixedPositions[i].transform.position, 0, 0.5f, 0 );
+			AnimateBeetle = new Beetle_Door_Animate(Grid[ButtonIndex], Grid[ButtonIndex].transform.position, FixedPositions[EmptyLocation].transform.position, 0, 0.5f, 0 );
 			MovingBeetle = true;
 			
-			Grid[i] = Grid[ButtonIndex];
+			Grid[EmptyLocation] = Grid[ButtonIndex];
 			Grid[ButtonIndex] = SwapHolder;
 			
 		}
-		else if( ButtonIndex-2 == i ) 
+		else if( ButtonIndex-2 == EmptyLocation ) 
 		{
-			AnimateBeetle = new Beetle_Door_Animate(Grid[ButtonIndex], Grid[ButtonIndex].transform.position, FixedPositions[i].transform.position, 0, 0.5f, 0 );
+			AnimateBeetle = new Beetle_Door_Animate(Grid[ButtonIndex], Grid[ButtonIndex].transform.position, FixedPositions[EmptyLocation].transform.position, 0, 0.5f, 0 );
 			MovingBeetle = true;
 			
-			Grid[i] = Grid[ButtonIndex];
+			Grid[EmptyLocation] = Grid[ButtonIndex];
 			Grid[ButtonIndex] = SwapHolder;
 			
 		}
