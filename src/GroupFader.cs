@@ -62,12 +62,12 @@ public class GroupFader : MonoBehaviour {
 		// instead of stacking fades.
 		if (fadeIns == null)
 		{
-			Renderer[] ic = GetComponentsInChildren<Renderer>();
+			Renderer[] renderers = GetComponentsInChildren<Renderer>();
 			
 			fadeIns = new ArrayList();
-			foreach(Renderer i in ic)
+			foreach(Renderer r in renderers)
 			{
-				FadeIn f = new FadeIn(i.gameObject, Duration, null, -1);
+				FadeIn f = new FadeIn(r.gameObject, Duration, null, -1);
 				fadeIns.Add(f);
 			}
 		}
@@ -77,13 +77,13 @@ public class GroupFader : MonoBehaviour {
 	{
 		if (fadeOuts == null)
 		{
-			Renderer[] ic = GetComponentsInChildren<Renderer>();
+			Renderer[] renderers = GetComponentsInChildren<Renderer>();
 			
 			fadeOuts = new ArrayList();		
 			// Children are collected in reverse order here, the opposite of FadeIn.
-			for(int i=ic.Length-1;i>=0;i--)
+			for(int i=renderers.Length-1;i>=0;i--)
 			{
-				Renderer c = ic[i];
+				Renderer c = renderers[i];
 				FadeOut f = new FadeOut(c.gameObject, Duration, false, false, null, -1);
 				fadeOuts.Add(f);
 			}
