@@ -351,9 +351,9 @@ public class	HiddenObjectGame : MonoBehaviour {
 		}
 		return null;
 	}
-	HiddenObjectItem GetHiddenItemByText(HiddenObjectText s) {
+	HiddenObjectItem GetHiddenItemByText(HiddenObjectText textObj) {
 		foreach (HiddenObjectItem item in m_hiddenObjs) {
-			if (item.TextObj == s) {
+			if (item.TextObj == textObj) {
 				return item;
 			}
 		}
