@@ -85,11 +85,11 @@ public class HotSpotInvDrop : HotSpot
   /// </summary>
   override public int OnDropInventoryItem(Inventory_Items_t item)
   {
-	PreconditionAID prec = FindValidInventoryItem(item);
+	PreconditionAID precAndInv = FindValidInventoryItem(item);
 
-	if (prec.validInventory != null)
+	if (precAndInv.validInventory != null)
 	{
-	  AcceptInventoryData inventory = prec.validInventory;
+	  AcceptInventoryData inventory = precAndInv.validInventory;
 
 	  ChapterData.instance.ShowLook1String(TextBox, scene_item);
 
@@ -111,7 +111,7 @@ public class HotSpotInvDrop : HotSpot
 	{
 	  // The entry's own refusal string is tried first; the generic negative string is the fallback
 	  // when there is none or it shows nothing.
-	  if (prec.prec != null && prec.precInventory.WantsInventoryWhen.ShowString(TextBox, prec.prec, scene_item, item)) 
+	  if (precAndInv.prec != null && precAndInv.precInventory.WantsInventoryWhen.ShowString(TextBox, precAndInv.prec, scene_item, item)) 
 	  {
 	  }
 	  else
