@@ -76,8 +76,7 @@ public class HotSpot : MonoBehaviour, IUIObject
 			if(!bEnable)
 			{	
 				//	do the work
-				Vector3 tempCollider = new Vector3(0f, 0f, 0f);
-				GetComponent<BoxCollider>().size = tempCollider;
+				GetComponent<BoxCollider>().size = new Vector3(0f, 0f, 0f);
 				m_bEnabled = false;
 			}
 
