@@ -133,8 +133,8 @@ public class InventoryController : MonoBehaviour {
 		m_inventoryClosedPos = m_InventoryObject.transform.position ;
 		m_textCounter = GameObject.Find( "Inventory/ItemCountText" ) ;
 		m_textCounter.renderer.enabled = false ;
-		GameObject obj = GameObject.Find( "Inventory/InvSlot1" ) ;
-		m_InvItemBox = Utils.GetCollideBox( obj ) ;
+		GameObject invSlot1 = GameObject.Find( "Inventory/InvSlot1" ) ;
+		m_InvItemBox = Utils.GetCollideBox( invSlot1 ) ;
 		
 		LoadInventory() ;
 		
@@ -832,20 +832,20 @@ public class InventoryController : MonoBehaviour {
 			return ;
 		}
 
-		Vector3 YesPos = obj.transform.position ;
+		Vector3 startPos = obj.transform.position ;
 
 		if ( objProxy != null )
 		{
-			YesPos = objProxy.transform.position ;
+			startPos = objProxy.transform.position ;
 		}
 		
-		invAnim.transform.position = YesPos ;
+		invAnim.transform.position = startPos ;
 		invAnim.renderer.enabled = true ;
 		
 		GameObject invParticle = (GameObject) Instantiate( inventoryParticle ) ;
 		// Flies the item from the scene (or proxy) position to the slot it will fill; 2000 is
 		// passed as xOffset and moves the starting x that far left.
-		AnimateToInventory	anim = new AnimateToInventory( this, null, invAnim, obj, invParticle, invId, YesPos, GetOpenSlotPosition( invId ), InvPickDelay, InvAnimTime, -1, bFadeOutObj, 2000.0f, count) ;
+		AnimateToInventory	anim = new AnimateToInventory( this, null, invAnim, obj, invParticle, invId, startPos, GetOpenSlotPosition( invId ), InvPickDelay, InvAnimTime, -1, bFadeOutObj, 2000.0f, count) ;
 		anim.OnUpdate() ;
 		m_animToInvs.Add( anim ) ;
 	}
