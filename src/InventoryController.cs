@@ -1159,9 +1159,7 @@ public class AnimateToInventory : AnimateFromTo
 		// own copy.
 		from.x -= xOffset ;
 		
-		GameObject inObj = fadeObj ;
-		
-		if ( bFadeOutObj && inObj != null && inObj.renderer != null )
+		if ( bFadeOutObj && fadeObj != null && fadeObj.renderer != null )
 		{
 			m_itemToInventoryFader = new FadeOut( fadeObj, delay, true, false, null, -1 ) ;
 		}
