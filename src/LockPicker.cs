@@ -68,12 +68,12 @@ public class LockPicker : HotSpot
 				}
 			}
 
-			Vector3 a = ptr.devicePos;
+			Vector3 pointerPos = ptr.devicePos;
 
-			a.z = 0;
+			pointerPos.z = 0;
 
 
-			a = Camera.main.ScreenToWorldPoint(a);
+			pointerPos = Camera.main.ScreenToWorldPoint(pointerPos);
 
 			var rect = Utils.GetCollideBox(gameObject);
 			
@@ -81,7 +81,7 @@ public class LockPicker : HotSpot
 
 			///find center of rect and offset from cursor
 
-			xOffset = ((rect.xMax + rect.xMin) / 2) - a.x;
+			xOffset = ((rect.xMax + rect.xMin) / 2) - pointerPos.x;
 			
 			UIManager.instance.AddMouseTouchPostUIListener(1, new UIManager.PointerInfoDelegate( MouseListener));
 
@@ -131,11 +131,11 @@ public class LockPicker : HotSpot
         if (ptr.inputDelta.sqrMagnitude == 0)
             return;
 
-        Vector3 a = ptr.devicePos;
+        Vector3 newPos = ptr.devicePos;
 
-        a.z = 0;
+        newPos.z = 0;
 
-        a = Camera.main.ScreenToWorldPoint(a);
+        newPos = Camera.main.ScreenToWorldPoint(newPos);
 
 		if(XRanges == null)
 		{
@@ -143,10 +143,10 @@ public class LockPicker : HotSpot
 		}
 
 		//move the object
-		a.x += xOffset;
+		newPos.x += xOffset;
 
-		//a.x now holds the centre of the pick; this is its right end
-		float middle = a.x + (widthPick/2);
+		//newPos.x now holds the centre of the pick; this is its right end
+		float rightEnd = newPos.x + (widthPick/2);
 
 		// Inside a band, the pick is placed half its width left of that spring's x.
 		for(int i=0; i<Springs.Length; i++)
@@ -154,9 +154,9 @@ public class LockPicker : HotSpot
 			int j = i;
 			int k = i+1;
 
-			if(middle >= XRanges[j] && middle < XRanges[k])
+			if(rightEnd >= XRanges[j] && rightEnd < XRanges[k])
 			{
-				a.x = Springs[i].transform.position.x - widthPick/2;
+				newPos.x = Springs[i].transform.position.x - widthPick/2;
 
 				selectedSpring = i;
 				bHasSnapped = true;
@@ -166,24 +166,24 @@ public class LockPicker : HotSpot
 		}
 
 		//	捕捉完成后，移动到右侧时，还要捕捉
-		if(middle >  TopRight.transform.position.x)
+		if(rightEnd >  TopRight.transform.position.x)
 		{
-			a.x = Springs[4].transform.position.x - widthPick/2;
+			newPos.x = Springs[4].transform.position.x - widthPick/2;
 			selectedSpring = 4;
 			bHasSnapped = true;
 		}
 
 		//	捕捉完成后，移动到左侧时，还要捕捉
-		if(bHasSnapped && (middle < XRanges[0]))
+		if(bHasSnapped && (rightEnd < XRanges[0]))
 		{
 			selectedSpring = 0;
-			a.x = Springs[0].transform.position.x - widthPick/2;
+			newPos.x = Springs[0].transform.position.x - widthPick/2;
 		}
 
 		// Only x follows the pointer; height and depth stay fixed.
-		a.y = gameObject.transform.position.y;
-		a.z = gameObject.transform.position.z;
+		newPos.y = gameObject.transform.position.y;
+		newPos.z = gameObject.transform.position.z;
 		
-		gameObject.transform.position = a;
+		gameObject.transform.position = newPos;
 	}
 }
