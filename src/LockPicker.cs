@@ -151,10 +151,7 @@ public class LockPicker : HotSpot
 		// Inside a band, the pick is placed half its width left of that spring's x.
 		for(int i=0; i<Springs.Length; i++)
 		{
-			int j = i;
-			int k = i+1;
-
-			if(rightEnd >= XRanges[j] && rightEnd < XRanges[k])
+			if(rightEnd >= XRanges[i] && rightEnd < XRanges[i+1])
 			{
 				newPos.x = Springs[i].transform.position.x - widthPick/2;
 
