@@ -14,22 +14,22 @@ public class MonkeyHotSpot : MonoBehaviour
 	public void MonkeyDropped()
 	{
 		Dragger d = GetComponent<Dragger>();
-		GameObject be = d.m_lastHit;
+		GameObject lastHit = d.m_lastHit;
 		
 		// With no hit, the piece keeps its parent and column and nothing is reported.
-		if(be != null)
+		if(lastHit != null)
 		{
 			// An unknown hot spot name still reparents and reports, with column -1.
-			int RowIndex = DetermineDroppedColumn(be.name);
+			int ColumnIndex = DetermineDroppedColumn(lastHit.name);
 			
 			// let's place it.
-			transform.parent = be.transform;
+			transform.parent = lastHit.transform;
 			
 			// record where we dropped him.
-			CurrentColumnIndex = RowIndex;
+			CurrentColumnIndex = ColumnIndex;
 			
 			// let Game Manager know about it:
-			GameManager.GetComponent<Monkey_Puzzle>().ProcessMonkeyDropped(MonkeyWeight, RowIndex);
+			GameManager.GetComponent<Monkey_Puzzle>().ProcessMonkeyDropped(MonkeyWeight, ColumnIndex);
 		}
 	}
 	
@@ -53,27 +53,27 @@ public class MonkeyHotSpot : MonoBehaviour
 	/// </summary>
 	private int DetermineDroppedColumn(string HotSpotName)
 	{	
-		int RowIndex = -1;
+		int ColumnIndex = -1;
 		
 		switch(HotSpotName)
 		{
 			case "MonkeyHotSpot_0":
-				RowIndex = 0;
+				ColumnIndex = 0;
 				break;
 			case "MonkeyHotSpot_1":
-				RowIndex = 1;
+				ColumnIndex = 1;
 				break;
 			case "MonkeyHotSpot_2":
-				RowIndex = 2;
+				ColumnIndex = 2;
 				break;
 			case "MonkeyHotSpot_3":
-				RowIndex = 3;
+				ColumnIndex = 3;
 				break;
 			default:
-				RowIndex = -1;
+				ColumnIndex = -1;
 				break;
 		}
-		return RowIndex;
+		return ColumnIndex;
 	}
 	
 }
