@@ -46,8 +46,8 @@ public class Monkey_Puzzle : MiniGame
 	public GameObject[] GlowBars;
 	public GameObject Clickable_Bar0;
 	public GameObject Clickable_Bar1;
-	private int GlowBarColumnIndexA;
-	private int GlowBarColumnIndexB;
+	private int GlowBarRowIndexA;
+	private int GlowBarRowIndexB;
 	
 	public GameObject BigMonkey;
 	public GameObject MedMonkey;
@@ -881,7 +881,7 @@ public class Monkey_Puzzle : MiniGame
 		// Verify Solution Stage 1
 		if(stage == 1)
 		{
-			if(CheckSolution(ToSolve_Stage1, GlowBarColumnIndexA))
+			if(CheckSolution(ToSolve_Stage1, GlowBarRowIndexA))
 			{
 				// The stage number is raised before ReturnMonkeys, because ReturnMonkeys calls
 				// SetBoard(CurrentStage) and so lays out the next stage's board.
@@ -896,7 +896,7 @@ public class Monkey_Puzzle : MiniGame
 		// Verify Solution Stage 2
 		else if(stage == 2)
 		{
-			if(CheckSolution(ToSolve_Stage2, GlowBarColumnIndexA))
+			if(CheckSolution(ToSolve_Stage2, GlowBarRowIndexA))
 			{
 				CurrentStage = CurrentStage + 1;
 				ReturnMonkeys();
@@ -909,7 +909,7 @@ public class Monkey_Puzzle : MiniGame
 		// Verify Solution Stage 3
 		else if(stage == 3)
 		{
-			if(CheckSolution(ToSolve_Stage3_A, GlowBarColumnIndexA) && CheckSolution(ToSolve_Stage3_B, GlowBarColumnIndexB))
+			if(CheckSolution(ToSolve_Stage3_A, GlowBarRowIndexA) && CheckSolution(ToSolve_Stage3_B, GlowBarRowIndexB))
 			{
 				// Stage 3 does not raise CurrentStage, so after the win the board is reset to
 				// stage 3 again.
@@ -1440,8 +1440,8 @@ public class Monkey_Puzzle : MiniGame
 				
 				SetColums(Col0_Stage1, Col1_Stage1, Col2_Stage1, Col3_Stage1);
 				
-				GlowBarColumnIndexA = 4;
-				GlowBarColumnIndexB = -1;
+				GlowBarRowIndexA = 4;
+				GlowBarRowIndexB = -1;
 			break;
 			case 2:
 				ShowHideSolution(false, SolutionStage1);
@@ -1458,8 +1458,8 @@ public class Monkey_Puzzle : MiniGame
 				LowerColumn(1, 1);
 				LowerColumn(1, 2);
 				
-				GlowBarColumnIndexA = 4;
-				GlowBarColumnIndexB = -1;
+				GlowBarRowIndexA = 4;
+				GlowBarRowIndexB = -1;
 			break;
 			case 3:
 				ShowHideSolution(false, SolutionStage1);
@@ -1476,8 +1476,8 @@ public class Monkey_Puzzle : MiniGame
 				LowerColumn(1, 1);
 				LowerColumn(1, 2);
 				
-				GlowBarColumnIndexA = 2;
-				GlowBarColumnIndexB = 4;
+				GlowBarRowIndexA = 2;
+				GlowBarRowIndexB = 4;
 			break;
 		}
 	}
