@@ -132,9 +132,9 @@ public class PipePuzzleGame : MiniGame
     /// </summary>
     private ChitPosition Snap(float x, float y)
     {
-        int a = GridCheck("snap x", (x - this.left + 0.5f * this.dx) / this.dx, 9);
-        int b = GridCheck("snap y", (y - this.top + 0.5f * this.dy) / this.dy, 4);
-        return new ChitPosition(a, b);
+        int column = GridCheck("snap x", (x - this.left + 0.5f * this.dx) / this.dx, 9);
+        int row = GridCheck("snap y", (y - this.top + 0.5f * this.dy) / this.dy, 4);
+        return new ChitPosition(column, row);
     }
     
     public void DropOnGrid(DraggingParams parms)
