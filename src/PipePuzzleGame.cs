@@ -173,8 +173,7 @@ public class PipePuzzleGame : MiniGame
     /// </summary>
     public bool FlowOn()
     {
-        var emitFlow = true;
-        return this.waterParticle.particleEmitter.emit == emitFlow;
+        return this.waterParticle.particleEmitter.emit;
     }
     
     public void DisableFlow()
