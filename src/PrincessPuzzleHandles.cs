@@ -30,8 +30,8 @@ public class PrincessPuzzleHandles : MonoBehaviour
                 return;
             }
 
-            Vector3 collider = new Vector3(1f, 1f, 1f);
-            RotateTrigger.GetComponent<BoxCollider>().size = collider;
+            Vector3 colliderSize = new Vector3(1f, 1f, 1f);
+            RotateTrigger.GetComponent<BoxCollider>().size = colliderSize;
 		
 		    gameObject.GetComponent<Rotator>().RotateToTime (0, 0.25f, true);
 		
@@ -94,8 +94,8 @@ public class PrincessPuzzleHandles : MonoBehaviour
     {
         SceneController.instance.sfxAudioSource.PlayOneShot(TriggerSound);
         
-        Vector3 collider = new Vector3(0f, 0f, 0f);
-        RotateTrigger.GetComponent<BoxCollider>().size = collider;
+        Vector3 colliderSize = new Vector3(0f, 0f, 0f);
+        RotateTrigger.GetComponent<BoxCollider>().size = colliderSize;
         
         bRotating = true;
 
