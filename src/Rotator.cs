@@ -82,8 +82,8 @@ public class Rotator : MonoBehaviour {
 			
 		m_bRunActions = bRunActions;
 		
-		float acutal = (float)currentStep / (float)NumSteps;
-		startRot = origRotation + acutal * (Final-origRotation);
+		float ratioFrom = (float)currentStep / (float)NumSteps;
+		startRot = origRotation + ratioFrom * (Final-origRotation);
 		
 		currentStep = step;
 		float ratio = (float)currentStep / (float)NumSteps;
