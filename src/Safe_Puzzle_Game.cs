@@ -27,13 +27,13 @@ public class Safe_Puzzle_Game : MiniGame {
 	
 	
 
-	public void ButtonPressed(int currentint) 
+	public void ButtonPressed(int keyValue) 
 	{
 		// Presses is used below as the slot index, so it must equal the number of filled slots
 		// minus one.
 		Presses +=1;
 		
-		Debug.Log("In ButtonPressed!" +currentint);
+		Debug.Log("In ButtonPressed!" +keyValue);
 		
 			// LEFT SIDE
 		if( !LeftSideWin )
@@ -44,7 +44,7 @@ public class Safe_Puzzle_Game : MiniGame {
 			{
 				if( LeftSide[i] == 0 ) 
 				{
-					LeftSide[i] = currentint;
+					LeftSide[i] = keyValue;
 					break;
 				}
 			}
@@ -71,7 +71,7 @@ public class Safe_Puzzle_Game : MiniGame {
 			{
 		   		if( RightSide[j] == 0 ) 
 				{
-					RightSide[j] = currentint;
+					RightSide[j] = keyValue;
 					break;
 				}
 			}
