@@ -86,8 +86,8 @@ public class SceneController : MonoBehaviour
 
         // The flag is stored under the key held in CHPlayedOnce and is set to 1 on first run. The
         // flag is not read again here.
-        int isIntro = PlayerPrefs.GetInt(CHPlayedOnce, 0);
-        if (isIntro == 0)
+        int playedOnce = PlayerPrefs.GetInt(CHPlayedOnce, 0);
+        if (playedOnce == 0)
         {
             PlayerPrefs.SetInt(CHPlayedOnce, 1);
         }
@@ -163,11 +163,11 @@ public class SceneController : MonoBehaviour
             string gPlayerLevel = PlayerPrefs.GetString("MPLevel", string.Empty);
             // If MPLevel matches no name in levels, currentLevel keeps its Inspector value and
             // ReadLevel is not called.
-            for (int i1 = 0; i1 < levels.Length; i1++)
+            for (int i = 0; i < levels.Length; i++)
             {
-                if (gPlayerLevel == levels[i1])
+                if (gPlayerLevel == levels[i])
                 {
-                    currentLevel = GameSave.instance.ReadLevel(i1);
+                    currentLevel = GameSave.instance.ReadLevel(i);
                     break;
                 }
             }
