@@ -102,7 +102,7 @@ public class SceneController : MonoBehaviour
             (generation == iPhoneGeneration.Unknown && iPhone4Font != null))
         {
             GameObject go = this.gameObject;
-            SpriteText spriteText = go.GetComponent< SpriteText >() as SpriteText;
+            SpriteText spriteText = go.GetComponent< SpriteText >();
             if( spriteText != null )
             {
                 spriteText.SetFont(iPhone4Font, iPhone4FontMat);
@@ -118,7 +118,7 @@ public class SceneController : MonoBehaviour
             GameCamera.transform.position = campos;
             GameCamera.orthographicSize = iPadOrthoSize;
             UICamera.orthographicSize = iPadOrthoSize;
-            CameraControls camControls = GameCamera.GetComponent< CameraControls >() as CameraControls;
+            CameraControls camControls = GameCamera.GetComponent< CameraControls >();
             if( camControls != null )
             {
                 camControls.CamMaxOrtho = iPadOrthoSize;
