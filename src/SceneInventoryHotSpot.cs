@@ -54,8 +54,8 @@ public class SceneInventoryHotSpot : HotSpotInvDrop
 	  }
 
 	  // The inspector Disabled value is the default when nothing is saved yet.
-	  int saveEnabled = GameSave.GetChapterInt(objGUID + "disabled", Disabled ? 1 : 0);
-	  if (saveEnabled != 0)
+	  int saveDisabled = GameSave.GetChapterInt(objGUID + "disabled", Disabled ? 1 : 0);
+	  if (saveDisabled != 0)
 	  {
 		Disabled = true;
 	  }
