@@ -26,8 +26,8 @@ public class ScreenToInventory : MonoBehaviour
   void Start()
   {
 	// Throws if the object has no IUIObject component.
-	IUIObject obj = (IUIObject)GetComponent(typeof(IUIObject));
-	obj.AddInputDelegate(MouseDelegate);
+	IUIObject uiObject = (IUIObject)GetComponent(typeof(IUIObject));
+	uiObject.AddInputDelegate(MouseDelegate);
 
 	InventoryItemDef invProxy = InventoryController.instance.FindInventoryItem(((int)Inventory));
 	if (invProxy != null)
