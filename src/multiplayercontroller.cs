@@ -28,7 +28,7 @@ public class MultiplayerController : MonoBehaviour {
 			// method name must stay in sync.
 			MPButtons[i].ActionOnClick.reflectTo = MPButtons[i].GetComponent<MonoBehaviour>();
 			MPButtons[i].ActionOnClick.methodName = "ReturnMPInfo";
-			MPButtons[i].GetComponent<MultiplayerButton>().MPController = (MultiplayerController)GetComponent<MultiplayerController>();
+			MPButtons[i].GetComponent<MultiplayerButton>().MPController = GetComponent<MultiplayerController>();
 		}
 	}
 	

@@ -24,7 +24,7 @@ public class SetPlatform : MonoBehaviour {
             (generation == iPhoneGeneration.Unknown && iPhone4Font != null))
         {
             GameObject go = this.gameObject;
-            SpriteText spriteText = go.GetComponent<SpriteText>() as SpriteText;
+            SpriteText spriteText = go.GetComponent<SpriteText>();
             if (spriteText != null)
             {
                 spriteText.SetFont(iPhone4Font, iPhone4FontMat);
