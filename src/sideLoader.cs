@@ -50,7 +50,7 @@ public class sideLoader : MonoBehaviour
 		newpath = path.Replace(".obb",".unity3d");
 		
 		System.IO.File.Move(path,newpath);
-		download = WWW.LoadFromCacheOrDownload("file://" + newpath, 5);
+		download = WWW.LoadFromCacheOrDownload("file://" + newpath, version);
 		
 		// SHOW PROGRESS DIALOG
 		EtceteraAndroid.showProgressDialog("Please wait.","The expansion file is being extracted to disk.");
