@@ -125,20 +125,20 @@ public class Utils
     public static bool IsParent(GameObject parent, GameObject childy)
     {
         // Starts from the child's parent, so a child with no parent throws here.
-        GameObject theChild = childy.transform.parent.gameObject;
-        while (theChild != null && theChild != parent)
+        GameObject ancestor = childy.transform.parent.gameObject;
+        while (ancestor != null && ancestor != parent)
         {
-            if (theChild.transform.parent != null)
+            if (ancestor.transform.parent != null)
             {
-                theChild = theChild.transform.parent.gameObject;
+                ancestor = ancestor.transform.parent.gameObject;
             }
             else
             {
-                theChild = null;
+                ancestor = null;
             }
         }
 
-        return theChild == parent;
+        return ancestor == parent;
     }		
 
     public static Rect GetGameObjectBox(GameObject go)
