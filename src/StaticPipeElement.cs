@@ -147,8 +147,8 @@ public class StaticPipeElement : MonoBehaviour
             bool canMove = true;
             if (this.itsRotatingPipe == null)
             {
-                var nextPos2 = new ChitPosition(Connections[0].pc.x - 1, Connections[0].pc.y);
-                if (this.theGame.IsOccupied(nextPos2, this))
+                var behindPos = new ChitPosition(Connections[0].pc.x - 1, Connections[0].pc.y);
+                if (this.theGame.IsOccupied(behindPos, this))
                 {
                     canMove = false;
                 }
@@ -227,8 +227,8 @@ public class StaticPipeElement : MonoBehaviour
                 {
                     canMove = false;
                 }
-                var nextPos2 = new ChitPosition(Connections[0].pc.x, Connections[0].pc.y - 1);
-                if (this.theGame.IsOccupied(nextPos2, this))
+                var behindPos = new ChitPosition(Connections[0].pc.x, Connections[0].pc.y - 1);
+                if (this.theGame.IsOccupied(behindPos, this))
                 {
                     canMove = false;
                 }
