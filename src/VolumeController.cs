@@ -22,9 +22,9 @@ public class VolumeController : MonoBehaviour {
 			currentVolume = PlayerPrefs.GetFloat (VolumeItem.VolumeName);
 			VolumeItem.Read();
 		}
-		IUIObject obj = (IUIObject)GetComponent(typeof(IUIObject)); 
+		IUIObject uiObject = (IUIObject)GetComponent(typeof(IUIObject)); 
 		// Input reaches SetVolume only after this registration.
-		obj.AddInputDelegate(SetVolume);
+		uiObject.AddInputDelegate(SetVolume);
 	}
 	
 	public void SetVolume(ref POINTER_INFO ptr) {
