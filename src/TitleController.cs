@@ -179,8 +179,8 @@ public class TitleController : MonoBehaviour
         }
         // A finished game is counted once. The flag is cleared right after, so the next launch
         // does not count it again.
-        int bg = PlayerPrefs.GetInt("BeatGame", 0);
-        if(bg == 1)
+        int beatGame = PlayerPrefs.GetInt("BeatGame", 0);
+        if(beatGame == 1)
         {
             GameSave.instance.PlayerGameCount = GameSave.instance.PlayerGameCount + 1;
             PlayerPrefs.SetInt("BeatGame", 0);
