@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
-// A chapter scene as the game's holds it (jobs.md §2 [CORE] + [INV]), run for real. A test describes only its levels:
+// A chapter scene as the game holds it, run for real. A test describes only its levels:
 //   var chapter = new ChapterScene { Levels = { { "Hall", hall => ChapterScene.Spot<HotSpot>("Door", hall, 0, 0) }, { "Cellar", null } } };
 //   Transform hall = chapter.Load();   // LoadLevel(Name), frames until the saved level's root stands and the fader is gone
 // Options (set before Load): Name ("Chapter_01"), Csv (the strings CSV: CsvHeader + rows "label,id,look,..."),

@@ -3,10 +3,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J10 (levels), J11 (clicks on scene objects), J12 (story states), J42 (save and continue) in a chapter scene.
+// Levels, clicks on scene objects, story states, save and continue in a chapter scene.
 public class ChapterTests
 {
-	// A chapter save key of the default player in normal mode (jobs.md §1.5).
+	// A chapter save key of the default player in normal mode.
 	static string Key(string suffix) { return "_DefaultChapter_011" + suffix; }
 	static void SaveStates(params States_t[] states) { PlayerPrefs.SetString(Key("States"), string.Join(",", states.Select(s => ((int)s).ToString()).ToArray())); }
 

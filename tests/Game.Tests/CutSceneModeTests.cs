@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J38 cut scenes and movies, J39 the timed mode, J40 two players on one device, J41 the end-of-chapter score.
+// Cut scenes and movies, the timed mode, two players on one device, the end-of-chapter score.
 public class CutSceneModeTests
 {
 	// A cut scene ("chapter_0N_cs") as its scene holds it: a camera, the input manager, the heads-up text,
@@ -138,7 +138,7 @@ public class CutSceneModeTests
 		Assert.Empty(Engine.Errors);
 	}
 
-	// The chapter's GameModes (jobs.md J39) with its timer (flashing through its GroupFader, each flash
+	// The chapter's GameModes with its timer (flashing through its GroupFader, each flash
 	// counted by addFlashCount), the fail panel with Retry, the Photos and Hint buttons, a pause button
 	// and the cheat time buttons.
 	static void Modes(int seconds)

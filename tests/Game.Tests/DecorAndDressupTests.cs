@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J46 decorative behaviours, J45 the dress-up screen.
+// Decorative behaviours, the dress-up screen.
 public class DecorAndDressupTests
 {
 	// What a scene's script would do with a fader's completion messages: note them.

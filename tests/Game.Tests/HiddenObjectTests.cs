@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J16 (find the listed items) and J17 (hints and bonus hints) in the hidden-object level "Attic" of a chapter scene.
+// Finding the listed items, and hints and bonus hints, in the hidden-object level "Attic" of a chapter scene.
 public class HiddenObjectTests
 {
 	static string Key(string suffix) { return "_DefaultChapter_011" + suffix; }

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J18 (adventure hints and glints), J19 (photo hint viewer), J44 (camera pan, zoom and screen fitting) in a chapter scene.
+// Adventure hints and glints, the photo hint viewer, camera pan, zoom and screen fitting in a chapter scene.
 public class HintAndCameraTests
 {
 	const string Strings = ChapterScene.CsvHeader + "\nnegative,That does nothing.\npassport,1000,A worn passport.,,,,Look in the case."
@@ -282,7 +282,7 @@ public class HintAndCameraTests
 	public void J19_AGermanPlayerSeesTheGermanPhotosAndInHardModeTheViewerHasNoPhotoAndTheCameraStaysPut()
 	{
 		string root = Resources.Root;
-		Resources.Root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "issue9-" + Guid.NewGuid());
+		Resources.Root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "photos-" + Guid.NewGuid());
 		System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Resources.Root, "textures/de"));
 		System.IO.File.WriteAllText(System.IO.Path.Combine(Resources.Root, "textures/de/photo2.png"), "");
 		try

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J13 (pick up), J14 (use an item on the scene by dragging), J15 (the inventory bar) in a chapter scene.
+// Picking up, using an item on the scene by dragging, the inventory bar in a chapter scene.
 public class InventoryTests
 {
 	const Inventory_Items_t Key = Inventory_Items_t.DRAWER_KEY, Scissors = Inventory_Items_t.SCISSORS, Gem = Inventory_Items_t.GEM, Food = Inventory_Items_t.GOPHER_FOOD;

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-// A mini-game scene (jobs.md §2 [MG]) on top of ChapterScene, run for real. A test gives only the game's objects:
+// A mini-game scene on top of ChapterScene, run for real. A test gives only the game's objects:
 //   var mg = new MiniGameScene { Game = owner => { var g = ChapterScene.Add<DragonChest>("Chest", owner); ... } };
 //   Transform owner = mg.Load();   // level "Puzzle" whose root holds "GameOwner" (ShowHide, MiniGameAware) with the game in it
 // Options (set before Load): Level, Shown (false: the owner starts hidden; show it by a tap in Room), Room (more objects

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J20 (mini-game frame and skip), J21 (Simon), J22 (snake charmer), J23 (kings and queens), J24 (dragon chest).
+// The mini-game frame and skip, Simon, the snake charmer, kings and queens, the dragon chest.
 public class MiniGameTests
 {
 	static bool Has(States_t s) { return ChapterScene.Data.HasState(s); }

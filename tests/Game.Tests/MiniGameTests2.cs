@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J25 (electric beetle), J26 (monkey ropes), J27 (great doors), J28 (lock pick): each game in a mini-game level, played by
+// The electric beetle, the monkey ropes, the great doors, the lock pick: each game in a mini-game level, played by
 // drags and taps to its win, one wrong move first, the win kept over a later launch.
 public class MiniGameTests2
 {
@@ -32,7 +32,7 @@ public class MiniGameTests2
 		return d;
 	}
 
-	// ---- J25: the electric beetle (chapter 26) ----
+	// ---- The electric beetle (chapter 26) ----
 
 	static void ElectricBeetle(Transform owner)
 	{
@@ -150,7 +150,7 @@ public class MiniGameTests2
 		Assert.True(Find<Electric_Beetle>("Electric_Beetle").WinGame_HasWon);
 	}
 
-	// ---- J26: the monkey ropes (chapter 9) ----
+	// ---- The monkey ropes (chapter 9) ----
 
 	// Tiles by texture name; a column reads from the top (index 0) down.
 	static GameObject Tile(string name, string texture, Transform parent, float x = 0, float y = 0)
@@ -282,7 +282,7 @@ public class MiniGameTests2
 		Assert.True(Find<Monkey_Puzzle>("Monkey_Puzzle").WinGame_HasWon);
 	}
 
-	// ---- J27: the great doors (chapter 18) ----
+	// ---- The great doors (chapter 18) ----
 
 	static readonly string[] DoorBeetles = { "GreenBeetle0_1", "GreenBeetle0_2", "GreenBeetle0_3", "InvisibleBeetle", "GreenBeetle0_4", "GreenBeetle0_5", "GreenBeetle0_6" };
 
@@ -385,7 +385,7 @@ public class MiniGameTests2
 		Assert.True(Find<Great_Puzzle_Doors>("Great_Puzzle_Doors").WinGame_HasWon);
 	}
 
-	// ---- J28: the lock pick ----
+	// ---- The lock pick ----
 
 	static void LockPick(Transform owner)
 	{

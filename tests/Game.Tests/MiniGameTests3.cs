@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Pipe = PipePieceConnection.Connection_t;
 
-// J29–J37: flipper tiles, the engine, the geared door, water pipes, princess handles, the safe, the tree top,
+// Flipper tiles, the engine, the geared door, water pipes, princess handles, the safe, the tree top,
 // the water statue, toggles and snap drops; each played from taps and drags in a mini-game scene (MiniGameScene).
 public class MiniGameTests3
 {

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Options (J6) and chapter select and replay (J5) on the title screen of the start (example/TitleScene.cs).
+// Options, and chapter select and replay, on the title screen of the start (example/TitleScene.cs).
 public class OptionsAndChapterTests
 {
 	static void OpenTitle(bool reset = true)
@@ -168,7 +168,7 @@ public class OptionsAndChapterTests
 	}
 }
 
-// German and French (J43): the title, a cut scene and a chapter scene as the level builders create them,
+// German and French: the title, a cut scene and a chapter scene as the level builders create them,
 // with the localized assets in a resources folder of the test's own.
 public class LocalizationTests : IDisposable
 {

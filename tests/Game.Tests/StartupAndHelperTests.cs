@@ -6,7 +6,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// J1 start-up with the expansion file, J47 static helpers.
+// Start-up with the expansion file, static helpers.
 public class StartupAndHelperTests
 {
 	// A fresh engine and download stand-in, and a temporary folder for the expansion file.
