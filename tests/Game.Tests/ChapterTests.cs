@@ -42,7 +42,7 @@ public class ChapterTests
 	}
 
 	[Fact]
-	public void J10_EnteringAChapterOpensTheSavedLevelAndArrowsMapButtonsAndSelectorsSwapLevelRoots()
+	public void EnteringAChapterOpensTheSavedLevelAndArrowsMapButtonsAndSelectorsSwapLevelRoots()
 	{
 		Host.Reset();
 		PlayerPrefs.SetInt(Key("LEVEL"), 1);
@@ -90,7 +90,7 @@ public class ChapterTests
 	}
 
 	[Fact]
-	public void J10_ArrowsStopAtTheEndsAndIgnoreATapWhileTheFaderRuns()
+	public void ArrowsStopAtTheEndsAndIgnoreATapWhileTheFaderRuns()
 	{
 		Host.Reset();
 		var chapter = new ChapterScene
@@ -121,7 +121,7 @@ public class ChapterTests
 	}
 
 	[Fact]
-	public void J10_TheLevelSelectorOpensTheSceneTheStoryStatesCallFor()
+	public void TheLevelSelectorOpensTheSceneTheStoryStatesCallFor()
 	{
 		var cases = new[]
 		{
@@ -155,7 +155,7 @@ public class ChapterTests
 	const string Strings = ChapterScene.CsvHeader + "\nnegative,That does nothing.\npassport,1000,A worn passport.,It is in the case.\nchest,1001,The chest opens.,The chest is locked.";
 
 	[Fact]
-	public void J11_ATapShowsTheLookStringAndRunsTheActionsAndAFailedConditionOnlyItsString()
+	public void ATapShowsTheLookStringAndRunsTheActionsAndAFailedConditionOnlyItsString()
 	{
 		Host.Reset();
 		SaveStates(States_t.RIGHT_WIN);
@@ -275,7 +275,7 @@ public class ChapterTests
 	}
 
 	[Fact]
-	public void J11_LookLinesTakeTurnsAndTheLook2ColumnIsShownAsLook2()
+	public void LookLinesTakeTurnsAndTheLook2ColumnIsShownAsLook2()
 	{
 		Host.Reset();
 		new ChapterScene
@@ -294,7 +294,7 @@ public class ChapterTests
 	}
 
 	[Fact]
-	public void J11_AFailedItemConditionSaysTheItemStringFirstAndANotAnyConditionHoldsTheSpotOnlyWhileItsStateIsHeld()
+	public void AFailedItemConditionSaysTheItemStringFirstAndANotAnyConditionHoldsTheSpotOnlyWhileItsStateIsHeld()
 	{
 		Host.Reset();
 		new ChapterScene
@@ -331,7 +331,7 @@ public class ChapterTests
 	}
 
 	[Fact]
-	public void J11_AnExitLoadsTheNextChapterBehindTheProgressDialog()
+	public void AnExitLoadsTheNextChapterBehindTheProgressDialog()
 	{
 		Host.Reset();
 		new ChapterScene { Name = "Chapter_02", Levels = { { "Dock", null } } }.Register();
@@ -355,7 +355,7 @@ public class ChapterTests
 	}
 
 	[Fact]
-	public void J12_AStateAddedByATapSetsOffListenersStepsAndAnimations()
+	public void AStateAddedByATapSetsOffListenersStepsAndAnimations()
 	{
 		Host.Reset();
 		new ChapterScene
@@ -405,7 +405,7 @@ public class ChapterTests
 	}
 
 	[Fact]
-	public void J12_ObjectsSetThemselvesUpFromTheSavedStatesWhenALevelLoads()
+	public void ObjectsSetThemselvesUpFromTheSavedStatesWhenALevelLoads()
 	{
 		Host.Reset();
 		SaveStates(States_t.LEFT_WIN, States_t.RIGHT_WIN);
@@ -497,7 +497,7 @@ public class ChapterTests
 	}
 
 	[Fact]
-	public void J42_QuittingAndLoadingTheChapterAgainRestoresTheLevelStatesAndSceneObjects()
+	public void QuittingAndLoadingTheChapterAgainRestoresTheLevelStatesAndSceneObjects()
 	{
 		string file = System.IO.Path.GetTempFileName();
 		try
@@ -528,7 +528,7 @@ public class ChapterTests
 	}
 
 	[Fact]
-	public void J42_EachProfileAndPlayModeKeepsItsOwnChapterSave()
+	public void EachProfileAndPlayModeKeepsItsOwnChapterSave()
 	{
 		Host.Reset();
 		SavedChapter().Load();

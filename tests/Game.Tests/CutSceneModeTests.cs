@@ -63,7 +63,7 @@ public class CutSceneModeTests
 	}
 
 	[Fact]
-	public void J38_ACutSceneShowsEachRowsCaptionsInTurnNextMovesOnAndTheLoadScreenLoadsTheNextLevel()
+	public void ACutSceneShowsEachRowsCaptionsInTurnNextMovesOnAndTheLoadScreenLoadsTheNextLevel()
 	{
 		Host.Reset();
 		EtceteraAndroid.Calls.Clear();
@@ -89,7 +89,7 @@ public class CutSceneModeTests
 	}
 
 	[Fact]
-	public void J38_SkippingTheLastCutSceneLoadsTheTitleAtOnceWhichCountsTheFinishedGameOnce()
+	public void SkippingTheLastCutSceneLoadsTheTitleAtOnceWhichCountsTheFinishedGameOnce()
 	{
 		Host.Reset();
 		TitleScene.Register();
@@ -113,7 +113,7 @@ public class CutSceneModeTests
 	}
 
 	[Fact]
-	public void J38_EachTravelMoviePlaysOnceTillItsStateIsSavedTheEndingMovieEachTime()
+	public void EachTravelMoviePlaysOnceTillItsStateIsSavedTheEndingMovieEachTime()
 	{
 		Host.Reset();
 		iPhoneUtils.PlayedMovies.Clear();
@@ -182,7 +182,7 @@ public class CutSceneModeTests
 	}
 
 	[Fact]
-	public void J39_TheTimedTutorialCountsDownFlashesUnderAMinuteAndFifteenSecondsFailsAtZeroAndRetriesAfresh()
+	public void TheTimedTutorialCountsDownFlashesUnderAMinuteAndFifteenSecondsFailsAtZeroAndRetriesAfresh()
 	{
 		Host.Reset();
 		TitleScene.Register();
@@ -220,7 +220,7 @@ public class CutSceneModeTests
 	}
 
 	[Fact]
-	public void J39_HardModeHidesPhotosAndHintAndWithCheatsOnTheTimeButtonsMoveTheTimedClock()
+	public void HardModeHidesPhotosAndHintAndWithCheatsOnTheTimeButtonsMoveTheTimedClock()
 	{
 		Host.Reset();
 		TitleScene.Register();
@@ -342,7 +342,7 @@ public class CutSceneModeTests
 	[Theory]
 	[InlineData("2:Lamp 1:Key 1:Rope", "winner win_1 plain lose_2")]
 	[InlineData("1:Lamp 2:Key 2:Rope", "plain lose_1 winner win_2")]
-	public void J40_TwoPlayersPickALevelAndATimeThatTheChapterReadsBackAndTheResultShowsWhoWon(string finds, string shown)
+	public void TwoPlayersPickALevelAndATimeThatTheChapterReadsBackAndTheResultShowsWhoWon(string finds, string shown)
 	{
 		Host.Reset();
 		Engine.RegisterLevel("Multiplayer", TwoPlayerScreen);
@@ -392,7 +392,7 @@ public class CutSceneModeTests
 	static string Rank() { return string.Join(" ", new[] { "DayHiker", "Adventurer", "Legendary" }.Where(Shown)); }
 
 	[Fact]
-	public void J41_FinishingAChapterScoresTimeAndHintsRanksTheTotalMarksItCompleteAndContinuesToTheNext()
+	public void FinishingAChapterScoresTimeAndHintsRanksTheTotalMarksItCompleteAndContinuesToTheNext()
 	{
 		Host.Reset();
 		OpenFeint.Calls.Clear();

@@ -103,7 +103,7 @@ public class HiddenObjectTests
 	static void Find(string label) { Host.Tap(ItemOf(label)); Engine.Seconds(1f); }
 
 	[Fact]
-	public void J16_FiveOfEightItemsAreListedWithTheRequiredOnesFindingThemWinsAndAReloadKeepsTheFoundOnesStruck()
+	public void FiveOfEightItemsAreListedWithTheRequiredOnesFindingThemWinsAndAReloadKeepsTheFoundOnesStruck()
 	{
 		Host.Reset();
 		ChapterScene chapter = Scene();
@@ -142,7 +142,7 @@ public class HiddenObjectTests
 	}
 
 	[Fact]
-	public void J16_AnInventoryItemFliesIntoTheInventoryWithInputBlockedUntilItsLastTweenEnds()
+	public void AnInventoryItemFliesIntoTheInventoryWithInputBlockedUntilItsLastTweenEnds()
 	{
 		Host.Reset();
 		Scene(tune: game => GameObject.Find("Item4").GetComponent<HiddenObjects>().InvItem = Inventory_Items_t.SCISSORS).Load();
@@ -164,7 +164,7 @@ public class HiddenObjectTests
 	}
 
 	[Fact]
-	public void J16_FiveMissedTapsWithinTwoSecondsBlockInputForASecondUntilTheBlockerHasFadedSlowerOnesNever()
+	public void FiveMissedTapsWithinTwoSecondsBlockInputForASecondUntilTheBlockerHasFadedSlowerOnesNever()
 	{
 		Host.Reset();
 		Scene().Load();
@@ -189,7 +189,7 @@ public class HiddenObjectTests
 	}
 
 	[Fact]
-	public void J16_AMultiObjectSceneKeepsItsSavedSetAndCountsDownOnTheSharedLabelAndAHintGoesToTheFirstItemLeft()
+	public void AMultiObjectSceneKeepsItsSavedSetAndCountsDownOnTheSharedLabelAndAHintGoesToTheFirstItemLeft()
 	{
 		Host.Reset();
 		PlayerPrefs.SetInt(Key("AtticGame_objcontrol"), 1);
@@ -218,7 +218,7 @@ public class HiddenObjectTests
 	}
 
 	[Fact]
-	public void J17_TheButtonGivesThreeHintsAHintMarksALabelsItemAFreeTapShowsItsSilhouetteAndFiveBugsGiveAHint()
+	public void TheButtonGivesThreeHintsAHintMarksALabelsItemAFreeTapShowsItsSilhouetteAndFiveBugsGiveAHint()
 	{
 		Host.Reset();
 		Scene(bugs: 5).Load();
@@ -263,7 +263,7 @@ public class HiddenObjectTests
 	}
 
 	[Fact]
-	public void J17_AHintWithNoneLeftDoesNothingAHintOnAFoundItemIsNotSpentAndAReloadRefillsNeitherHintsNorBugs()
+	public void AHintWithNoneLeftDoesNothingAHintOnAFoundItemIsNotSpentAndAReloadRefillsNeitherHintsNorBugs()
 	{
 		Host.Reset();
 		PlayerPrefs.SetInt(Key("hints_left"), 1);

@@ -48,7 +48,7 @@ public class HintAndCameraTests
 	static void Clear() { HeadsUpText.instance.GetComponentInChildren<SpriteText>().Text = ""; }
 
 	[Fact]
-	public void J18_TheHintButtonPointsAtTheFirstActiveHintThenAtTheNextOnceItIsSolvedAndAGlintComesEveryMinute()
+	public void TheHintButtonPointsAtTheFirstActiveHintThenAtTheNextOnceItIsSolvedAndAGlintComesEveryMinute()
 	{
 		Host.Reset();
 		new ChapterScene
@@ -93,7 +93,7 @@ public class HintAndCameraTests
 	}
 
 	[Fact]
-	public void J18_AHintIsActiveWhileItsMoverShowHidesAndNeverShownRulesHoldOtherwiseTheDefaultHintIsGiven()
+	public void AHintIsActiveWhileItsMoverShowHidesAndNeverShownRulesHoldOtherwiseTheDefaultHintIsGiven()
 	{
 		Host.Reset();
 		new ChapterScene
@@ -150,7 +150,7 @@ public class HintAndCameraTests
 	}
 
 	[Fact]
-	public void J18_ACloseUpHintsItsOwnItemsWhichTheHallSkipsAndHardModeHintsNothing()
+	public void ACloseUpHintsItsOwnItemsWhichTheHallSkipsAndHardModeHintsNothing()
 	{
 		Host.Reset();
 		CloseUpHall().Load();
@@ -178,7 +178,7 @@ public class HintAndCameraTests
 	static bool Visible(string name) { return GameObject.Find(name).GetComponent<ShowHide>().Visible; }
 
 	[Fact]
-	public void J18_TheTutorialNudgesTwentySecondsAfterTheFirstHintClosesAndAgainAfterEightTapsOnTheHiddenObjectScene()
+	public void TheTutorialNudgesTwentySecondsAfterTheFirstHintClosesAndAgainAfterEightTapsOnTheHiddenObjectScene()
 	{
 		Host.Reset();
 		new ChapterScene
@@ -247,7 +247,7 @@ public class HintAndCameraTests
 	static string Pages() { return string.Join(",", new[] { 1, 2, 3 }.Where(i => Visible("Page" + i)).Select(i => "Page" + i).ToArray()); }
 
 	[Fact]
-	public void J19_ThePhotoViewerPagesThroughTheUnlockedPhotosAndOpensANewOneAtItsPage()
+	public void ThePhotoViewerPagesThroughTheUnlockedPhotosAndOpensANewOneAtItsPage()
 	{
 		Host.Reset();
 		PlayerPrefs.SetString(Key("States"), ((int)States_t.BOTH_WIN).ToString());
@@ -279,7 +279,7 @@ public class HintAndCameraTests
 	}
 
 	[Fact]
-	public void J19_AGermanPlayerSeesTheGermanPhotosAndInHardModeTheViewerHasNoPhotoAndTheCameraStaysPut()
+	public void AGermanPlayerSeesTheGermanPhotosAndInHardModeTheViewerHasNoPhotoAndTheCameraStaysPut()
 	{
 		string root = Resources.Root;
 		Resources.Root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "photos-" + Guid.NewGuid());
@@ -352,7 +352,7 @@ public class HintAndCameraTests
 	}
 
 	[Fact]
-	public void J44_APinchZoomsInADragPansTheCameraUpToTheEdgeAndADisabledCameraDoesNotMove()
+	public void APinchZoomsInADragPansTheCameraUpToTheEdgeAndADisabledCameraDoesNotMove()
 	{
 		Host.Reset();
 		OnScreen(800, 480, () =>
@@ -405,7 +405,7 @@ public class HintAndCameraTests
 	}
 
 	[Fact]
-	public void J44_AnItemDraggedOutOfTheInventoryLeavesTheZoomedViewAndOneFingerPansAgainAfterwards()
+	public void AnItemDraggedOutOfTheInventoryLeavesTheZoomedViewAndOneFingerPansAgainAfterwards()
 	{
 		Host.Reset();
 		OnScreen(800, 480, () =>
@@ -431,7 +431,7 @@ public class HintAndCameraTests
 	}
 
 	[Fact]
-	public void J44_TheChapterTheTitleAndOtherScenesFitTheirCamerasToTheDeviceAndScreenShape()
+	public void TheChapterTheTitleAndOtherScenesFitTheirCamerasToTheDeviceAndScreenShape()
 	{
 		var cases = new[]
 		{

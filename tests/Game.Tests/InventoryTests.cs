@@ -59,7 +59,7 @@ public class InventoryTests
 	}
 
 	[Fact]
-	public void J13_ATappedItemPassesItsConditionFliesToTheNextSlotAndStaysPickedUpOnTheNextLoad()
+	public void ATappedItemPassesItsConditionFliesToTheNextSlotAndStaysPickedUpOnTheNextLoad()
 	{
 		Host.Reset();
 		AudioClip ding = new AudioClip("ding"), click = new AudioClip("click");
@@ -117,7 +117,7 @@ public class InventoryTests
 	}
 
 	[Fact]
-	public void J13_PiecesOfOneItemAddUpOnOneSlotUnderACounterThatSurvivesALoad()
+	public void PiecesOfOneItemAddUpOnOneSlotUnderACounterThatSurvivesALoad()
 	{
 		Host.Reset();
 		var chapter = new ChapterScene
@@ -149,7 +149,7 @@ public class InventoryTests
 	}
 
 	[Fact]
-	public void J14_AnItemDraggedOntoTheSpotThatWantsItIsUsedUpAndOneDroppedElsewhereComesBack()
+	public void AnItemDraggedOntoTheSpotThatWantsItIsUsedUpAndOneDroppedElsewhereComesBack()
 	{
 		Host.Reset();
 		new ChapterScene
@@ -215,7 +215,7 @@ public class InventoryTests
 	}
 
 	[Fact]
-	public void J14_ASceneSpotKeepsTheDroppedItemAcrossALoadGivesItBackOnATapAndPassesItOnWhenDragged()
+	public void ASceneSpotKeepsTheDroppedItemAcrossALoadGivesItBackOnATapAndPassesItOnWhenDragged()
 	{
 		Host.Reset();
 		var chapter = new ChapterScene
@@ -278,7 +278,7 @@ public class InventoryTests
 	const string ChestCsv = Strings + "\nchest,1001,A chest.,It opens.,,,,Not yet.";
 
 	[Fact]
-	public void J14_ADropWaitsForItsConditionConsumesTheCountItNamesOrNoneWhenTheSpotKeepsItems()
+	public void ADropWaitsForItsConditionConsumesTheCountItNamesOrNoneWhenTheSpotKeepsItems()
 	{
 		Host.Reset();
 		var chapter = new ChapterScene
@@ -325,7 +325,7 @@ public class InventoryTests
 	}
 
 	[Fact]
-	public void J14_AStateMachineSpotTakesItsStepsItemsInOrderAndOnlyWithEnoughOfThem()
+	public void AStateMachineSpotTakesItsStepsItemsInOrderAndOnlyWithEnoughOfThem()
 	{
 		Host.Reset();
 		var chapter = new ChapterScene
@@ -382,7 +382,7 @@ public class InventoryTests
 	}
 
 	[Fact]
-	public void J14_RemovingAnItemClosesTheGapAndCanAlsoClearItsSceneObject()
+	public void RemovingAnItemClosesTheGapAndCanAlsoClearItsSceneObject()
 	{
 		Host.Reset();
 		new ChapterScene
@@ -425,7 +425,7 @@ public class InventoryTests
 	}
 
 	[Fact]
-	public void J15_TheArrowsScrollSevenItemsThroughSixSlotsAndTheSeventhCanBeUsed()
+	public void TheArrowsScrollSevenItemsThroughSixSlotsAndTheSeventhCanBeUsed()
 	{
 		Host.Reset();
 		new ChapterScene
@@ -456,7 +456,7 @@ public class InventoryTests
 	}
 
 	[Fact]
-	public void J15_TheBarSlidesOpenAndShutAQuickHideSnapsItADragTucksItAwayAndOnOldIPadsItStays()
+	public void TheBarSlidesOpenAndShutAQuickHideSnapsItADragTucksItAwayAndOnOldIPadsItStays()
 	{
 		Host.Reset();
 		new ChapterScene { Items = new[] { Key }, Inv = Start(Key, 1, Key), Levels = { { "Hall", null } } }.Load();
@@ -502,7 +502,7 @@ public class InventoryTests
 	}
 
 	[Fact]
-	public void J15_TheTextAndMapBarsTakeTurnsEscapeOpensTheGameMenuAndTheTitleButtonLeavesTheChapter()
+	public void TheTextAndMapBarsTakeTurnsEscapeOpensTheGameMenuAndTheTitleButtonLeavesTheChapter()
 	{
 		Host.Reset();
 		new ChapterScene

@@ -59,7 +59,7 @@ public class MiniGameTests
 	}
 
 	[Fact]
-	public void J20_TheSkipShowsWhenItsConditionsHoldRechargesIn30SecondsAndWhenFullSkipsTheGameForGood()
+	public void TheSkipShowsWhenItsConditionsHoldRechargesIn30SecondsAndWhenFullSkipsTheGameForGood()
 	{
 		Host.Reset();
 		var scene = new MiniGameScene
@@ -118,7 +118,7 @@ public class MiniGameTests
 	static bool TileAt(float x, float y) { return UnityEngine.Object.FindObjectsOfType(typeof(DragonChestTile)).Any(t => ((DragonChestTile)t).transform.position == new Vector3(x, y, 0)); }
 
 	[Fact]
-	public void J24_TheArrowsShiftRowsAndColumnsWithWrapAndEachPatternMatchedTurnsALockTillTheChestOpens()
+	public void TheArrowsShiftRowsAndColumnsWithWrapAndEachPatternMatchedTurnsALockTillTheChestOpens()
 	{
 		Host.Reset();
 		var scene = new MiniGameScene { Game = Chest };
@@ -212,7 +212,7 @@ public class MiniGameTests
 	const string Kings = " KKK / KKK /KK.QQ/ QQQ / QQQ ";
 
 	[Fact]
-	public void J23_APieceSlidesOrJumpsAnOppositeOneTheBoardResetsWhenTheMovesRunOutAndSwappedSidesWin()
+	public void APieceSlidesOrJumpsAnOppositeOneTheBoardResetsWhenTheMovesRunOutAndSwappedSidesWin()
 	{
 		Host.Reset();
 		var scene = new MiniGameScene { Shown = false, Game = Coins, Room = Machine };
@@ -293,7 +293,7 @@ public class MiniGameTests
 	static int Height(string snake) { return (int)Math.Round(GameObject.Find(snake).transform.position.y); }
 
 	[Fact]
-	public void J22_EachSnakeRisesToTheRightInstrumentAndFiveFourSixStartTheDanceAndTheWin()
+	public void EachSnakeRisesToTheRightInstrumentAndFiveFourSixStartTheDanceAndTheWin()
 	{
 		Host.Reset();
 		var scene = new MiniGameScene { Game = Charmer };
@@ -404,7 +404,7 @@ public class MiniGameTests
 	}
 
 	[Fact]
-	public void J21_SimonPlaysRoundsOf3To6FlashesAWrongPressRestartsTheRoundAndFourRoundsWin()
+	public void SimonPlaysRoundsOf3To6FlashesAWrongPressRestartsTheRoundAndFourRoundsWin()
 	{
 		Host.Reset();
 		var scene = new MiniGameScene { Game = Simon };

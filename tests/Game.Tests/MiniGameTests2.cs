@@ -90,7 +90,7 @@ public class MiniGameTests2
 	}
 
 	[Fact]
-	public void J25_BeetlesDraggedIntoTheSlotsOpenTheThreeDoorsAndWin()
+	public void BeetlesDraggedIntoTheSlotsOpenTheThreeDoorsAndWin()
 	{
 		Host.Reset();
 		var mg = new MiniGameScene { Game = ElectricBeetle };
@@ -232,7 +232,7 @@ public class MiniGameTests2
 	}
 
 	[Fact]
-	public void J26_MonkeysLowerTheColumnsAndTurnsOfTheGlowingRowsMatchTheThreeTargets()
+	public void MonkeysLowerTheColumnsAndTurnsOfTheGlowingRowsMatchTheThreeTargets()
 	{
 		Host.Reset();
 		var mg = new MiniGameScene { Game = MonkeyPuzzle };
@@ -341,7 +341,7 @@ public class MiniGameTests2
 	}
 
 	[Fact]
-	public void J27_BeetlesSlidIconsTurnedAndTogglesSetOpenTheGreatDoors()
+	public void BeetlesSlidIconsTurnedAndTogglesSetOpenTheGreatDoors()
 	{
 		Host.Reset();
 		var mg = new MiniGameScene { Game = GreatDoors };
@@ -442,7 +442,7 @@ public class MiniGameTests2
 	static bool[] Down() { return Enumerable.Range(0, 5).Select(i => Find<Mover>("Spring" + i).bMoved).ToArray(); }
 
 	[Fact]
-	public void J28_ThePickSnapsUnderASpringATapPressesItAndTwoFourOneOpensTheLock()
+	public void ThePickSnapsUnderASpringATapPressesItAndTwoFourOneOpensTheLock()
 	{
 		Host.Reset();
 		var mg = LockScene();
@@ -474,7 +474,7 @@ public class MiniGameTests2
 	}
 
 	[Fact]
-	public void J28_SkipOpensTheLockOnceTheSkipButtonHasCharged()
+	public void SkipOpensTheLockOnceTheSkipButtonHasCharged()
 	{
 		Host.Reset();
 		var mg = LockScene();

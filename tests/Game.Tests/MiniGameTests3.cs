@@ -73,7 +73,7 @@ public class MiniGameTests3
 	}
 
 	[Fact]
-	public void J29_FlipperTiles_TheFifthWrongCheckLocksTheBoardUntilTryAgainAndTheRightTilesWin()
+	public void FlipperTiles_TheFifthWrongCheckLocksTheBoardUntilTryAgainAndTheRightTilesWin()
 	{
 		Host.Reset();
 		var scene = new MiniGameScene { Game = Flipper };
@@ -115,7 +115,7 @@ public class MiniGameTests3
 	}
 
 	[Fact]
-	public void J34_TheSafe_AWrongDigitClearsTheLeftCodeAndBothCodesAddTheirStatesForGood()
+	public void TheSafe_AWrongDigitClearsTheLeftCodeAndBothCodesAddTheirStatesForGood()
 	{
 		Host.Reset();
 		var scene = new MiniGameScene { Game = Safe };
@@ -158,7 +158,7 @@ public class MiniGameTests3
 	}
 
 	[Fact]
-	public void J33_PrincessHandles_EachStepTurnsTwoPicturesAndTheHandlesAtTheirValuesWin()
+	public void PrincessHandles_EachStepTurnsTwoPicturesAndTheHandlesAtTheirValuesWin()
 	{
 		Host.Reset();
 		var scene = new MiniGameScene { Game = Princess };
@@ -235,7 +235,7 @@ public class MiniGameTests3
 	}
 
 	[Fact]
-	public void J32_WaterPipes_PiecesDraggedOntoTheGridAndTurnedWithTheBridgeDownCarryTheWaterOutAndAnOpenEndSprays()
+	public void WaterPipes_PiecesDraggedOntoTheGridAndTurnedWithTheBridgeDownCarryTheWaterOutAndAnOpenEndSprays()
 	{
 		Host.Reset();
 		var scene = new MiniGameScene { Game = Pipes };
@@ -307,7 +307,7 @@ public class MiniGameTests3
 	}
 
 	[Fact]
-	public void J35_TheTreeTop_ACarvingOnTheWrongPlaceTurnsTheEyesRedAndBothPlacedOpenThePanelsForTheDialsToWin()
+	public void TheTreeTop_ACarvingOnTheWrongPlaceTurnsTheEyesRedAndBothPlacedOpenThePanelsForTheDialsToWin()
 	{
 		Host.Reset();
 		var scene = new MiniGameScene { Game = Tree };
@@ -355,7 +355,7 @@ public class MiniGameTests3
 	}
 
 	[Fact]
-	public void J36_TheWaterStatue_TheSpunFacesTurnedToStep3OpenStage2AndTheAquaticPiecesAt133Win()
+	public void TheWaterStatue_TheSpunFacesTurnedToStep3OpenStage2AndTheAquaticPiecesAt133Win()
 	{
 		Host.Reset();
 		UnityEngine.Random.seed = 3;
@@ -433,7 +433,7 @@ public class MiniGameTests3
 	}
 
 	[Fact]
-	public void J30_J31_TheEngineAndTheGearedDoor_PartsDraggedFromTheInventoryOntoTheirPlacesWinAndAWrongPartIsRefused()
+	public void TheEngineAndTheGearedDoor_PartsDraggedFromTheInventoryOntoTheirPlacesWinAndAWrongPartIsRefused()
 	{
 		foreach (var room in new[] { new { game = "Engine", build = (Action<Transform>)EngineRoom, part = Inventory_Items_t.CH13_ENGINE_BAR1 },
 			new { game = "Door", build = (Action<Transform>)GearedDoor, part = Inventory_Items_t.CH22_PUZGEAR00 } })
@@ -517,7 +517,7 @@ public class MiniGameTests3
 	}
 
 	[Fact]
-	public void J37_TogglesAndASnapDrop_TheCodeWheelsOpenTheSocketWhereTheGemSnapsAndWinsAndTheLampFishAndBottlesStepOnTaps()
+	public void TogglesAndASnapDrop_TheCodeWheelsOpenTheSocketWhereTheGemSnapsAndWinsAndTheLampFishAndBottlesStepOnTaps()
 	{
 		Host.Reset();
 		var scene = new MiniGameScene { Game = Shrine };
@@ -555,7 +555,7 @@ public class MiniGameTests3
 	}
 
 	[Fact]
-	public void J30_J33_J34_J35_TheSkipWinsTheEngineOnlyWithItsNeedStatesTheHandlesAndTheSafeAtOnceAndNotTheTreeBar()
+	public void TheSkipWinsTheEngineOnlyWithItsNeedStatesTheHandlesAndTheSafeAtOnceAndNotTheTreeBar()
 	{
 		var games = new[]
 		{
