@@ -5,7 +5,7 @@ using Xunit;
 
 // The electric beetle, the monkey ropes, the great doors, the lock pick: each game in a mini-game level, played by
 // drags and taps to its win, one wrong move first, the win kept over a later launch.
-public class MiniGameTests2
+public class BeetleMonkeyDoorsAndLockPickTests
 {
 	static GameObject Obj(string name, Transform parent, float x = 0, float y = 0) { return ChapterScene.Add<MeshRenderer>(name, parent, x, y).gameObject; }
 	static GameObject[] Objs(string name, int n, Transform parent) { return Enumerable.Range(0, n).Select(i => Obj(name + i, parent)).ToArray(); }

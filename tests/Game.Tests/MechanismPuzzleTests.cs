@@ -6,7 +6,7 @@ using Pipe = PipePieceConnection.Connection_t;
 
 // Flipper tiles, the engine, the geared door, water pipes, princess handles, the safe, the tree top,
 // the water statue, toggles and snap drops; each played from taps and drags in a mini-game scene (MiniGameScene).
-public class MiniGameTests3
+public class MechanismPuzzleTests
 {
 	static GameObject Find(string name) { return GameObject.Find(name); }
 	static bool Has(States_t s) { return ChapterScene.Data.HasState(s); }
