@@ -108,9 +108,9 @@ public class TitleTests
 		EtceteraAndroidManager.ClickAlertButton("OK");
 		Engine.Frames(2);
 		Assert.Equal("Chapter_01", Application.loadedLevelName);
-		string temp = PlayerPrefs.GetString("CurrentPlayerGUID");
-		Assert.NotEqual(ann, temp);
-		Assert.Equal("Chapter_01", PlayerPrefs.GetString(temp + "1CurrentChapter"));
+		string fresh = PlayerPrefs.GetString("CurrentPlayerGUID");
+		Assert.NotEqual(ann, fresh);
+		Assert.Equal("Chapter_01", PlayerPrefs.GetString(fresh + "1CurrentChapter"));
 
 		Application.LoadLevel("Main_Menu");
 		Engine.Frames(2);
