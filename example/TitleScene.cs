@@ -20,11 +20,10 @@ public static class TitleScene
 		Engine.RegisterLevel("Title", Build);
 		foreach (string chapter in Chapters)
 		{
-			string name = chapter;
-			Engine.RegisterLevel(name, () =>
+			Engine.RegisterLevel(chapter, () =>
 			{
 				GameSave save = new GameObject("GameSave").AddComponent<GameSave>();
-				save.ChapterName = name;
+				save.ChapterName = chapter;
 				save.SaveChapterOnLoad = true;
 			});
 		}

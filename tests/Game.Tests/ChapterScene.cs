@@ -54,12 +54,11 @@ class ChapterScene
 		Engine.RegisterLevel("MPInv", BuildInventory); // the two-player chapter's (SceneController.Multiplayer)
 		foreach (var level in Levels)
 		{
-			var l = level;
-			Engine.RegisterLevel(l.Key, () =>
+			Engine.RegisterLevel(level.Key, () =>
 			{
-				GameObject root = new GameObject(l.Key);
+				GameObject root = new GameObject(level.Key);
 				root.AddComponent<Level>();
-				if (l.Value != null) l.Value(root.transform);
+				if (level.Value != null) level.Value(root.transform);
 			});
 		}
 	}
