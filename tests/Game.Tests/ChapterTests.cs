@@ -534,12 +534,12 @@ public class ChapterTests
 		SavedChapter().Load();
 		Tap("Switch");
 		TapAndFade("Next");
-		var runs = new[] { new { guid = "ann", mode = 0, level = "Hall" }, new { guid = "_Default", mode = 2, level = "Hall" }, new { guid = "_Default", mode = 0, level = "Cellar" } };
+		var runs = new[] { new { guid = "ann", mode = PlayMode.Normal, level = "Hall" }, new { guid = "_Default", mode = PlayMode.HardMode, level = "Hall" }, new { guid = "_Default", mode = PlayMode.Normal, level = "Cellar" } };
 		foreach (var run in runs)
 		{
 			Engine.Reset();
 			PlayerPrefs.SetString("CurrentPlayerGUID", run.guid);
-			PlayerPrefs.SetInt("GamePlayMode", run.mode);
+			PlayerPrefs.SetInt("GamePlayMode", (int)run.mode);
 			Assert.Equal(run.level, SavedChapter().Load().name);
 			Assert.Equal(run.level == "Cellar", Has(States_t.LEFT_WIN));
 		}

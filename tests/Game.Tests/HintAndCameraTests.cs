@@ -167,7 +167,7 @@ public class HintAndCameraTests
 		Assert.Null(Sparkle());
 
 		Host.Reset();
-		PlayerPrefs.SetInt("GamePlayMode", 2);
+		PlayerPrefs.SetInt("GamePlayMode", (int)PlayMode.HardMode);
 		CloseUpHall().Load();
 		Assert.Equal("", AskForHint());
 		Engine.Seconds(61f - Time.time);
@@ -291,7 +291,7 @@ public class HintAndCameraTests
 			{
 				Host.Reset();
 				var photos = new Texture[] { new Texture2D("photo1"), new Texture2D("photo2"), new Texture2D("photo3") };
-				if (hard) PlayerPrefs.SetInt("GamePlayMode", 2);
+				if (hard) PlayerPrefs.SetInt("GamePlayMode", (int)PlayMode.HardMode);
 				else Application.systemLanguage = SystemLanguage.German;
 				new ChapterScene
 				{
