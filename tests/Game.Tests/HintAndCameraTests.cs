@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J18 (adventure hints and glints), J19 (photo hint viewer), J44 (camera pan, zoom and screen fitting) in a chapter scene.
+// Adventure hints and glints, the photo hint viewer, camera pan, zoom and screen fitting in a chapter scene.
 public class HintAndCameraTests
 {
 	const string Strings = ChapterScene.CsvHeader + "\nnegative,That does nothing.\npassport,1000,A worn passport.,,,,Look in the case."
@@ -48,7 +48,7 @@ public class HintAndCameraTests
 	static void Clear() { HeadsUpText.instance.GetComponentInChildren<SpriteText>().Text = ""; }
 
 	[Fact]
-	public void J18_TheHintButtonPointsAtTheFirstActiveHintThenAtTheNextOnceItIsSolvedAndAGlintComesEveryMinute()
+	public void TheHintButtonPointsAtTheFirstActiveHintThenAtTheNextOnceItIsSolvedAndAGlintComesEveryMinute()
 	{
 		Host.Reset();
 		new ChapterScene
@@ -93,7 +93,7 @@ public class HintAndCameraTests
 	}
 
 	[Fact]
-	public void J18_AHintIsActiveWhileItsMoverShowHidesAndNeverShownRulesHoldOtherwiseTheDefaultHintIsGiven()
+	public void AHintIsActiveWhileItsMoverShowHidesAndNeverShownRulesHoldOtherwiseTheDefaultHintIsGiven()
 	{
 		Host.Reset();
 		new ChapterScene
@@ -150,7 +150,7 @@ public class HintAndCameraTests
 	}
 
 	[Fact]
-	public void J18_ACloseUpHintsItsOwnItemsWhichTheHallSkipsAndHardModeHintsNothing()
+	public void ACloseUpHintsItsOwnItemsWhichTheHallSkipsAndHardModeHintsNothing()
 	{
 		Host.Reset();
 		CloseUpHall().Load();
@@ -167,7 +167,7 @@ public class HintAndCameraTests
 		Assert.Null(Sparkle());
 
 		Host.Reset();
-		PlayerPrefs.SetInt("GamePlayMode", 2);
+		PlayerPrefs.SetInt("GamePlayMode", (int)PlayMode.HardMode);
 		CloseUpHall().Load();
 		Assert.Equal("", AskForHint());
 		Engine.Seconds(61f - Time.time);
@@ -178,7 +178,7 @@ public class HintAndCameraTests
 	static bool Visible(string name) { return GameObject.Find(name).GetComponent<ShowHide>().Visible; }
 
 	[Fact]
-	public void J18_TheTutorialNudgesTwentySecondsAfterTheFirstHintClosesAndAgainAfterEightTapsOnTheHiddenObjectScene()
+	public void TheTutorialNudgesTwentySecondsAfterTheFirstHintClosesAndAgainAfterEightTapsOnTheHiddenObjectScene()
 	{
 		Host.Reset();
 		new ChapterScene
@@ -247,7 +247,7 @@ public class HintAndCameraTests
 	static string Pages() { return string.Join(",", new[] { 1, 2, 3 }.Where(i => Visible("Page" + i)).Select(i => "Page" + i).ToArray()); }
 
 	[Fact]
-	public void J19_ThePhotoViewerPagesThroughTheUnlockedPhotosAndOpensANewOneAtItsPage()
+	public void ThePhotoViewerPagesThroughTheUnlockedPhotosAndOpensANewOneAtItsPage()
 	{
 		Host.Reset();
 		PlayerPrefs.SetString(Key("States"), ((int)States_t.BOTH_WIN).ToString());
@@ -279,10 +279,10 @@ public class HintAndCameraTests
 	}
 
 	[Fact]
-	public void J19_AGermanPlayerSeesTheGermanPhotosAndInHardModeTheViewerHasNoPhotoAndTheCameraStaysPut()
+	public void AGermanPlayerSeesTheGermanPhotosAndInHardModeTheViewerHasNoPhotoAndTheCameraStaysPut()
 	{
 		string root = Resources.Root;
-		Resources.Root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "issue9-" + Guid.NewGuid());
+		Resources.Root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "photos-" + Guid.NewGuid());
 		System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Resources.Root, "textures/de"));
 		System.IO.File.WriteAllText(System.IO.Path.Combine(Resources.Root, "textures/de/photo2.png"), "");
 		try
@@ -291,7 +291,7 @@ public class HintAndCameraTests
 			{
 				Host.Reset();
 				var photos = new Texture[] { new Texture2D("photo1"), new Texture2D("photo2"), new Texture2D("photo3") };
-				if (hard) PlayerPrefs.SetInt("GamePlayMode", 2);
+				if (hard) PlayerPrefs.SetInt("GamePlayMode", (int)PlayMode.HardMode);
 				else Application.systemLanguage = SystemLanguage.German;
 				new ChapterScene
 				{
@@ -352,7 +352,7 @@ public class HintAndCameraTests
 	}
 
 	[Fact]
-	public void J44_APinchZoomsInADragPansTheCameraUpToTheEdgeAndADisabledCameraDoesNotMove()
+	public void APinchZoomsInADragPansTheCameraUpToTheEdgeAndADisabledCameraDoesNotMove()
 	{
 		Host.Reset();
 		OnScreen(800, 480, () =>
@@ -405,7 +405,7 @@ public class HintAndCameraTests
 	}
 
 	[Fact]
-	public void J44_AnItemDraggedOutOfTheInventoryLeavesTheZoomedViewAndOneFingerPansAgainAfterwards()
+	public void AnItemDraggedOutOfTheInventoryLeavesTheZoomedViewAndOneFingerPansAgainAfterwards()
 	{
 		Host.Reset();
 		OnScreen(800, 480, () =>
@@ -431,7 +431,7 @@ public class HintAndCameraTests
 	}
 
 	[Fact]
-	public void J44_TheChapterTheTitleAndOtherScenesFitTheirCamerasToTheDeviceAndScreenShape()
+	public void TheChapterTheTitleAndOtherScenesFitTheirCamerasToTheDeviceAndScreenShape()
 	{
 		var cases = new[]
 		{
