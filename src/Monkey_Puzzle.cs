@@ -129,7 +129,6 @@ public class Monkey_Puzzle : MiniGame
 	void Update () 
 	{
 		bool[] IsMoveCompleted = new bool[4];
-		Vector3 vZero = new Vector3(0f, 0f, 0f);
 		
 		if(MoveRope)
 		{
@@ -1072,7 +1071,6 @@ public class Monkey_Puzzle : MiniGame
 		
 		if(MonkeyInColumn[ColIndex].name != "EmptyBlock")
 		{
-			Dragger MonkDragger = MonkeyInColumn[ColIndex].GetComponent<Dragger>();
 			MonkeyHotSpot MHotSpot = MonkeyInColumn[ColIndex].GetComponent<MonkeyHotSpot>();
 			MonkeyWeight = MHotSpot.MonkeyWeight;
 		}
