@@ -524,7 +524,7 @@ public class Monkey_Puzzle : MiniGame
 							if(i == 0)
 							{								
 								// Columns 1 and 2 are empty in this row, so the column 0 tile
-								// jumps straight to column 3's spot. The fourth argument is scaled
+								// jumps straight to column 3's spot. The fifth argument is scaled
 								// to SlideSpeed * 4 here, against plain SlideSpeed for a
 								// one-column slide.
 								MonkeyAnimate MA = new MonkeyAnimate(SlotsToAnimate[i], SlotsToAnimate[i].transform.position, SlotsToAnimate[3].transform.position, 0f, SlideSpeed * 4, 0f);
