@@ -79,8 +79,7 @@ public class HiddenObjects : HotSpot {
 			// The copy does the scale and fade; HOFound destroys it once the scale finishes.
 			tempHOItem = (GameObject)Instantiate(gameObject);
 			tempHOItem.transform.position = transform.position;
-			GameObject completeTarget = gameObject;
-			iTween.ScaleBy(tempHOItem, iTween.Hash("name", tempHOItem + "punchscale", "amount", new Vector3(1.5f, 1.5f, 1.5f), "time", 0.5f, "oncomplete", "HOFound", "oncompletetarget", completeTarget));
+			iTween.ScaleBy(tempHOItem, iTween.Hash("name", tempHOItem + "punchscale", "amount", new Vector3(1.5f, 1.5f, 1.5f), "time", 0.5f, "oncomplete", "HOFound", "oncompletetarget", gameObject));
 			iTween.FadeTo(tempHOItem, 0.0f, .5f);
 			theGame.Click (this, ref ptr);
 		}

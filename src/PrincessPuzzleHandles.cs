@@ -30,8 +30,7 @@ public class PrincessPuzzleHandles : MonoBehaviour
                 return;
             }
 
-            Vector3 colliderSize = new Vector3(1f, 1f, 1f);
-            RotateTrigger.GetComponent<BoxCollider>().size = colliderSize;
+            RotateTrigger.GetComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
 		
 		    gameObject.GetComponent<Rotator>().RotateToTime (0, 0.25f, true);
 		
@@ -94,8 +93,7 @@ public class PrincessPuzzleHandles : MonoBehaviour
     {
         SceneController.instance.sfxAudioSource.PlayOneShot(TriggerSound);
         
-        Vector3 colliderSize = new Vector3(0f, 0f, 0f);
-        RotateTrigger.GetComponent<BoxCollider>().size = colliderSize;
+        RotateTrigger.GetComponent<BoxCollider>().size = new Vector3(0f, 0f, 0f);
         
         bRotating = true;
 

@@ -84,8 +84,7 @@ public class Utils
         // This is the cosine only for unit-length inputs with no z part; e.g. (1,0) and (0,1) give
         // Acos(0) = pi/2.
         float cosine = (A.x * B.x) + (A.y * B.y);
-        float radians = Mathf.Acos(cosine);
-        return radians;
+        return Mathf.Acos(cosine);
     }
 
     public static bool IsGerman()

@@ -23,8 +23,7 @@ public class SetPlatform : MonoBehaviour {
             generation == iPhoneGeneration.iPad1Gen ||
             (generation == iPhoneGeneration.Unknown && iPhone4Font != null))
         {
-            GameObject go = this.gameObject;
-            SpriteText spriteText = go.GetComponent<SpriteText>();
+            SpriteText spriteText = this.gameObject.GetComponent<SpriteText>();
             if (spriteText != null)
             {
                 spriteText.SetFont(iPhone4Font, iPhone4FontMat);
