@@ -44,7 +44,7 @@ public class OptionsMenu : MonoBehaviour {
         float volume = PlayerPrefs.GetFloat(MusicVolumeName, 1f);
         // With 10 steps each press changes volume by 0.1. The value is clamped to 0 to 1, but
         // float steps can drift slightly, for example 0.7 minus 0.1 gives about 0.6.
-        volume += 1f/ (float)numSliderSteps;
+        volume += 1f/ numSliderSteps;
         if(volume > 1f)
         {
             volume = 1f;
@@ -67,7 +67,7 @@ public class OptionsMenu : MonoBehaviour {
     public void MusicVolumeDown()
     {
         float volume = PlayerPrefs.GetFloat(MusicVolumeName, 1f);
-        volume -= 1f/ (float)numSliderSteps;
+        volume -= 1f/ numSliderSteps;
         if(volume < 0f)
         {
             volume = 0f;
@@ -88,7 +88,7 @@ public class OptionsMenu : MonoBehaviour {
     public void SoundVolumeUp()
     {
 		float volume = PlayerPrefs.GetFloat(SoundVolumeName, 1f);
-		volume += 1f/ (float)numSliderSteps;
+		volume += 1f/ numSliderSteps;
 		if(volume > 1f)
 		{
 			volume = 1f;
@@ -110,7 +110,7 @@ public class OptionsMenu : MonoBehaviour {
     public void SoundVolumeDown()
     {
         float volume = PlayerPrefs.GetFloat(SoundVolumeName, 1f);
-        volume -= 1f/ (float)numSliderSteps;
+        volume -= 1f/ numSliderSteps;
         if(volume < 0f)
         {
             volume = 0f;
