@@ -336,10 +336,10 @@ public class InventoryController : MonoBehaviour {
 				
 				// A non-zero return is how many units the drop consumed; zero means the item goes
 				// back to the bar.
-				int retToSlot = m_dragger.MouseUp() ;
-				if ( retToSlot != 0 )
+				int numToRemove = m_dragger.MouseUp() ;
+				if ( numToRemove != 0 )
 				{
-					RemoveFromInventory( m_dragger, retToSlot ) ;
+					RemoveFromInventory( m_dragger, numToRemove ) ;
 				}
 				else
 				{

@@ -108,16 +108,16 @@ public class MultiStateToggle : MonoBehaviour
     /// </summary>
     public void ToggleNext()
     {
-        int temp = ImageIndex0Based;
+        int nextIndex = ImageIndex0Based;
         if (ImageIndex0Based + 1 == theImageList.Length)
         {
-            temp = 0;
+            nextIndex = 0;
         }
         else
         {
-            temp++;
+            nextIndex++;
         }
-        Toggle(temp); 
+        Toggle(nextIndex); 
     }
 
     private void ShowIt()
