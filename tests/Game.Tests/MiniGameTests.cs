@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // The mini-game frame and skip, Simon, the snake charmer, kings and queens, the dragon chest.
-public class SimonCharmerKingsAndChestTests
+public class MiniGameTests
 {
 	static bool Has(States_t s) { return ChapterScene.Data.HasState(s); }
 	static void Tap(string name) { Host.Tap(GameObject.Find(name)); }
